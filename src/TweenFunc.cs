@@ -1,0 +1,524 @@
+using System;
+
+public class TweenFunc
+{
+    private const float PI = 3.1415925f;
+
+    private const float PRECISION = 1E-06f;
+
+    private float LinearEaseIn(float t, float b, float c, float d)
+    {
+        return c * t / d + b;
+    }
+
+    private float QuadEaseIn(float t, float b, float c, float d)
+    {
+        float num = c;
+        t /= d;
+        return num * t * t + b;
+    }
+
+    private float QuadEaseOut(float t, float b, float c, float d)
+    {
+        float num = -c;
+        t /= d;
+        return num * t * (t - 2f) + b;
+    }
+
+    private float QuadEaseInOut(float t, float b, float c, float d)
+    {
+        // The halves meet at t = d/2: the in-half reaches b + c/2 there and the out-half starts
+        // from the same value, so the curve has no jump.
+        if ((t /= d / 2f) < 1f)
+        {
+            return c / 2f * t * t + b;
+        }
+        float num = -c / 2f;
+        float num2 = t - 1f;
+        t = num2;
+        return num * (num2 * (t - 2f) - 1f) + b;
+    }
+
+    private float CubicEaseIn(float t, float b, float c, float d)
+    {
+        float num = c;
+        t /= d;
+        return num * t * t * t + b;
+    }
+
+    private float CubicEaseOut(float t, float b, float c, float d)
+    {
+        float num = c;
+        t = t / d - 1f;
+        return num * (t * t * t + 1f) + b;
+    }
+
+    private float CubicEaseInOut(float t, float b, float c, float d)
+    {
+        // Time is rescaled to 0..2 over the duration; below 1 the ease-in half applies, above it
+        // the mirrored ease-out half shifted by 2.
+        if ((t /= d / 2f) < 1f)
+        {
+            return c / 2f * t * t * t + b;
+        }
+        float num = c / 2f;
+        float num2 = t - 2f;
+        t = num2;
+        return num * (num2 * t * t + 2f) + b;
+    }
+
+    private float QuartEaseIn(float t, float b, float c, float d)
+    {
+        float num = c;
+        t /= d;
+        return num * t * t * t * t + b;
+    }
+
+    private float QuartEaseOut(float t, float b, float c, float d)
+    {
+        float num = -c;
+        t = t / d - 1f;
+        return num * (t * t * t * t - 1f) + b;
+    }
+
+    private float QuartEaseInOut(float t, float b, float c, float d)
+    {
+        if ((t /= d / 2f) < 1f)
+        {
+            return c / 2f * t * t * t * t + b;
+        }
+        float num = -c / 2f;
+        float num2 = t - 2f;
+        t = num2;
+        return num * (num2 * t * t * t - 2f) + b;
+    }
+
+    private float QuintEaseIn(float t, float b, float c, float d)
+    {
+        float num = c;
+        t /= d;
+        return num * t * t * t * t * t + b;
+    }
+
+    private float QuintEaseOut(float t, float b, float c, float d)
+    {
+        float num = c;
+        t = t / d - 1f;
+        return num * (t * t * t * t * t + 1f) + b;
+    }
+
+    private float QuintEaseInOut(float t, float b, float c, float d)
+    {
+        if ((t /= d / 2f) < 1f)
+        {
+            return c / 2f * t * t * t * t * t + b;
+        }
+        float num = c / 2f;
+        float num2 = t - 2f;
+        t = num2;
+        return num * (num2 * t * t * t * t + 2f) + b;
+    }
+
+    private float SineEaseIn(float t, float b, float c, float d)
+    {
+        return -c * (float)Math.Cos((double)(t / d * 1.5707963f)) + c + b;
+    }
+
+    private float SineEaseOut(float t, float b, float c, float d)
+    {
+        return c * (float)Math.Sin((double)(t / d * 1.5707963f)) + b;
+    }
+
+    private float SineEaseInOut(float t, float b, float c, float d)
+    {
+        return -c / 2f * ((float)Math.Cos((double)(3.1415925f * t / d)) - 1f) + b;
+    }
+
+    private float ExpoEaseIn(float t, float b, float c, float d)
+    {
+        // Pow(2, -10) is about 0.001, not 0, so t = 0 is special-cased to return exactly b.
+        return (t != 0f) ? (c * (float)Math.Pow(2.0, (double)(10f * (t / d - 1f))) + b) : b;
+    }
+
+    private float ExpoEaseOut(float t, float b, float c, float d)
+    {
+        // At t = d the formula would give b + c * (1 - 2^-10); the check returns exactly b + c
+        // instead.
+        return (t != d) ? (c * (-(float)Math.Pow(2.0, (double)(-10f * t / d)) + 1f) + b) : (b + c);
+    }
+
+    private float ExpoEaseInOut(float t, float b, float c, float d)
+    {
+        // Both ends are pinned exactly because the exponential halves never quite reach 0 or 1 of
+        // the change.
+        if (t == 0f)
+        {
+            return b;
+        }
+        if (t == d)
+        {
+            return b + c;
+        }
+        if ((t /= d / 2f) < 1f)
+        {
+            return c / 2f * (float)Math.Pow(2.0, (double)(10f * (t - 1f))) + b;
+        }
+        return c / 2f * (-(float)Math.Pow(2.0, (double)(-10f * (t -= 1f))) + 2f) + b;
+    }
+
+    private float CircEaseIn(float t, float b, float c, float d)
+    {
+        float num = -c;
+        float num2 = 1f;
+        // Sqrt of 1 - t*t is only real for t/d within -1..1; past the duration it yields NaN.
+        float num3 = t / d;
+        t = num3;
+        return num * ((float)Math.Sqrt((double)(num2 - num3 * t)) - 1f) + b;
+    }
+
+    private float CircEaseOut(float t, float b, float c, float d)
+    {
+        float num = c;
+        float num2 = 1f;
+        float num3 = t / d - 1f;
+        t = num3;
+        return num * (float)Math.Sqrt((double)(num2 - num3 * t)) + b;
+    }
+
+    private float CircEaseInOut(float t, float b, float c, float d)
+    {
+        if ((t /= d / 2f) < 1f)
+        {
+            return -c / 2f * ((float)Math.Sqrt((double)(1f - t * t)) - 1f) + b;
+        }
+        float num = c / 2f;
+        float num2 = 1f;
+        float num3 = t - 2f;
+        t = num3;
+        return num * ((float)Math.Sqrt((double)(num2 - num3 * t)) + 1f) + b;
+    }
+
+    private float ElasticEaseIn(float t, float b, float c, float d)
+    {
+        // Amplitude, period and phase start at 0 so the defaults below always apply: period 0.3 *
+        // d, amplitude c, phase a quarter period.
+        float num = 0f;
+        float num2 = 0f;
+        float num3 = 0f;
+        // The ends are returned exactly since the decaying sine does not land on b or b + c by
+        // itself.
+        if (t == 0f)
+        {
+            return b;
+        }
+        t /= d;
+        if (t == 1f)
+        {
+            return b + c;
+        }
+        if (num2 <= 0f)
+        {
+            num2 = d * 0.3f;
+        }
+        if (num <= 0f || num < Math.Abs(c))
+        {
+            num = c;
+            num3 = num2 / 4f;
+        }
+        else
+        {
+            num3 = num2 / 6.283185f * (float)Math.Asin((double)(c / num));
+        }
+        // t is shifted by -1 inside the power before the sine reads it, so the sine uses the
+        // shifted time.
+        return -(num * (float)Math.Pow(2.0, (double)(10f * (t -= 1f))) * (float)Math.Sin((double)((t * d - num3) * 6.283185f / num2))) + b;
+    }
+
+    private float ElasticEaseOut(float t, float b, float c, float d)
+    {
+        float num = 0f;
+        float num2 = 0f;
+        float num3 = 0f;
+        if (t == 0f)
+        {
+            return b;
+        }
+        t /= d;
+        if (t == 1f)
+        {
+            return b + c;
+        }
+        if (num2 <= 0f)
+        {
+            num2 = d * 0.3f;
+        }
+        if (num <= 0f || num < Math.Abs(c))
+        {
+            num = c;
+            num3 = num2 / 4f;
+        }
+        else
+        {
+            num3 = num2 / 6.283185f * (float)Math.Sin((double)(c / num));
+        }
+        return num * (float)Math.Pow(2.0, (double)(-10f * t)) * (float)Math.Sin((double)((t * d - num3) * 6.283185f / num2)) + c + b;
+    }
+
+    private float ElasticEaseInOut(float t, float b, float c, float d)
+    {
+        float num = 0f;
+        float num2 = 0f;
+        float num3 = 0f;
+        if (t == 0f)
+        {
+            return b;
+        }
+        // The rescaled time equals 2 only when t == d, so this exact-float check is what pins the
+        // end value.
+        if ((t /= d / 2f) == 2f)
+        {
+            return b + c;
+        }
+        if (num2 <= 0f)
+        {
+            // The in-out period is 0.45 * d, longer than the 0.3 * d of the one-sided curves.
+            num2 = d * 0.45000002f;
+        }
+        if (num <= 0f || num < Math.Abs(c))
+        {
+            num = c;
+            num3 = num2 / 4f;
+        }
+        else
+        {
+            num3 = num2 / 6.283185f * (float)Math.Asin((double)(c / num));
+        }
+        if (t < 1f)
+        {
+            float num4 = -0.5f;
+            float num5 = num;
+            double num6 = 2.0;
+            double num7 = (double)(10f * (t -= 1f));
+            return num4 * (num5 * (float)Math.Pow(num6, num7) * (float)Math.Sin((double)((t * d - num3) * 6.283185f / num2))) + b;
+        }
+        float num8 = num;
+        double num9 = 2.0;
+        double num10 = (double)(-10f * (t -= 1f));
+        return num8 * (float)Math.Pow(num9, num10) * (float)Math.Sin((double)((t * d - num3) * 6.283185f / num2)) * 0.5f + c + b;
+    }
+
+    private float BackEaseIn(float t, float b, float c, float d)
+    {
+        float num = 0f;
+        // The overshoot starts at 0, so this check always sets the usual 1.70158, which overshoots
+        // by about 10 percent of c.
+        if (num >= -1E-06f && num <= 1E-06f)
+        {
+            num = 1.70158f;
+        }
+        float num2 = c;
+        float num3 = t / d;
+        t = num3;
+        return num2 * num3 * t * ((num + 1f) * t - num) + b;
+    }
+
+    private float BackEaseOut(float t, float b, float c, float d)
+    {
+        float num = 0f;
+        if (num >= -1E-06f && num <= 1E-06f)
+        {
+            num = 1.70158f;
+        }
+        float num2 = c;
+        float num3 = t / d - 1f;
+        t = num3;
+        return num2 * (num3 * t * ((num + 1f) * t + num) + 1f) + b;
+    }
+
+    private float BackEaseInOut(float t, float b, float c, float d)
+    {
+        float num = 0f;
+        if (num >= -1E-06f && num <= 1E-06f)
+        {
+            num = 1.70158f;
+        }
+        if ((t /= d / 2f) < 1f)
+        {
+            float num2 = c / 2f;
+            float num3 = t * t;
+            // The overshoot is scaled by 1.525 for the in-out curve so each half overshoots by
+            // about the same share.
+            float num4 = num * 1.525f;
+            num = num4;
+            return num2 * (num3 * ((num4 + 1f) * t - num)) + b;
+        }
+        float num5 = c / 2f;
+        float num6 = t - 2f;
+        t = num6;
+        float num7 = num6 * t;
+        float num8 = num * 1.525f;
+        num = num8;
+        return num5 * (num7 * ((num8 + 1f) * t + num) + 2f) + b;
+    }
+
+    private float BounceEaseOut(float t, float b, float c, float d)
+    {
+        // The time is split at 4/11, 8/11 and 10/11; each part is a parabola with factor 7.5625 =
+        // 121/16, so the first reaches c at 4/11 and later bounces peak at 0.75, 0.9375 and
+        // 0.984375 less than c from the top.
+        if ((t /= d) < 0.36363636363636365)
+        {
+            return c * (7.5625f * t * t) + b;
+        }
+        if (t < 0.7272727272727273)
+        {
+            float num = c;
+            float num2 = 7.5625f;
+            float num3 = t - 0.54545456f;
+            t = num3;
+            return num * (num2 * num3 * t + 0.75f) + b;
+        }
+        if (t < 0.9090909090909091)
+        {
+            float num4 = c;
+            float num5 = 7.5625f;
+            float num6 = t - 0.8181818f;
+            t = num6;
+            return num4 * (num5 * num6 * t + 0.9375f) + b;
+        }
+        float num7 = c;
+        float num8 = 7.5625f;
+        float num9 = t - 0.95454544f;
+        t = num9;
+        return num7 * (num8 * num9 * t + 0.984375f) + b;
+    }
+
+    private float BounceEaseIn(float t, float b, float c, float d)
+    {
+        // Runs the bounce-out curve backwards in time and flips it, so the bounces happen at the
+        // start.
+        return c - this.BounceEaseOut(d - t, 0f, c, d) + b;
+    }
+
+    private float BounceEaseInOut(float t, float b, float c, float d)
+    {
+        // Each half runs a full bounce curve at double speed and halves its change; the second
+        // half adds c/2 to start at the midpoint.
+        if (t < d / 2f)
+        {
+            return this.BounceEaseIn(t * 2f, 0f, c, d) * 0.5f + b;
+        }
+        return this.BounceEaseOut(t * 2f - d, 0f, c, d) * 0.5f + c * 0.5f + b;
+    }
+
+    /// <summary>
+    /// Picks the easing formula by curve type; a type with no case leaves the result at 0.
+    /// </summary>
+    private float TweenFunc1(JTerseTweenEnum iEnum, float t, float b, float c, float d)
+    {
+        float num = 0f;
+        switch (iEnum)
+        {
+            case JTerseTweenEnum.JTerseLinear:
+                num = this.LinearEaseIn(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseQuadEaseIn:
+                num = this.QuadEaseIn(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseQuadEaseOut:
+                num = this.QuadEaseOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseQuadEaseInOut:
+                num = this.QuadEaseInOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseCubicEaseIn:
+                num = this.CubicEaseIn(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseCubicEaseOut:
+                num = this.CubicEaseOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseCubicEaseInOut:
+                num = this.CubicEaseInOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseQuartEaseIn:
+                num = this.QuartEaseIn(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseQuartEaseOut:
+                num = this.QuartEaseOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseQuartEaseInOut:
+                num = this.QuartEaseInOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseQuintEaseIn:
+                num = this.QuintEaseIn(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseQuintEaseOut:
+                num = this.QuintEaseOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseQuintEaseInOut:
+                num = this.QuintEaseInOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseSineEaseIn:
+                num = this.SineEaseIn(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseSineEaseOut:
+                num = this.SineEaseOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseSineEaseInOut:
+                num = this.SineEaseInOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseExpoEaseIn:
+                num = this.ExpoEaseIn(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseExpoEaseOut:
+                num = this.ExpoEaseOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseExpoEaseInOut:
+                num = this.ExpoEaseInOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseCircEaseIn:
+                num = this.CircEaseIn(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseCircEaseOut:
+                num = this.CircEaseOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseCircEaseInOut:
+                num = this.CircEaseInOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseElasticEaseIn:
+                num = this.ElasticEaseIn(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseElasticEaseOut:
+                num = this.ElasticEaseOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseElasticEaseInOut:
+                num = this.ElasticEaseInOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseBackEaseIn:
+                num = this.BackEaseIn(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseBackEaseOut:
+                num = this.BackEaseOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseBackEaseInOut:
+                num = this.BackEaseInOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseBounceEaseOut:
+                num = this.BounceEaseOut(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseBounceEaseIn:
+                num = this.BounceEaseIn(t, b, c, d);
+                break;
+            case JTerseTweenEnum.JTerseBounceEaseInOut:
+                num = this.BounceEaseInOut(t, b, c, d);
+                break;
+        }
+        // The cap compares against c, the change, not b + c; with b = 10, c = 5 the result is cut
+        // to 5 once it passes 5, so it only acts as an end cap when b is 0.
+        if (num > c)
+        {
+            num = c;
+        }
+        return num;
+    }
+}
