@@ -126,6 +126,26 @@ public enum GameType
     kSCBJGame = 0x68010C,               // 四川卡五星
     kSCCGGame = 0x68010D,               // 四川倒拱
     kSCDPGame = 0x68010E,               // 四川二人麻将
+    kHNCSHZGame = 0x680061,
+    kAHCSHZGame = 0x680062,
+    kGDPNGame = 0x680081,
+    kGDMMGame = 0x680082,
+    kGDCKGame = 0x680083,
+
+    // GameResource keys: each GAME_* is the room type whose pictures it names.
+    GAME_NINGCHENG_MAHJONG = kJXNCGame,
+    GAME_GUIZHOU_MAHJONG = kJXGZGame,
+    GAME_NINGCHENG_MAHJONGS = kJXNCDGGame,
+    GAME_GUIZHOU_MAHJONGS = kJXGZDGGame,
+    GAME_MAHJONG_ZHUANZHUAN = kZZGame,
+    GAME_GUIZHOU_HZMAHJONGS = kZZHGame,
+    GAME_GUIZHOUHUAIREN_MAHJONG = kGDGame,
+    GAME_NINGDU_MAHJONG = kNDGame,
+    GAME_JIANYANG_MAHJONG = kJAGame,
+    GAME_XINGREN_MAHJONGS = kXGGame,
+    GAME_CHENGDU_BAIJI = kSCBJGame,
+    GAME_CHENGDU_DAPAI = kSCDPGame,
+    GAME_CHENGDU_CAIGUI = kSCCGGame,
 
 };
 
@@ -310,6 +330,9 @@ public enum OperateChildEnum
 	kGetShopRecordList,					 	// 请求道具购买记录
 	kGetShopItem,							// 请求道具购买
 	kGameNone,				 	            // 预留
+	kBindInviter = kBindPlayerNumber,
+	kDayTask = kGetTaskItem,
+	kShop = kGetShopItem,
 } ;
 
 internal enum PackageLoginType

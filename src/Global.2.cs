@@ -216,6 +216,56 @@ public class GlobalVariable
     
     public const string NOT_SHOW_ACTIVITY_VIEW = "NotShowActivityView";
 
+    public const int OPT_MEND = (int)OptTypeEnum.kOPT_Repair;
+    public const int OPT_HUROBBING = (int)OptTypeEnum.kOPT_RobbingBar;
+
+    public const int ERRORCODE_ROOM_CREATE_ISIN = (int)GameCode.k0001;
+    public const int ERRORCODE_ROOM_CREATE_CARDNUMLACK = (int)GameCode.k0002;
+    public const int ERRORCODE_ROOM_JOIN_ISIN = (int)GameCode.k0003;
+    public const int ERRORCODE_ROOM_CREATE_OVERLOAD = (int)GameCode.k0004;
+    public const int ERRORCODE_ROOM_CREATE_OTHER = (int)GameCode.k0005;
+    public const int ERRORCODE_ROOM_JOIN_NULL = (int)GameCode.k0006;
+    public const int ERRORCODE_ROOM_JOIN_OVERLOAD = (int)GameCode.k0007;
+    public const int ERRORCODE_GATEWAY_CREATE_OVERLOAD = (int)GameCode.k0008;
+    public const int ERRORCODE_RELINK = (int)GameCode.k0009;
+    public const int ERRORCODE_PLAYBACK_NULL = (int)GameCode.k0010;
+    public const int ERRORCODE_KIND_NULL = (int)GameCode.k0011;
+    public const int ERRORCODE_USERINFO_NULL = (int)GameCode.k0012;
+    public const int ERRORCODE_HALLCONNECT = (int)GameCode.k0013;
+    public const int ERRORCODE_HALLAPPCODE = (int)GameCode.k0014;
+    public const int ERRORCODE_GATEWAYSWITCH = (int)GameCode.k0015;
+    public const int ERRORCODE_ACTIVITY_NULL = (int)OperateErrorEnum.kOperate001;
+    public const int ERRORCODE_BINGDING_SAME = (int)OperateErrorEnum.kOperate002;
+    public const int ERRORCODE_DATA_NULL = (int)OperateErrorEnum.kOperate003;
+    public const int ERRORCODE_ITEM_NULL = (int)OperateErrorEnum.kOperate004;
+    public const int ERRORCODE_BINDING_NOT_REPEAT = (int)OperateErrorEnum.kOperate005;
+    public const int ERRORCODE_BINDING_NOT_PLAYER = (int)OperateErrorEnum.kOperate006;
+    public const int ERRORCODE_BINDING_FAILED = (int)OperateErrorEnum.kOperate007;
+    public const int ERRORCODE_TASK_SIGNIN = (int)OperateErrorEnum.kOperate008;
+    public const int ERRORCODE_SHOP_ID_NULL = (int)OperateErrorEnum.kOperate009;
+    public const int ERRORCODE_SHOP_SCORE_LACK = (int)OperateErrorEnum.kOperate010;
+    public const int ERRORCODE_SHOP_LV_LACK = (int)OperateErrorEnum.kOperate011;
+    public const int ERRORCODE_SHOP_FAILED = (int)OperateErrorEnum.kOperate012;
+
+    //玩法类型，与开局动画(ShaiZiActon)和结束动画(DesktopView.TrueDownCard)的编号一致
+    public const int PLAY_TYPE_WZQ = 0;
+    public const int PLAY_TYPE_HUATAN = 1;
+    public const int PLAY_TYPE_TAIYUAN = 2;
+    public const int PLAY_TYPE_JINANPAIJU = 3;
+    public const int PLAY_TYPE_GUANZHONGBUKAIWEI = 4;
+    public const int PLAY_TYPE_JINAN_ZHAZHADA = 6;
+    public const int PLAY_TYPE_JINAN_JIABEI = 7;
+    public const int PLAY_TYPE_JINAN_DONGDANDA = 8;
+    public const int PLAY_TYPE_JINAN_49DA = 9;
+
+    //走SingleWinning结算的房间类型，其余类型走SingleWinManager
+    public const int TYPE_HN = (int)GameType.kJXNCGame;
+    public const int TYPE_GD_QD = (int)GameType.kJXGZGame;
+    public const int TYPE_GD_SK = (int)GameType.kJAGame;
+    public const int TYPE_GD_CZ = (int)GameType.kXGGame;
+    public const int TYPE_YZHZ = (int)GameType.kSCBJGame;
+    public const int TYPE_YZHM = (int)GameType.kSCCGGame;
+
     public static int iCurCount;
     public static int iMaxCount;
     public static int iBaseScore;

@@ -38,7 +38,7 @@ public class GuestLogin
         Close();
         m_pNetworkLink = new NetworkWrapper(Global.m_PlayerMgr);
         m_pNetworkLink.m_bSilence = true;
-        string ip = "203.0.113.10";
+        string ip = linkGame.ServerIP;
         iLastTimer = DateTime.Now.Ticks;
         // Failure only sets -1 here; UpdateGuest reports it on the main thread in the next Update.
         if (!m_pNetworkLink.syncConnect(ip, 10007, false, 15000, 3000))

@@ -188,7 +188,8 @@ public class SingleWinning
         kCTTouch,
         kCTBar1,
         kCTBar2,
-        kCTNone	//无/错误值
+        kCTNone,	//无/错误值
+        kCTEmpty = kCTEat,
     };
 
     /// <summary>
@@ -209,6 +210,13 @@ public class SingleWinning
         kSmallBig,//大小咖
         kSingleWinning,//炮胡
         kEndWinning,//自摸
+        // Flags of the GZ and HTYX views, slots 8 to 13 like the fixed flags in winningResult.
+        kKingWin = 8,
+        kDianpao,
+        kZimo,
+        kAlone,
+        kHundred,
+        kCeiling,
     };
 
     public bool                     bOpenWaitView = true;

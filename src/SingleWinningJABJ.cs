@@ -140,7 +140,7 @@ public class SingleWinningJABJ :SingleWinning
 			m_pObj.transform.Find("returnBtn").gameObject.SetActive(true);
 		}
 		
-		for(int i=0;i<m_pWinningType.Length;i++)
+		for(int i=0;i<m_pWinningType.Count;i++)
 		{
 			((GameObject)(m_pWinningType[i])).SetActive(false);
 		}

@@ -1,0 +1,4 @@
+public class NetCmd
+{
+	public const int kPerDeskMostPlayer = 4;
+}

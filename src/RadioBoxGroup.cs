@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// A play group of the create-room list; one of its items is chosen.
+/// </summary>
+public class RadioBoxGroup
+{
+    public List<RadioBox> pRadioBox2 = new List<RadioBox>();
+}

@@ -1,0 +1,60 @@
+// Unity's part: what the game's scene holds (the main camera with Global and the components the
+// code fetches from it, the EventSystem, the views Global's inspector fields name) and which
+// scripts sit on which prefab path, where the code needs a script before anything asks for it.
+using System;
+using System.IO;
+using EngineHost;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public static class Scene
+{
+    /// <summary>The scripts each prefab path carries.</summary>
+    public static void RegisterPrefabs()
+    {
+        PrefabTable.Register("Prefab/LoginView", typeof(loginView));
+    }
+
+    private static GameObject View(string name, params Type[] scripts)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        foreach (Type t in scripts) go.AddComponent(t);
+        return go;
+    }
+
+    /// <summary>Builds the scene with the server address and data folder of this run.</summary>
+    public static Global Build(string server, string dataFolder)
+    {
+        Application.persistentDataPath = dataFolder;
+        Directory.CreateDirectory(dataFolder);
+        linkGame.ServerIP = server;
+        RegisterPrefabs();
+
+        var es = new GameObject("EventSystem");
+        EventSystem.current = es.AddComponent<EventSystem>();
+
+        var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.SetActive(false);
+        camera.AddComponent<Camera>();
+        // One WeChat component under both names: com.msnow.MsWeChat is a com.solrevan.MsWeChat.
+        camera.AddComponent<com.msnow.MsWeChat>();
+        camera.AddComponent<ShareTools>();
+        camera.AddComponent<YayaSoundMgr>();
+        camera.AddComponent<com.solrevan.SolrevanApp>();
+        Global global = camera.AddComponent<Global>();
+        global.MainRoomView = View("MainRoomView", typeof(MainRoom));
+        global.DeskTopView = View("DeskTopView", typeof(GameDesktop), typeof(GameStart), typeof(GameStartNCHTYX),
+            typeof(GameStartTYSG), typeof(GameEnd), typeof(GameEndNCHTYX), typeof(GameEndNCTYSG), typeof(GameEndGZ));
+        global.JoinRoomView = View("JoinRoomView", typeof(JoinRoom));
+        global.UserInfoMenuView = View("UserInfoMenuView", typeof(UserInfoView));
+        global.JiesanRoom = View("JiesanRoom");
+        global.ChatView = View("ChatView");
+        global.ErrorView = View("ErrorView");
+        global.NoticeView = View("NoticeView", typeof(NoticeView));
+        global.LoadingView = View("LoadingView", typeof(LoadingTrun), typeof(AutoHide));
+        global.ToastNoticeView = View("ToastNoticeView", typeof(ToastNoticeView));
+        camera.SetActive(true);
+        return global;
+    }
+}
