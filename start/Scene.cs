@@ -13,6 +13,8 @@ public static class Scene
     public static void RegisterPrefabs()
     {
         PrefabTable.Register("Prefab/LoginView", typeof(loginView));
+        PrefabTable.Register("Prefab/LoginView/LiscenseView", typeof(LiscenseView));
+        PrefabTable.Hide("Prefab/LoginView/LiscenseView");
     }
 
     private static GameObject View(string name, params Type[] scripts)

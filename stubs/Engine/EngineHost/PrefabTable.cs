@@ -10,9 +10,14 @@ namespace EngineHost
     public static class PrefabTable
     {
         private static readonly Dictionary<string, Type[]> s_Scripts = new Dictionary<string, Type[]>();
+        private static readonly HashSet<string> s_Hidden = new HashSet<string>();
 
-        /// <summary>The scripts a prefab path carries, as the prefab in the project would.</summary>
+        /// <summary>The scripts a prefab path carries, as the prefab in the project would; a path
+        /// below a prefab ("Prefab/LoginView/LiscenseView") names one of its children.</summary>
         public static void Register(string path, params Type[] scripts) { s_Scripts[path] = scripts; }
+
+        /// <summary>A child the prefab holds inactive until the code shows it.</summary>
+        public static void Hide(string path) { s_Hidden.Add(path); }
 
         internal static Object Placeholder(string path, Type type)
         {
@@ -20,8 +25,14 @@ namespace EngineHost
             if (type == typeof(GameObject) || type == typeof(Object))
             {
                 var go = new GameObject(name, false) { m_IsAsset = true };
-                if (s_Scripts.TryGetValue(path, out Type[] scripts))
-                    foreach (Type t in scripts) go.AddComponent(t);
+                foreach (var entry in s_Scripts)
+                {
+                    if (entry.Key != path && !entry.Key.StartsWith(path + "/")) continue;
+                    GameObject target = entry.Key == path ? go : go.transform.Find(entry.Key.Substring(path.Length + 1)).gameObject;
+                    foreach (Type t in entry.Value) target.AddComponent(t);
+                }
+                foreach (string hidden in s_Hidden)
+                    if (hidden.StartsWith(path + "/")) go.transform.Find(hidden.Substring(path.Length + 1)).gameObject.SetActive(false);
                 return go;
             }
             if (type == typeof(Sprite)) return new Sprite { name = name, texture = new Texture2D(2, 2) { name = name } };

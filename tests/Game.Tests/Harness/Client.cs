@@ -1,0 +1,76 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The program as a player runs it: the start's scene on the engine stand-in, in a load context of
+/// its own so that every test starts the game afresh, driven through the console screen.
+/// </summary>
+public sealed class Client
+{
+    private sealed class Context : AssemblyLoadContext
+    {
+        private readonly string m_Dir;
+        public Context(string dir) { m_Dir = dir; }
+        protected override Assembly Load(AssemblyName name)
+        {
+            string path = Path.Combine(m_Dir, name.Name + ".dll");
+            bool own = name.Name == "Engine" || name.Name == "Game" || name.Name == "Start" || name.Name == "LitJson";
+            return own && File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+        }
+    }
+
+    private readonly Assembly m_Engine, m_Game;
+    private readonly MethodInfo m_Execute;
+    private readonly StringWriter m_Log = new StringWriter();
+    public readonly string DataFolder;
+
+    public Client(string dataFolder = null)
+    {
+        DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        var context = new Context(AppContext.BaseDirectory);
+        m_Engine = context.LoadFromAssemblyName(new AssemblyName("Engine"));
+        m_Game = context.LoadFromAssemblyName(new AssemblyName("Game"));
+        Assembly start = context.LoadFromAssemblyName(new AssemblyName("Start"));
+        m_Engine.GetType("UnityEngine.Debug").GetField("Out").SetValue(null, TextWriter.Synchronized(m_Log));
+        start.GetType("Scene").GetMethod("Build").Invoke(null, new object[] { "127.0.0.1", DataFolder });
+        m_Execute = m_Engine.GetType("EngineHost.ConsoleScreen").GetMethod("Execute");
+    }
+
+    public string Log { get { return m_Log.ToString(); } }
+
+    public string Do(string line) { return (string)m_Execute.Invoke(null, new object[] { line }); }
+    public string Show(string path = "") { return Do("show " + path); }
+    public void Click(string path) { Assert.Equal(string.Empty, Do("click " + path)); }
+    public void Wait(double seconds) { Do("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
+
+    /// <summary>Lets frames run until the screen shows the text; fails with the screen and the log.</summary>
+    public string WaitFor(string text, double seconds = 10, string path = "")
+    {
+        var clock = Stopwatch.StartNew();
+        string screen;
+        while (!(screen = Show(path)).Contains(text))
+        {
+            if (clock.Elapsed.TotalSeconds > seconds) Assert.Fail("no \"" + text + "\" on the screen:\n" + screen + "\nlog:\n" + Log);
+            Wait(0.1);
+        }
+        return screen;
+    }
+
+    /// <summary>A static field or property of the engine or the game, e.g. ("GlobalVariable", "m_iPlayer").</summary>
+    public object Static(string type, string member)
+    {
+        Type t = m_Game.GetType(type) ?? m_Engine.GetType(type);
+        const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        FieldInfo f = t.GetField(member, all);
+        return f != null ? f.GetValue(null) : t.GetProperty(member, all).GetValue(null);
+    }
+
+    /// <summary>Exceptions the game's scripts threw so far.</summary>
+    public int Errors { get { return ((System.Collections.ICollection)Static("EngineHost.Loop", "Errors")).Count; } }
+}
