@@ -132,7 +132,7 @@ public class SocketWrapper
 			e.UserToken=m_socket;
 			e.RemoteEndPoint = endPoint;
 			e.Completed += new EventHandler<SocketAsyncEventArgs>(asyncConnectCallback);
-			m_socket.ConnectAsync(e);
+			if(!m_socket.ConnectAsync(e)) asyncConnectCallback(m_socket, e);
 			if(timeoutobject.WaitOne(timeoutMsec,true))
 			{
 				//链接成功。
@@ -184,7 +184,7 @@ public class SocketWrapper
 			e.UserToken=m_socket;
 			e.RemoteEndPoint = endPoint;
 			e.Completed += new EventHandler<SocketAsyncEventArgs>(asyncConnectCallback2);
-			m_socket.ConnectAsync(e);
+			if(!m_socket.ConnectAsync(e)) asyncConnectCallback2(m_socket, e);
 		}
 		catch(Exception e77)
 		{

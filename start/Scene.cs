@@ -6,16 +6,28 @@ using System.IO;
 using EngineHost;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
-public static class Scene
+public static partial class Scene
 {
     /// <summary>The scripts each prefab path carries.</summary>
     public static void RegisterPrefabs()
     {
         PrefabTable.Register("Prefab/LoginView", typeof(loginView));
+        PrefabTable.Register("Prefab/LoginView/buttons/login-check", typeof(Toggle));
         PrefabTable.Register("Prefab/LoginView/LiscenseView", typeof(LiscenseView));
         PrefabTable.Hide("Prefab/LoginView/LiscenseView");
+        LobbyPrefabs();
+        ListPrefabs();
+        RoomPrefabs();
+        TablePrefabs();
     }
+
+    // Each part of the game registers its own prefabs in a file of its own.
+    static partial void LobbyPrefabs();
+    static partial void ListPrefabs();
+    static partial void RoomPrefabs();
+    static partial void TablePrefabs();
 
     private static GameObject View(string name, params Type[] scripts)
     {

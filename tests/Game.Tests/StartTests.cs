@@ -6,7 +6,8 @@ public class StartTests
     public void LoginViewShowsWeChatButtonWhenNoServerAnswers()
     {
         var c = new Client();
-        string screen = c.WaitFor("login-check");
+        c.WaitFor("login-check");
+        string screen = c.WaitGone("Slider", 40);
         Assert.Contains("version \"V1.2.0\"", screen);
         Assert.Contains("login-btn [button]", screen);
         Assert.DoesNotContain("guest-btn", screen);

@@ -134,12 +134,19 @@ namespace EngineHost
 
             Time.Advance();
             FrameCount++;
+            // Scripts that appear while Start runs get their Start in the same frame, as in Unity.
             List<MonoBehaviour> all = ActiveBehaviours();
-            foreach (MonoBehaviour mb in all)
+            for (int pass = 0; pass < 10; pass++)
             {
-                if (mb.m_Started || !mb.isActiveAndEnabled) continue;
-                mb.m_Started = true;
-                Messages.Send(mb, "Start", null);
+                List<MonoBehaviour> fresh = all.FindAll(mb => !mb.m_Started && mb.isActiveAndEnabled);
+                if (fresh.Count == 0) break;
+                foreach (MonoBehaviour mb in fresh)
+                {
+                    if (mb.m_Started || !mb.isActiveAndEnabled) continue;
+                    mb.m_Started = true;
+                    Messages.Send(mb, "Start", null);
+                }
+                all = ActiveBehaviours();
             }
             s_FixedAccum += Time.deltaTime;
             for (int i = 0; s_FixedAccum >= Time.fixedDeltaTime && i < 5; i++)

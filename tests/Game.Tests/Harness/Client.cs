@@ -52,11 +52,22 @@ public sealed class Client
     /// <summary>Lets frames run until the screen shows the text; fails with the screen and the log.</summary>
     public string WaitFor(string text, double seconds = 10, string path = "")
     {
+        return WaitUntil(screen => screen.Contains(text), "no \"" + text + "\"", seconds, path);
+    }
+
+    /// <summary>Lets frames run until the text is gone from the screen.</summary>
+    public string WaitGone(string text, double seconds = 10, string path = "")
+    {
+        return WaitUntil(screen => !screen.Contains(text), "still \"" + text + "\"", seconds, path);
+    }
+
+    private string WaitUntil(Func<string, bool> done, string failure, double seconds, string path)
+    {
         var clock = Stopwatch.StartNew();
         string screen;
-        while (!(screen = Show(path)).Contains(text))
+        while (!done(screen = Show(path)))
         {
-            if (clock.Elapsed.TotalSeconds > seconds) Assert.Fail("no \"" + text + "\" on the screen:\n" + screen + "\nlog:\n" + Log);
+            if (clock.Elapsed.TotalSeconds > seconds) Assert.Fail(failure + " at " + path + ", on the screen:\n" + Show() + "\nlog:\n" + Log);
             Wait(0.1);
         }
         return screen;

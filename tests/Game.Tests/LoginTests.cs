@@ -1,0 +1,91 @@
+using GameServer;
+using Xunit;
+
+public class LoginTests
+{
+    private const string Login = "LoginView(Clone)/buttons/";
+
+    [Fact]
+    public void GuestModeDecidesWhichButtonShows()
+    {
+        using (new Stand(guestMode: false))
+        {
+            string screen = new Client().WaitFor("login-check");
+            Assert.Contains("login-btn", screen);
+            Assert.DoesNotContain("guest-btn", screen);
+        }
+        using (var stand = new Stand(guestMode: true))
+        {
+            string screen = new Client().WaitFor("guest-btn");
+            Assert.DoesNotContain("login-btn", screen);
+            Assert.True(stand.Received((int)PackageLoginType.kTouristStatus));
+        }
+    }
+
+    [Fact]
+    public void GuestLoginOpensTheLobbyAndTheGateway()
+    {
+        using (var stand = new Stand())
+        {
+            var c = new Client();
+            c.WaitFor("guest-btn");
+            c.Click(Login + "guest-btn");
+            string lobby = c.WaitFor("mainRoomUserName", path: "MainRoomView");
+            User u = Assert.Single(stand.Server.Users.Values);
+            Assert.Contains("mainRoomUserName \"游客" + u.Id + "\"", lobby);
+            Assert.Contains("mainRoomUserID \"ID: " + u.Id + "\"", lobby);
+            Assert.DoesNotContain("LoginView(Clone)", c.Show());
+            c.Wait(0.5);
+            Assert.True(stand.Received(PackageType.kReLink));
+            Assert.True(stand.Received(PackageType.kLoginGame));
+            Assert.Equal(0, c.Errors);
+        }
+    }
+
+    /// <summary>WeChat login from a fresh start; returns the client logged in.</summary>
+    private static Client WeixinLogin(Stand stand, string dataFolder = null)
+    {
+        var c = new Client(dataFolder);
+        c.WaitFor("login-check");
+        c.Click(Login + "login-check");
+        c.Click(Login + "login-btn");
+        c.WaitFor("mainRoomAmount \"20\"", path: "MainRoomView");
+        return c;
+    }
+
+    [Fact]
+    public void WeixinLoginShowsTheLobbyAndStoresTheToken()
+    {
+        using (var stand = new Stand(guestMode: false))
+        {
+            Client c = WeixinLogin(stand);
+            User u = Assert.Single(stand.Server.Users.Values);
+            string lobby = c.Show("MainRoomView");
+            Assert.Contains("mainRoomUserName \"微信玩家\"", lobby);
+            Assert.Contains("\"ID: " + u.Id + "\"", lobby);
+            Assert.Contains("欢迎来到欢乐麻将", lobby);
+            string prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(c.DataFolder, "PlayerPrefs.json"));
+            Assert.Contains("\"u\":" + u.Id, prefs);
+            Assert.Contains("\"l\":\"" + u.Token + "\"", prefs);
+        }
+    }
+
+    [Fact]
+    public void StoredTokenLogsInAgainAndAnUnknownOneFallsBackToWeixin()
+    {
+        using (var stand = new Stand(guestMode: false))
+        {
+            Client first = WeixinLogin(stand);
+            User u = Assert.Single(stand.Server.Users.Values);
+            Client again = WeixinLogin(stand, first.DataFolder);
+            Assert.Single(stand.Server.Users.Values);
+            Assert.True(stand.Received((int)PackageLoginType.kTokenLogin));
+            Assert.Contains("\"ID: " + u.Id + "\"", again.Show("MainRoomView"));
+
+            u.Token = "revoked";
+            Client third = WeixinLogin(stand, first.DataFolder);
+            Assert.Equal(2, stand.Server.Users.Count);
+            Assert.Equal(2, stand.Server.Received.FindAll(r => r.Value == (int)PackageLoginType.kWeixinLogin).Count);
+        }
+    }
+}
