@@ -42,23 +42,12 @@ public class LoginTests
         }
     }
 
-    /// <summary>WeChat login from a fresh start; returns the client logged in.</summary>
-    private static Client WeixinLogin(Stand stand, string dataFolder = null)
-    {
-        var c = new Client(dataFolder);
-        c.WaitFor("login-check");
-        c.Click(Login + "login-check");
-        c.Click(Login + "login-btn");
-        c.WaitFor("mainRoomAmount \"20\"", path: "MainRoomView");
-        return c;
-    }
-
     [Fact]
     public void WeixinLoginShowsTheLobbyAndStoresTheToken()
     {
         using (var stand = new Stand(guestMode: false))
         {
-            Client c = WeixinLogin(stand);
+            Client c = Client.Weixin();
             User u = Assert.Single(stand.Server.Users.Values);
             string lobby = c.Show("MainRoomView");
             Assert.Contains("mainRoomUserName \"微信玩家\"", lobby);
@@ -75,15 +64,15 @@ public class LoginTests
     {
         using (var stand = new Stand(guestMode: false))
         {
-            Client first = WeixinLogin(stand);
+            Client first = Client.Weixin();
             User u = Assert.Single(stand.Server.Users.Values);
-            Client again = WeixinLogin(stand, first.DataFolder);
+            Client again = Client.Weixin(first.DataFolder);
             Assert.Single(stand.Server.Users.Values);
             Assert.True(stand.Received((int)PackageLoginType.kTokenLogin));
             Assert.Contains("\"ID: " + u.Id + "\"", again.Show("MainRoomView"));
 
             u.Token = "revoked";
-            Client third = WeixinLogin(stand, first.DataFolder);
+            Client third = Client.Weixin(first.DataFolder);
             Assert.Equal(2, stand.Server.Users.Count);
             Assert.Equal(2, stand.Server.Received.FindAll(r => r.Value == (int)PackageLoginType.kWeixinLogin).Count);
         }

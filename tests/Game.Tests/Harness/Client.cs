@@ -44,6 +44,29 @@ public sealed class Client
 
     public string Log { get { return m_Log.ToString(); } }
 
+    /// <summary>A WeChat login from the start (terms toggle on, login button), up to the lobby.</summary>
+    public static Client Weixin(string dataFolder = null)
+    {
+        var c = new Client(dataFolder);
+        c.WaitFor("login-check");
+        c.Click("LoginView(Clone)/buttons/login-check");
+        c.Click("LoginView(Clone)/buttons/login-btn");
+        c.WaitFor("mainRoomAmount", path: "MainRoomView");
+        c.Wait(0.5);
+        return c;
+    }
+
+    /// <summary>A guest login from the start (the server must offer guest mode), up to the lobby.</summary>
+    public static Client Guest()
+    {
+        var c = new Client();
+        c.WaitFor("guest-btn");
+        c.Click("LoginView(Clone)/buttons/guest-btn");
+        c.WaitFor("mainRoomUserName", path: "MainRoomView");
+        c.Wait(0.5);
+        return c;
+    }
+
     public string Do(string line) { return (string)m_Execute.Invoke(null, new object[] { line }); }
     public string Show(string path = "") { return Do("show " + path); }
     public void Click(string path) { Assert.Equal(string.Empty, Do("click " + path)); }
