@@ -8,6 +8,8 @@ namespace GameServer
     {
         /// <summary>The lowest client version let in; older ones get the update notice.</summary>
         public int MinVersion = GlobalVariable.Version;
+        /// <summary>The newest client version; an older one still let in gets the update notice.</summary>
+        public int LatestVersion = GlobalVariable.Version;
         public string UpdateUrl = "http://127.0.0.1/update/";
         public readonly List<string> Notes = new List<string> { "欢迎来到欢乐麻将", "文明游戏，禁止赌博", "祝您在欢乐麻将玩的愉快!!!" };
 
@@ -58,7 +60,18 @@ namespace GameServer
         /// <summary>An old client gets the update notice with its URL; true when let in.</summary>
         private bool VersionOk(Link link, int version)
         {
-            if (version >= MinVersion) return true;
+            if (version >= MinVersion)
+            {
+                if (version < LatestVersion)
+                {
+                    Serialize notice = Packet(ClientLoginType.kRUpdateInfo);
+                    notice.setInt((int)GameLoginCode.k8003);
+                    notice.setString("有新版本可以更新");
+                    notice.setString(UpdateUrl);
+                    link.Send(notice);
+                }
+                return true;
+            }
             Serialize s = Packet(ClientLoginType.kRGatewayError);
             s.setInt((int)GameLoginCode.k8003);
             s.setString("发现新版本，请更新后再进入游戏");

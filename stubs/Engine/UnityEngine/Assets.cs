@@ -208,15 +208,16 @@ namespace UnityEngine
 
     public delegate void AndroidJavaRunnable();
 
-    /// <summary>No Java VM here: the Android bridge finds no class.</summary>
+    /// <summary>No Java VM here: the Android bridge's objects exist and their calls do nothing.</summary>
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className); }
+        public AndroidJavaObject(string className, params object[] args) { }
         protected AndroidJavaObject() { }
+        private static T Blank<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject() : default(T); }
         public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) { return default(T); }
-        public T GetStatic<T>(string fieldName) { return default(T); }
-        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+        public T Call<T>(string methodName, params object[] args) { return Blank<T>(); }
+        public T GetStatic<T>(string fieldName) { return Blank<T>(); }
+        public T CallStatic<T>(string methodName, params object[] args) { return Blank<T>(); }
         public void CallStatic(string methodName, params object[] args) { }
         public void Dispose() { }
     }
@@ -224,5 +225,4 @@ namespace UnityEngine
     {
         public AndroidJavaClass(string className) : base(className) { }
     }
-    public class AndroidJavaException : Exception { public AndroidJavaException(string m) : base(m) { } }
 }
