@@ -63,7 +63,7 @@ public static partial class Scene
         global.JoinRoomView = View("JoinRoomView", typeof(JoinRoom));
         global.UserInfoMenuView = View("UserInfoMenuView", typeof(UserInfoView));
         global.JiesanRoom = View("JiesanRoom");
-        global.ChatView = View("ChatView");
+        global.ChatView = View("ChatView", typeof(ChatView));
         global.ErrorView = View("ErrorView");
         global.NoticeView = View("NoticeView", typeof(NoticeView));
         global.LoadingView = View("LoadingView", typeof(LoadingTrun), typeof(AutoHide));
