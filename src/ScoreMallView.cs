@@ -50,6 +50,8 @@ public class ScoreMallView : BaseObj {
     /// Each "Ray" button is hidden while its tab is selected, and the other is shown.
     /// </summary>
     void changeViewOfExchange(){
+        // The history is fetched from the server every time the record view is opened.
+        Global.pGlobal.getNetOpt().GetItemList(OperateChildEnum.kGetShopRecordList);
         
         m_pExchangeRay.SetActive(false);
         m_pRecordRay.SetActive(true);
@@ -59,13 +61,8 @@ public class ScoreMallView : BaseObj {
     }
 
     
-    /// <summary>
-    /// The history is fetched from the server every time this tab is opened.
-    /// </summary>
     void changeViewOfRecord()
     {
-        Global.pGlobal.getNetOpt().GetItemList(OperateChildEnum.kGetShopRecordList);
-
         m_pRecordRay.SetActive(false);
         m_pExchangeRay.SetActive(true);
 
