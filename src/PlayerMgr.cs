@@ -895,7 +895,7 @@ public class PlayerMgr : IGameMgr, INetCmd {
 		m_pIWeixinData.RemoveData(iPlayer);
 		m_pWaitView.SetPlayerShow(iPlayer, false);
 		m_pWaitView.ClearPlayerData(iPlayer);
-		if (GlobalVariable.m_iPlayer == iPlayer) {
+		if (PlayerDirection.ConverPlayer(GlobalVariable.m_iPlayer) == iPlayer) {
 			Global.pMainRoomView.SetActive(true);
 			CloseWaitView();
 		}

@@ -28,6 +28,8 @@ public static partial class Scene
     static partial void ListPrefabs();
     static partial void RoomPrefabs();
     static partial void TablePrefabs();
+    // The desk's own content (a scene view): what the table's code reaches by index or input.
+    static partial void TableScene(GameObject desk);
 
     private static GameObject View(string name, params Type[] scripts)
     {
@@ -68,6 +70,7 @@ public static partial class Scene
         global.NoticeView = View("NoticeView", typeof(NoticeView));
         global.LoadingView = View("LoadingView", typeof(LoadingTrun), typeof(AutoHide));
         global.ToastNoticeView = View("ToastNoticeView", typeof(ToastNoticeView));
+        TableScene(global.DeskTopView);
         camera.SetActive(true);
         return global;
     }

@@ -47,6 +47,8 @@ namespace GameServer
             lock (Lock)
             {
                 if (line == "guest on" || line == "guest off") GuestMode = line == "guest on";
+                string[] w = line.Split(' ');
+                if (w[0] == "botroom") System.Console.WriteLine("room " + BotRoom(w.Length > 1 ? int.Parse(w[1]) : 0, w.Length > 2 ? int.Parse(w[2]) : 0).Number);
             }
         }
 

@@ -125,15 +125,3 @@ namespace GameServer
         }
     }
 }
-
-namespace GameServer
-{
-    public sealed partial class Server
-    {
-        /// <summary>The room the user sits in, 0 for none (the rooms part fills this in).</summary>
-        private int RoomOf(User u) { return 0; }
-
-        /// <summary>A user's gateway link came back (the rooms part restores the table).</summary>
-        private void Rejoined(Link link, User u) { }
-    }
-}

@@ -152,7 +152,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable
+    public class Slider : Selectable, IDragHandler
     {
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
@@ -176,6 +176,14 @@ namespace UnityEngine.UI
         {
             get { return maxValue == minValue ? 0 : (m_Value - minValue) / (maxValue - minValue); }
             set { this.value = minValue + value * (maxValue - minValue); }
+        }
+        /// <summary>Dragging sets the value from where the pointer is across the slider's rect, left to right.</summary>
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (!isActiveAndEnabled || !IsInteractable()) return;
+            var r = (RectTransform)transform;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(r, eventData.position, eventData.pressEventCamera, out Vector2 local);
+            if (r.rect.width > 0) normalizedValue = Mathf.Clamp01((local.x - r.rect.x) / r.rect.width);
         }
     }
 

@@ -16,7 +16,9 @@ namespace UnityEngine
         private static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path) { return Load(path, typeof(GameObject)); }
+        // Untyped, Unity gives the main asset at the path; the code loads only its images this way,
+        // whose main asset is the Texture2D.
+        public static Object Load(string path) { return Load(path, typeof(Texture2D)); }
         public static Object Load(string path, Type type)
         {
             string key = type.Name + ":" + path;
@@ -187,7 +189,8 @@ namespace UnityEngine
         public bool ignoreParentGroups;
     }
 
-    /// <summary>The camera maps world units one to one onto screen pixels.</summary>
+    /// <summary>An orthographic camera: orthographicSize world units are half the screen's height,
+    /// its position is the screen's centre.</summary>
     public class Camera : Behaviour
     {
         public static Camera main
@@ -201,8 +204,17 @@ namespace UnityEngine
         public RenderTexture targetTexture { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public int cullingMask { get; set; } = -1;
-        public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
-        public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
+        private float PixelsPerUnit { get { return Screen.height / (2f * orthographicSize); } }
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return new Vector3((p.x - c.x) * PixelsPerUnit + Screen.width / 2f, (p.y - c.y) * PixelsPerUnit + Screen.height / 2f, p.z - c.z);
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return new Vector3((p.x - Screen.width / 2f) / PixelsPerUnit + c.x, (p.y - Screen.height / 2f) / PixelsPerUnit + c.y, p.z + c.z);
+        }
         public void Render() { }
     }
 
