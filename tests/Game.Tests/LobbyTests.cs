@@ -116,6 +116,7 @@ public class LobbyTests
         using (var stand = new Stand(guestMode: false))
         {
             Room room;
+            stand.Server.BotsPerRoom = 1;
             lock (stand.Server.Lock) room = stand.Server.BotRoom();
             Client c = Client.Weixin();
             c.Click("MainRoomView/mainRoomConfig");
