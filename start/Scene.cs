@@ -21,6 +21,9 @@ public static partial class Scene
         ListPrefabs();
         RoomPrefabs();
         TablePrefabs();
+        RoundPrefabs();
+        ChatPrefabs();
+        PlaybackPrefabs();
     }
 
     // Each part of the game registers its own prefabs in a file of its own.
@@ -28,6 +31,9 @@ public static partial class Scene
     static partial void ListPrefabs();
     static partial void RoomPrefabs();
     static partial void TablePrefabs();
+    static partial void RoundPrefabs();
+    static partial void ChatPrefabs();
+    static partial void PlaybackPrefabs();
     // The desk's own content (a scene view): what the table's code reaches by index or input.
     static partial void TableScene(GameObject desk);
 

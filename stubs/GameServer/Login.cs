@@ -27,6 +27,10 @@ namespace GameServer
             ListHandlers();
             RoomHandlers();
             TableHandlers();
+            RoundHandlers();
+            ChatHandlers();
+            ReconnectHandlers();
+            PlaybackHandlers();
         }
 
         // Each part of the server registers its own handlers in a file of its own.
@@ -34,6 +38,10 @@ namespace GameServer
         partial void ListHandlers();
         partial void RoomHandlers();
         partial void TableHandlers();
+        partial void RoundHandlers();
+        partial void ChatHandlers();
+        partial void ReconnectHandlers();
+        partial void PlaybackHandlers();
 
         private void Dispatch(Link link, int command, UnSerialize ar)
         {
