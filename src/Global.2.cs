@@ -142,7 +142,7 @@ public partial class Global : MonoBehaviour, IGlobal
 
     void FixedUpdate()
     {
-        propcd += Time.fixedDeltaTime;
+        if(!iscanprop) propcd += Time.fixedDeltaTime;
         if(!iscanprop && propcd >= 10)
         {
             iscanprop = true;

@@ -42,6 +42,7 @@ public class YayaSound : YayaFunc
     long btnTime = 0;
     bool m_disableBtn = false;
     bool m_isBtn = false;
+    float m_fBgVolume = 1f;
     void Start()
     {
         showVoiceVolume(0);
@@ -92,8 +93,8 @@ public class YayaSound : YayaFunc
         startTime = System.DateTime.Now.Ticks;
         isRecord = true;
 
-        // Background music is muted while recording and restored to the menu slider value on
-        // release.
+        // Background music is muted while recording and restored to its volume on release.
+        m_fBgVolume = Global.pSoundManager.GlobalBgVolume;
         Global.pSoundManager.GlobalBgVolume = 0;
         m_isBtn = true;
     }
@@ -117,7 +118,7 @@ public class YayaSound : YayaFunc
 
         // The release starts the button lock, timed from btnTime, which was set at press.
         m_disableBtn = true;
-        Global.pSoundManager.GlobalBgVolume = SetMenuView.pSlider.value;
+        Global.pSoundManager.GlobalBgVolume = m_fBgVolume;
         m_isBtn = false;
     }
 

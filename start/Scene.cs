@@ -36,6 +36,10 @@ public static partial class Scene
     static partial void PlaybackPrefabs();
     // The desk's own content (a scene view): what the table's code reaches by index or input.
     static partial void TableScene(GameObject desk);
+    // The player card's and the desk's content the chat and prop code reaches by index or presses.
+    static partial void ChatScene(GameObject card, GameObject desk);
+    // The desk's content the round's end reaches by index (the hands shown).
+    static partial void RoundScene(GameObject desk);
 
     private static GameObject View(string name, params Type[] scripts)
     {
@@ -77,6 +81,8 @@ public static partial class Scene
         global.LoadingView = View("LoadingView", typeof(LoadingTrun), typeof(AutoHide));
         global.ToastNoticeView = View("ToastNoticeView", typeof(ToastNoticeView));
         TableScene(global.DeskTopView);
+        ChatScene(global.UserInfoMenuView, global.DeskTopView);
+        RoundScene(global.DeskTopView);
         camera.SetActive(true);
         return global;
     }

@@ -1,5 +1,6 @@
 // The host's screen and input, for a person and for tests: `show [path]` prints the active
-// objects, `click PATH`, `type PATH TEXT`, `drag PATH X Y`, `wait SECONDS`, `quit`.
+// objects, `click PATH`, `press PATH` and `release PATH` (a click held between them), `type PATH TEXT`,
+// `drag PATH X Y`, `wait SECONDS`, `quit`.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -28,6 +29,8 @@ namespace EngineHost
                 {
                     case "show": return Show(rest);
                     case "click": return Click(rest);
+                    case "press": return Press(rest);
+                    case "release": return Release(rest);
                     case "type": return Type(rest);
                     case "drag": return Drag(rest);
                     case "wait":
@@ -107,6 +110,26 @@ namespace EngineHost
             if (!Enabled()) return "input is off\n";
             var data = Pointer(go, go.transform.position);
             Raise<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+            Raise<IPointerUpHandler>(go, h => h.OnPointerUp(data));
+            Raise<IPointerClickHandler>(go, h => h.OnPointerClick(data));
+            return string.Empty;
+        }
+
+        /// <summary>The pointer goes down on what is at PATH and stays down until release.</summary>
+        public static string Press(string path)
+        {
+            GameObject go = Resolve(path);
+            if (!Enabled()) return "input is off\n";
+            var data = Pointer(go, go.transform.position);
+            Raise<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+            return string.Empty;
+        }
+
+        /// <summary>The pointer comes up over what is at PATH: up, then click.</summary>
+        public static string Release(string path)
+        {
+            GameObject go = Resolve(path);
+            var data = Pointer(go, go.transform.position);
             Raise<IPointerUpHandler>(go, h => h.OnPointerUp(data));
             Raise<IPointerClickHandler>(go, h => h.OnPointerClick(data));
             return string.Empty;
