@@ -1006,7 +1006,7 @@ public class PlayerMgr : IGameMgr, INetCmd {
 						}   
 					}
 					break;
-				case OptTypeSpecialCardDefine.EPlayerOpt_DarkBar:
+				case OptTypeSpecialCardDefine.EPlayerOpt_SmallBar:
 					if (iOptCount % 4 == 0) {
 						int iSu1 = -1;
 						for (int iSuIndex = 1; iSuIndex <= iOptCount; iSuIndex += 4) {
@@ -1019,7 +1019,7 @@ public class PlayerMgr : IGameMgr, INetCmd {
 						}   
 					}
 					break;
-				case OptTypeSpecialCardDefine.EPlayerOpt_SmallBar:
+				case OptTypeSpecialCardDefine.EPlayerOpt_DarkBar:
 					if (iOptCount % 4 == 0) {
 						int iSu1 = -1;
 						for (int iSuIndex = 1; iSuIndex <= iOptCount; iSuIndex += 4) {

@@ -56,6 +56,7 @@ namespace GameServer
             {
                 if (line == "guest on" || line == "guest off") GuestMode = line == "guest on";
                 string[] w = line.Split(' ');
+                if (w[0] == "drop" && w.Length > 1) System.Console.WriteLine(Drop(int.Parse(w[1]), w.Length > 2 && w[2] == "silent") ? "dropped" : "no link");
                 if (w[0] == "botroom") System.Console.WriteLine("room " + BotRoom(w.Length > 1 ? int.Parse(w[1]) : 0, w.Length > 2 ? int.Parse(w[2]) : 0).Number);
             }
         }

@@ -174,7 +174,7 @@ namespace GameServer
         /// <summary>A user's gateway link came back.</summary>
         private void Rejoined(Link link, User u)
         {
-            // Left to the reconnect part: restore the table (kRReJoinRoom) when the user sits in a started room.
+            RestoreTable(link, u);
         }
 
         public Room RoomWith(User u)
