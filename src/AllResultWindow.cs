@@ -106,7 +106,7 @@ public class AllResultWindow : MonoBehaviour {
 					player[0].name.text = pWeixinPlayerData.sName;
                 }
                  // Score shows with the 分 suffix, e.g. 12 becomes "12分".
-                 player[0].score.text= data.scores[iOffsetIndex].ToString() + "分";
+                 player[0].score.text= data.scores[i].ToString() + "分";
             }
             else
             {
@@ -118,7 +118,7 @@ public class AllResultWindow : MonoBehaviour {
                 {
 					player[CurPlayer].name.text = pWeixinPlayerData.sName;
                 }
-                 player[CurPlayer].score.text= data.scores[iOffsetIndex].ToString() + "分";
+                 player[CurPlayer].score.text= data.scores[i].ToString() + "分";
                  CurPlayer++;
             }
         }

@@ -126,7 +126,7 @@ public class PageShareWindow : MonoBehaviour {
 		GameObject go = GameObject.FindWithTag ("MainCamera");
 		ShareTools st = go.GetComponent<ShareTools>();
 		IWeixinData wx = st.getWx ();
-		WeixinData wd = wx.GetData(GlobalVariable.m_iPlayer);
+		WeixinData wd = wx.GetData(PlayerDirection.ConverPlayer(GlobalVariable.m_iPlayer));
 		if (wd != null) 
 		{
 			if (wd.icon != null)

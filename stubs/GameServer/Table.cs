@@ -615,6 +615,7 @@ namespace GameServer
             h.RobFrom = -1;
             if (h.Timer != null) h.Timer.Dispose();
             HandEnded(h.Room, winner, discarder, tile);
+            HandRecorded(h);
         }
     }
 }
