@@ -167,19 +167,5 @@ namespace GameServer
             s.setBytes(b.package());
             link.Send(s);
         }
-
-        /// <summary>The room's info as kRReStartGame carries it: type, rules, chosen options.</summary>
-        private static Serialize RoomInfo(Room room)
-        {
-            var info = new Serialize();
-            info.setInt(room.Type);
-            List<string> rules = room.Rules();
-            info.setInt(rules.Count);
-            foreach (string r in rules) info.setString(r);
-            List<string> chosen = room.ChosenOptions();
-            info.setInt(chosen.Count);
-            foreach (string o in chosen) info.setString(o);
-            return info;
-        }
     }
 }

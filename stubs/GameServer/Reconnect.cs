@@ -32,44 +32,7 @@ namespace GameServer
             int seat = room.SeatOf(u);
 
             // The room as joining it shows it (the client may have come back from the login view).
-            var info = new Serialize();
-            info.setInt(room.Type);
-            List<string> rules = room.Rules();
-            info.setInt(rules.Count);
-            foreach (string r in rules) info.setString(r);
-            List<string> chosen = room.ChosenOptions();
-            info.setInt(chosen.Count);
-            foreach (string o in chosen) info.setString(o);
-            Serialize restart = Packet(ClientType.kRReStartGame);
-            restart.setBytes(info.package());
-            link.Send(restart);
-            Serialize joined = Packet(ClientType.kRJoinRoom);
-            joined.setInt(seat);
-            joined.setInt(u.Rand);
-            joined.setInt(room.Number);
-            joined.setBool(true);
-            joined.setInt(4);
-            for (int i = 0; i < 4; i++)
-            {
-                Seat t = room.Seats[i];
-                joined.setInt(i);
-                joined.setInt(t.Id);
-                joined.setString(Base64(t.Name));
-                joined.setInt(t.Sex);
-                joined.setString(string.Empty);
-                joined.setString("127.0.0.1");
-            }
-            link.Send(joined);
-            Broadcast(room, StatusPacket(room));
-            Serialize banker = Packet(ClientType.kRBankerInfo);
-            banker.setInt(room.Banker);
-            banker.setInt(room.CurCount);
-            banker.setInt(room.MaxCount);
-            banker.setInt(room.BaseScore);
-            link.Send(banker);
-            Serialize scores = Packet(ClientType.kRPlayerIntegral);
-            foreach (Seat t in room.Seats) scores.setInt(t.Score);
-            link.Send(scores);
+            SendRoom(link, room, u, seat, true);
             // The wild tiles, as sent before the deal.
             for (int i = 0; i < h.RecordFirst; i++) link.Send(h.Record[i]);
 

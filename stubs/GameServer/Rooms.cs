@@ -313,23 +313,35 @@ namespace GameServer
                 room.Seats[seat].User = u;
             }
 
-            var info = new Serialize();
-            info.setInt(room.Type);
-            List<string> rules = room.Rules();
-            info.setInt(rules.Count);
-            foreach (string r in rules) info.setString(r);
-            List<string> chosen = room.ChosenOptions();
-            info.setInt(chosen.Count);
-            foreach (string o in chosen) info.setString(o);
+            SendRoom(link, room, u, seat, false);
+
+            if (room.FreeSeat() >= 0 && room.Bots() < BotsPerRoom && room.BotTimer == null)
+            {
+                room.BotTimer = new Timer(_ =>
+                {
+                    lock (Lock)
+                    {
+                        try { SeatBot(room); }
+                        catch (Exception e) { Console.Error.WriteLine("server: bot in room " + room.Number + ": " + e); }
+                    }
+                }, null, Math.Max(1, BotDelayMs), Math.Max(1, BotDelayMs));
+            }
+        }
+
+        /// <summary>The room as joining it shows it: its rules (kRReStartGame), the seats taken
+        /// (kRJoinRoom; a rejoin sets its flag), the newcomer to the others, the ready status, the
+        /// banker and rounds, the scores.</summary>
+        private void SendRoom(Link link, Room room, User u, int seat, bool rejoin)
+        {
             Serialize restart = Packet(ClientType.kRReStartGame);
-            restart.setBytes(info.package());
+            restart.setBytes(RoomInfo(room).package());
             link.Send(restart);
 
             Serialize s = Packet(ClientType.kRJoinRoom);
             s.setInt(seat);
             s.setInt(u.Rand);
             s.setInt(room.Number);
-            s.setBool(false);
+            s.setBool(rejoin);
             var taken = new List<int>();
             for (int i = 0; i < 4; i++) if (room.Seats[i].Taken) taken.Add(i);
             s.setInt(taken.Count);
@@ -344,9 +356,12 @@ namespace GameServer
                 s.setString("127.0.0.1");
             }
             link.Send(s);
-            // The others see the newcomer take the seat.
-            Serialize joined = JoinedPacket(room, seat);
-            for (int i = 0; i < 4; i++) if (i != seat) Send(room, i, joined);
+            if (!rejoin)
+            {
+                // The others see the newcomer take the seat.
+                Serialize joined = JoinedPacket(room, seat);
+                for (int i = 0; i < 4; i++) if (i != seat) Send(room, i, joined);
+            }
             Broadcast(room, StatusPacket(room));
 
             Serialize banker = Packet(ClientType.kRBankerInfo);
@@ -358,18 +373,20 @@ namespace GameServer
             Serialize scores = Packet(ClientType.kRPlayerIntegral);
             foreach (Seat t in room.Seats) scores.setInt(t.Score);
             link.Send(scores);
+        }
 
-            if (room.FreeSeat() >= 0 && room.Bots() < BotsPerRoom && room.BotTimer == null)
-            {
-                room.BotTimer = new Timer(_ =>
-                {
-                    lock (Lock)
-                    {
-                        try { SeatBot(room); }
-                        catch (Exception e) { Console.Error.WriteLine("server: bot in room " + room.Number + ": " + e); }
-                    }
-                }, null, Math.Max(1, BotDelayMs), Math.Max(1, BotDelayMs));
-            }
+        /// <summary>The room's info as kRReStartGame carries it: type, rules, chosen options.</summary>
+        private static Serialize RoomInfo(Room room)
+        {
+            var info = new Serialize();
+            info.setInt(room.Type);
+            List<string> rules = room.Rules();
+            info.setInt(rules.Count);
+            foreach (string r in rules) info.setString(r);
+            List<string> chosen = room.ChosenOptions();
+            info.setInt(chosen.Count);
+            foreach (string o in chosen) info.setString(o);
+            return info;
         }
 
         /// <summary>One bot takes the next free seat (ready at once); the timer stops when the room is full or gone.</summary>
