@@ -5,24 +5,12 @@ using Xunit;
 
 public class ChatTests
 {
-    /// <summary>The lobby's owner creates the default room; the bots fill seats 1 to 3 (shown as
-    /// Player3, Player2, Player1) and the hand is dealt.</summary>
-    private static Client Seated()
-    {
-        Client c = Client.Weixin();
-        c.Click("MainRoomView/mainRoomCreateRoom");
-        c.WaitFor("CreateRoomView0", path: "CR(Clone)");
-        c.Click("CR(Clone)/CeatRoomBtnCreat");
-        c.WaitFor("Clock \"", 15, "DeskTopView");
-        return c;
-    }
-
     [Fact]
     public void PhraseAndTextShowAsBubblesOnTheSpeakersSeats()
     {
         using (var stand = new Stand(guestMode: false))
         {
-            Client c = Seated();
+            Client c = Client.Seated();
             c.Click("DeskTopView/tip/chat");
             c.WaitFor("phrase7", path: "ChatView");
             c.Click("ChatView/phrase7");
@@ -50,7 +38,7 @@ public class ChatTests
     {
         using (var stand = new Stand(guestMode: false))
         {
-            Client c = Seated();
+            Client c = Client.Seated();
             c.Do("press DeskTopView/YataSoundLayerV");
             c.Wait(1.5);
             Assert.Contains("yayaTime \"1秒\"", c.Show("DeskTopView/YataSoundLayerV"));
@@ -70,7 +58,7 @@ public class ChatTests
     {
         using (var stand = new Stand(guestMode: false))
         {
-            Client c = Seated();
+            Client c = Client.Seated();
             Seat bot = stand.Server.Rooms.Values.Single().Seats[1];
             // The player's own card offers no prop.
             c.Click("Player0/icon_1");

@@ -137,9 +137,7 @@ public class LobbyTests
             c.Wait(0.1);
             Assert.DoesNotContain("ChangeDeskBgView(Clone)", c.Show());
 
-            c.Click("MainRoomView/mainRoomJoin");
-            c.WaitFor("Close", path: "JoinRoomView");
-            foreach (char d in room.Number.ToString()) c.Click("JoinRoomView/" + d);
+            c.JoinRoom(room.Number);
             Assert.Contains("deskBg <bg2>", c.WaitFor("exitRoom", path: "WaitView(Clone)"));
             Assert.Equal(0, c.Errors);
         }

@@ -27,9 +27,7 @@ public class PlaybackTests
                 room.CurCount = room.MaxCount - 1;
             }
             Client c = Client.Weixin();
-            c.Click("MainRoomView/mainRoomJoin");
-            c.WaitFor("Close", path: "JoinRoomView");
-            foreach (char k in room.Number.ToString()) c.Click("JoinRoomView/" + k);
+            c.JoinRoom(room.Number);
             c.WaitFor("Clock \"", 20, "DeskTopView");
             c.WaitFor("optGang", 10, "CardDeal");
             c.Click("CardDeal/optGang");

@@ -10,12 +10,7 @@ public class ReconnectTests
     {
         var rest = Enumerable.Range(0, 136).Except(hand).Except(draws);
         stand.Server.WallOrder = hand.Concat(rest.Take(39)).Concat(draws).ToList();
-        Client c = Client.Weixin();
-        c.Click("MainRoomView/mainRoomCreateRoom");
-        c.WaitFor("CreateRoomView0", path: "CR(Clone)");
-        c.Click("CR(Clone)/CeatRoomBtnCreat");
-        c.WaitFor("Clock \"", 15, "DeskTopView");
-        return c;
+        return Client.Seated();
     }
 
     private static void MyTurn(Client c)

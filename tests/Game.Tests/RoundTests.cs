@@ -32,9 +32,7 @@ public class RoundTests
             if (last) room.CurCount = room.MaxCount - 1;
         }
         Client c = Client.Weixin();
-        c.Click("MainRoomView/mainRoomJoin");
-        c.WaitFor("Close", path: "JoinRoomView");
-        foreach (char k in room.Number.ToString()) c.Click("JoinRoomView/" + k);
+        c.JoinRoom(room.Number);
         for (bool dealt = false; draw && !dealt; c.Wait(0.05))
             lock (stand.Server.Lock)
                 if (dealt = stand.Server.Hands.TryGetValue(room, out Hand h)) h.Wall.Clear();

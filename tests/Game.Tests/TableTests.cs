@@ -13,29 +13,12 @@ public class TableTests
         return hands.SelectMany(h => h).Concat(rest.Take(52 - 13 * hands.Length)).Concat(draws).ToList();
     }
 
-    private static void Join(Client c, int room)
-    {
-        c.Click("MainRoomView/mainRoomJoin");
-        c.WaitFor("Close", path: "JoinRoomView");
-        foreach (char k in room.ToString()) c.Click("JoinRoomView/" + k);
-    }
-
-    private static void CreateRoom(Client c)
-    {
-        c.Click("MainRoomView/mainRoomCreateRoom");
-        c.WaitFor("CreateRoomView0", path: "CR(Clone)");
-        c.Click("CR(Clone)/CeatRoomBtnCreat");
-    }
-
     /// <summary>The lobby's owner creates the default room (南昌麻将 原上漂); the bots fill it and the hand is dealt.</summary>
     private static Client Seated(Stand stand, int[] player, params int[] draws)
     {
         stand.Server.WallOrder = Wall(new[] { player }, draws);
-        Client c = Client.Weixin();
-        CreateRoom(c);
         // The start animation ends with the turn clock.
-        c.WaitFor("Clock \"", 15, "DeskTopView");
-        return c;
+        return Client.Seated();
     }
 
     /// <summary>Waits for the player's turn: the client lets its tiles be moved.</summary>
@@ -179,9 +162,9 @@ public class TableTests
             stand.Server.BotDelayMs = 1500;
             Client b = Client.Weixin();
             Client a = Client.Weixin();
-            CreateRoom(a);
+            a.CreateRoom();
             a.WaitFor("房间号", path: "WaitView(Clone)");
-            Join(b, stand.Server.Rooms.Keys.Single());
+            b.JoinRoom(stand.Server.Rooms.Keys.Single());
             b.WaitFor("房间号", path: "WaitView(Clone)");
             a.WaitFor("Clock \"", 15, "DeskTopView");
             b.WaitFor("Clock \"", 15, "DeskTopView");
@@ -234,7 +217,7 @@ public class TableTests
                 Room room;
                 lock (stand.Server.Lock) room = stand.Server.BotRoom(v.Game, v.Play);
                 Client c = Client.Weixin();
-                Join(c, room.Number);
+                c.JoinRoom(room.Number);
                 c.WaitFor("Clock \"", 15, "DeskTopView");
                 Assert.Contains(v.Shown, c.Show(v.Path));
                 string cards = c.Show("Player0/cards");

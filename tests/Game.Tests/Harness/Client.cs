@@ -56,6 +56,31 @@ public sealed class Client
         return c;
     }
 
+    /// <summary>From the lobby, joins the room by its number on the keypad.</summary>
+    public void JoinRoom(int room)
+    {
+        Click("MainRoomView/mainRoomJoin");
+        WaitFor("Close", path: "JoinRoomView");
+        foreach (char k in room.ToString()) Click("JoinRoomView/" + k);
+    }
+
+    /// <summary>From the lobby, creates the default room of the list (the bots fill it).</summary>
+    public void CreateRoom()
+    {
+        Click("MainRoomView/mainRoomCreateRoom");
+        WaitFor("CreateRoomView0", path: "CR(Clone)");
+        Click("CR(Clone)/CeatRoomBtnCreat");
+    }
+
+    /// <summary>A WeChat login, then the default room created and its first hand dealt (the turn clock runs).</summary>
+    public static Client Seated()
+    {
+        Client c = Weixin();
+        c.CreateRoom();
+        c.WaitFor("Clock \"", 15, "DeskTopView");
+        return c;
+    }
+
     /// <summary>A guest login from the start (the server must offer guest mode), up to the lobby.</summary>
     public static Client Guest()
     {
