@@ -29,7 +29,6 @@ namespace GameServer
             TableHandlers();
             RoundHandlers();
             ChatHandlers();
-            ReconnectHandlers();
             PlaybackHandlers();
         }
 
@@ -40,7 +39,6 @@ namespace GameServer
         partial void TableHandlers();
         partial void RoundHandlers();
         partial void ChatHandlers();
-        partial void ReconnectHandlers();
         partial void PlaybackHandlers();
 
         private void Dispatch(Link link, int command, UnSerialize ar)

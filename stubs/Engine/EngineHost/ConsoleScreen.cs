@@ -81,13 +81,6 @@ namespace EngineHost
                 if (!t.m_Destroyed && t.gameObject.m_ActiveSelf) Print(t.gameObject, depth + 1, sb);
         }
 
-        private static T Nearest<T>(GameObject go) where T : class
-        {
-            for (Transform t = go.transform; t != null; t = t.parent)
-                if (t.gameObject.GetComponents<T>().Length > 0) return t.gameObject.GetComponents<T>()[0];
-            return null;
-        }
-
         private static PointerEventData Pointer(GameObject go, Vector2 at)
         {
             return new PointerEventData(EventSystem.current) { position = at, pressPosition = at, pointerPress = go };

@@ -161,12 +161,6 @@ namespace EngineHost
             {
                 if (mb.m_Destroyed) continue;
                 foreach (Coroutine co in mb.m_Coroutines.ToArray()) co.Step();
-                foreach (var inv in mb.m_Invokes.ToArray())
-                {
-                    if (inv.Value > Time.time) continue;
-                    mb.m_Invokes.Remove(inv);
-                    Messages.Send(mb, inv.Key, null);
-                }
             }
             Tweens.Step();
             foreach (MonoBehaviour mb in all) if (mb.m_Started && mb.isActiveAndEnabled) Messages.Send(mb, "LateUpdate", null);
@@ -242,12 +236,6 @@ namespace EngineHost
             if (m == null) return false;
             Loop.Guard(() => Invoke(c, m, arg));
             return true;
-        }
-
-        internal static object Call(Component c, string name, object arg)
-        {
-            MethodInfo m = Find(c.GetType(), name, arg);
-            return m == null ? null : Invoke(c, m, arg);
         }
 
         private static object Invoke(Component c, MethodInfo m, object arg)

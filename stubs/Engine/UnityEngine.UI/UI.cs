@@ -15,7 +15,6 @@ namespace UnityEngine.UI
         public Material material { get; set; }
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
         public virtual void SetNativeSize() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
     }
     public class MaskableGraphic : Graphic { }
     public class Material : Object { }
@@ -52,11 +51,6 @@ namespace UnityEngine.UI
         public FillMethod fillMethod { get; set; }
         public float fillAmount { get; set; } = 1f;
         public bool preserveAspect { get; set; }
-    }
-
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture { get; set; }
     }
 
     public class Selectable : UIBehaviour
@@ -141,15 +135,6 @@ namespace UnityEngine.UI
         }
         public void RegisterToggle(Toggle t) { }
         public void UnregisterToggle(Toggle t) { }
-        public IEnumerable<Toggle> ActiveToggles() { return Members().Where(t => t.isOn); }
-        public bool AnyTogglesOn() { return ActiveToggles().Any(); }
-        public void SetAllTogglesOff()
-        {
-            bool old = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (Toggle t in Members().ToArray()) t.isOn = false;
-            allowSwitchOff = old;
-        }
     }
 
     public class Slider : Selectable, IDragHandler
@@ -213,9 +198,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public bool isFocused { get; private set; }
-        public void ActivateInputField() { isFocused = true; }
-        public void DeactivateInputField() { isFocused = false; }
     }
 
     public class ScrollRect : UIBehaviour
@@ -242,7 +224,6 @@ namespace UnityEngine.UI
             get { return m_Normalized.y; }
             set { normalizedPosition = new Vector2(m_Normalized.x, value); }
         }
-        public void StopMovement() { velocity = Vector2.zero; }
     }
 
     public class CanvasScaler : UIBehaviour
@@ -261,10 +242,4 @@ namespace UnityEngine.UI
         public bool ignoreLayout;
     }
 
-    public class LayoutGroup : UIBehaviour { }
-    public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize; public Vector2 spacing; }
-    public class HorizontalLayoutGroup : LayoutGroup { public float spacing; }
-    public class VerticalLayoutGroup : LayoutGroup { public float spacing; }
-    public class ContentSizeFitter : UIBehaviour { }
-    public class Mask : UIBehaviour { }
 }

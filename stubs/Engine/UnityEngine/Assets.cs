@@ -155,8 +155,6 @@ namespace UnityEngine
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
     public class Animator : Behaviour
@@ -165,10 +163,6 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public void SetInteger(string name, int value) { m_Values[name] = value; }
         public void SetFloat(string name, float value) { m_Values[name] = value; }
-        public void SetBool(string name, bool value) { m_Values[name] = value; }
-        public void SetTrigger(string name) { m_Values[name] = true; }
-        public int GetInteger(string name) { return m_Values.TryGetValue(name, out object v) && v is int i ? i : 0; }
-        public void Play(string state) { }
     }
 
     public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Component, Behaviour and MonoBehaviour: components on a GameObject,
-// the enabled flag, coroutines and Invoke run by the frame loop (EngineHost.Loop).
+// the enabled flag, coroutines run by the frame loop (EngineHost.Loop).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,7 +26,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
         public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
@@ -52,7 +51,6 @@ namespace UnityEngine
     {
         internal bool m_Awoken, m_Started;
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
-        internal readonly List<KeyValuePair<string, float>> m_Invokes = new List<KeyValuePair<string, float>>();
 
         public bool useGUILayout { get; set; }
 
@@ -69,28 +67,6 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            return StartCoroutine((IEnumerator)Messages.Call(this, methodName, value));
-        }
-        public void StopCoroutine(Coroutine co) { if (co != null) { co.done = true; m_Coroutines.Remove(co); } }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in m_Coroutines.ToArray()) if (co.Root == routine) StopCoroutine(co);
-        }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in m_Coroutines.ToArray()) if (co.Method == methodName) StopCoroutine(co);
-        }
-        public void StopAllCoroutines() { foreach (Coroutine co in m_Coroutines.ToArray()) StopCoroutine(co); }
-
-        public void Invoke(string methodName, float time) { m_Invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); }
-        public void CancelInvoke() { m_Invokes.Clear(); }
-        public void CancelInvoke(string methodName) { m_Invokes.RemoveAll(p => p.Key == methodName); }
-        public bool IsInvoking(string methodName) { return m_Invokes.Exists(p => p.Key == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -109,7 +85,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     /// <summary>A running coroutine: a stack of nested iterators and what the top one waits on.</summary>
     public sealed class Coroutine : YieldInstruction
@@ -119,14 +94,10 @@ namespace UnityEngine
         private object m_Wait;
         private float m_WaitUntil;
         internal bool done;
-        internal IEnumerator Root { get; }
-        internal string Method { get; }
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
-            Root = routine;
-            Method = routine.GetType().Name.Split('>')[0].TrimStart('<');
             m_Stack.Push(routine);
         }
 

@@ -96,15 +96,6 @@ namespace UnityEngine
             list.AddRange(go.GetComponents<T>());
             foreach (Transform t in go.transform.m_Children.ToArray()) if (!IsNull(t)) Collect(t.gameObject, inactive, list);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                T[] found = t.gameObject.GetComponents<T>();
-                if (found.Length > 0) return found[0];
-            }
-            return default(T);
-        }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)

@@ -77,16 +77,6 @@ namespace UnityEngine
             Loop.DestroyNow(obj);
         }
         public static void DontDestroyOnLoad(Object target) { }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Loop.AllSceneObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.m_Components) if (c is T t && !IsNull(c)) return t;
-            }
-            return null;
-        }
     }
 
     /// <summary>Unity's serialization rules, as far as a copy of a hierarchy needs them.</summary>
