@@ -1,5 +1,6 @@
 // Unity's part for the lobby's own views: the scripts their prefabs carry, the children the code
-// counts (help tabs), and the hot-update bundle's announcement panel with its entries.
+// counts (help tabs), the complaint form's fields, and the hot-update bundle's announcement panel
+// with its entries.
 using EngineHost;
 
 public static partial class Scene
@@ -15,6 +16,9 @@ public static partial class Scene
             PrefabTable.Register("Prefab/hall/HelpView/ScrollRect/Viewport/Grid/" + tab + "/select");
             PrefabTable.Register("Prefab/hall/HelpView/ScrollRect/Viewport/Grid/" + tab + "/Text");
         }
+        // The complaint form's four input fields, there before its OK looks them up.
+        foreach (string field in new[] { "name", "cardID", "mobel", "address" })
+            PrefabTable.Register("Prefab/PopView/ExPlayView/" + field + "/0", typeof(UnityEngine.UI.InputField));
         PrefabTable.Register("hotview_ab/Announcement", typeof(HotView), typeof(Announcementview));
         PrefabTable.Register("hotview_ab/Announcement/AnnouncementScroll", typeof(AnnouncementScroll));
         PrefabTable.Hide("hotview_ab/Announcement/AnnouncementScroll/Viewport/Content/Item");

@@ -103,6 +103,13 @@ namespace GameServer
             return l;
         }
 
+        /// <summary>One more step of the user's daily task of this kind, up to its goal: a finished
+        /// round (kIngetral, "完成3局") or a created room (kPrizeTask, "创建1个房间").</summary>
+        public void Advance(User u, DayTaskEnum type)
+        {
+            foreach (DayTask t in ListsOf(u).Tasks) if (t.Type == type && t.Cur < t.Max) t.Cur++;
+        }
+
         private static Mail AddMail(UserLists l, EmailTypeEnum type, EmailOptEnum opt, string title, string text, int count)
         {
             var m = new Mail { Id = l.NextMail++, Type = type, Opt = opt, Title = title, Text = text, Count = count, Created = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };

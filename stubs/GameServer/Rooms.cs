@@ -267,6 +267,7 @@ namespace GameServer
             if (u.Diamonds < game.Cost[round]) { Error(link, GlobalVariable.ERRORCODE_ROOM_CREATE_CARDNUMLACK); return; }
             u.Diamonds -= game.Cost[round];
             Room room = NewRoom(u, game, round, play, options);
+            Advance(u, DayTaskEnum.kPrizeTask);
 
             Serialize diamonds = Packet(ClientType.kRDiamondCount);
             diamonds.setInt(u.Diamonds);

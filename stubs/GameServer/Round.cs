@@ -92,7 +92,9 @@ namespace GameServer
             {
                 room.Seats[i].Score += win[i] + bird[i];
                 tally.Rounds[i].Add(win[i] + bird[i]);
-                if (room.Seats[i].User != null) room.Seats[i].Ready = false;
+                if (room.Seats[i].User == null) continue;
+                room.Seats[i].Ready = false;
+                Advance(room.Seats[i].User, DayTaskEnum.kIngetral);
             }
             if (winner >= 0 && discarder >= 0) tally.Fed[discarder]++;
 

@@ -29,10 +29,12 @@ namespace GameServer
         public const int GuestPort = 10007;
         public const int LoginPort = 19001;
 
-        /// <summary>Settings: whether guest mode is offered, the gateway/room port, the wall seed.</summary>
+        /// <summary>Settings: whether guest mode is offered, the gateway/room port, the wall seed, the
+        /// points a new user starts with.</summary>
         public bool GuestMode = true;
         public int GamePort = 19002;
         public int Seed = 1;
+        public int NewUserPoints;
 
         public readonly object Lock = new object();
         public readonly Dictionary<int, User> Users = new Dictionary<int, User>();
@@ -94,7 +96,7 @@ namespace GameServer
         /// <summary>A new user with a fresh id and rand number.</summary>
         public User NewUser(string name, bool guest)
         {
-            var u = new User { Id = m_NextUser++, Name = name, Guest = guest, Rand = new Random(Seed + m_NextUser).Next(1, 1 << 30) };
+            var u = new User { Id = m_NextUser++, Name = name, Guest = guest, Points = NewUserPoints, Rand = new Random(Seed + m_NextUser).Next(1, 1 << 30) };
             u.Token = "t" + u.Id + "-" + u.Rand;
             Users[u.Id] = u;
             return u;

@@ -60,6 +60,16 @@ public class LobbyTests
             c.WaitFor("BuyMenuView(Clone)");
             c.Click("UserMoreInfoView(Clone)/btnVerfiy");
             c.WaitFor("ExPlayView(Clone)");
+            // The complaint form: refused while a field is empty, then the four fields joined in Base64.
+            c.Do("type ExPlayView(Clone)/name/0 张三");
+            c.Click("ExPlayView(Clone)/btnOk");
+            c.WaitFor("选项不能为空", path: "ErrorView");
+            c.Click("ErrorView/ok");
+            c.Do("type ExPlayView(Clone)/cardID/0 1");
+            c.Do("type ExPlayView(Clone)/mobel/0 2");
+            c.Do("type ExPlayView(Clone)/address/0 南昌");
+            c.Click("ExPlayView(Clone)/btnOk");
+            Assert.Contains("5byg5LiJ,MQ==,Mg==,5Y2X5piM", c.Log);
             c.Click("ExPlayView(Clone)/btnClose");
             c.Click("UserMoreInfoView(Clone)/btnClose");
             c.Wait(0.1);

@@ -63,7 +63,7 @@ public class ReconnectTests
 
             // Play goes on.
             DiscardFirst(c);
-            c.WaitFor("item(Clone) <12>", 5, "Player0/carout1");
+            c.WaitFor("item(Clone)[2] <12>", 5, "Player0/carout1");
             Assert.Equal(new[] { 108, 36, 44 }, stand.Server.Hands.Values.Single().Discards[0]);
             Assert.Equal(0, c.Errors);
         }

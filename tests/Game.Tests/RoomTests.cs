@@ -25,14 +25,17 @@ public class RoomTests
             Client c = Client.Weixin();
             c.Click("MainRoomView/mainRoomCreateRoom");
             Assert.Contains("广东麻将", c.WaitFor("CreateRoomView0", path: "CR(Clone)"));
-            // The first round choice (4 rounds, one diamond) instead of the default 8.
-            c.Click("CreateRoomView0/Layout/RoundTouggleGroup/toggle");
+            // The second game, its second play and its first round choice (4 rounds, one diamond), picked by index.
+            c.Click("CR(Clone)/ScrollView/Viewport/Content/Item(Clone)[1]/btn");
+            c.Click("CreateRoomView1/Layout/PlayTouggleGroup/toggle[1]");
+            c.Click("CreateRoomView1/Layout/RoundTouggleGroup/toggle[0]");
             c.Click("CR(Clone)/CeatRoomBtnCreat");
             string wait = c.WaitFor("jushu \"4局\t\t底分1分\"", path: "WaitView(Clone)");
             Room room = stand.Server.Rooms.Values.Single();
             Assert.Contains("房间号:" + room.Number, wait);
-            Assert.Contains("南昌麻将\\n4局\\n原上漂\\n可吃牌", wait);
+            Assert.Contains("赣州麻将\\n4局\\n关中不开尾\\n可吃牌", wait);
             Assert.Equal(19, room.Owner.Diamonds);
+            Assert.Equal(1, stand.Server.ListsOf(room.Owner).Tasks[2].Cur);
             // The bots take seats 1 and 2 one by one (shown as Player3 and Player2), ready at once.
             wait = c.WaitFor("Player2", path: "WaitView(Clone)");
             Assert.Equal(2, wait.Split("机器人").Length - 1);
@@ -40,8 +43,8 @@ public class RoomTests
 
             c.Click("WaitView(Clone)/ButtonWechat");
             // The share page does not answer here: the built-in text goes out after 3 s.
-            for (int i = 0; i < 100 && !c.Log.Contains("WeChat share Web [南昌冲关]"); i++) c.Wait(0.1);
-            Assert.Contains("WeChat share Web [南昌冲关]", c.Log);
+            for (int i = 0; i < 100 && !c.Log.Contains("WeChat share Web [赣州冲关]"); i++) c.Wait(0.1);
+            Assert.Contains("WeChat share Web [赣州冲关]", c.Log);
             c.Click("WaitView(Clone)/return");
             c.WaitFor("NoticeButtonOk", path: "NoticeView");
             c.Click("NoticeView/NoticeButtonOk");
@@ -56,8 +59,8 @@ public class RoomTests
             Assert.Empty(stand.Server.Rooms);
             // The next create screen comes back with the saved choice.
             c.Click("MainRoomView/mainRoomCreateRoom");
-            c.WaitFor("CreateRoomView0", path: "CR(Clone)");
-            Assert.StartsWith("RoundTouggleGroup\n  toggle [on]", c.Show("CreateRoomView0/Layout/RoundTouggleGroup"));
+            c.WaitFor("CreateRoomView1", path: "CR(Clone)");
+            Assert.StartsWith("RoundTouggleGroup\n  toggle[0] [on]", c.Show("CreateRoomView1/Layout/RoundTouggleGroup"));
             Assert.Equal(0, c.Errors);
         }
     }

@@ -55,7 +55,7 @@ public class RoundTests
             Client c = Joined(stand, 0, 0, out Room room);
             Hu(c);
             // Every hand is shown, the winner's with its 5万; the jing animation ends in the result.
-            c.WaitFor("<12>\n  item0(Clone) <14>\n  item0(Clone) <14>", 5, "Player0/cardsEx");
+            c.WaitFor("<12>\n  item0(Clone)[12] <14>\n  item0(Clone)[13] <14>", 5, "Player0/cardsEx");
             string result = c.WaitFor("name \"机器人3\"", 30, "SingleResult(Clone)");
             Assert.Contains("reStartGame", result);
             Assert.Contains("bg0\n    shengli", result);
@@ -63,10 +63,11 @@ public class RoundTests
             Assert.Contains("Player0\n    head\n      dianpao\n      name \"机器人1\"\n      Banker", result);
             Assert.Contains("Player1\n    head\n      result\n      name \"微信玩家\"", result);
             Assert.Contains("winning\n      result \"3\"", result.Substring(result.IndexOf("Player1")));
-            Assert.Contains("card(Clone) <14>\n      card(Clone) <14>", result);
+            Assert.Contains("card(Clone)[12] <14>\n      card(Clone)[13] <14>", result);
             Assert.Contains("user0fenshu \"3\"", c.Show("DeskTopView/Player0"));
             Assert.Contains("user0fenshu \"-3\"", c.Show("DeskTopView/Player1"));
             Assert.Equal(new[] { -3, 3, 0, 0 }, room.Seats.Select(s => s.Score));
+            Assert.Equal(1, stand.Server.ListsOf(room.Seats[1].User).Tasks[1].Cur);
 
             c.Click("SingleResult(Clone)/reStartGame");
             c.WaitFor("MaxCount \"第2/8局\"", 20, "DeskTopView");
@@ -113,7 +114,7 @@ public class RoundTests
             {
                 // By server seat: total, win and bird scores; the winner's hand with its 5万.
                 Assert.Contains("name \"微信玩家\"\n      result\n    all\n      result \"4\"\n    winning\n      result \"3\"\n    bird\n      result \"1\"", result);
-                Assert.Contains("card(Clone) <14>\n      card(Clone) <14>", result);
+                Assert.Contains("card(Clone)[12] <14>\n      card(Clone)[13] <14>", result);
                 Assert.Contains("user0fenshu \"4\"", c.Show("DeskTopView/Player0"));
             }
             Assert.Equal(0, c.Errors);

@@ -59,7 +59,7 @@ public class TableTests
             Hand h = stand.Server.Hands.Values.Single();
             Assert.Equal(new[] { 124, 128, 124, 128 }, h.Picks.Take(4));
             Assert.Equal(hand.OrderBy(t => t), HandShown(c));
-            Assert.Matches("index \"108\"\n *item0\\(Clone\\)\\(Clone\\) <0>\n *face <32>\n *pick <jing>\n *index \"124\"", c.Show("Player0/cards"));
+            Assert.Matches("index \"108\"\n *item0\\(Clone\\)\\(Clone\\)\\[12\\] <0>\n *face <32>\n *pick <jing>\n *index \"124\"", c.Show("Player0/cards"));
             string desk = c.Show("DeskTopView");
             Assert.Contains("pick\n    pick1 <32>\n      Image\n    pick2 <33>", desk);
             Assert.Contains("MaxCount \"第1/8局\"", desk);
@@ -84,7 +84,7 @@ public class TableTests
 
             // A double tap discards a hand tile; the drawn tile joins the hand.
             DoubleTapFirst(c);
-            c.WaitFor("item(Clone) <1>", 3, "Player0/carout1");
+            c.WaitFor("item(Clone)[1] <1>", 3, "Player0/carout1");
             Assert.Equal(new[] { 112, 0 }, h.Discards[0].Take(2));
             Assert.Equal(hand.Except(new[] { 0 }).Append(113).OrderBy(t => t), HandShown(c));
             Assert.Equal(0, c.Errors);
@@ -125,14 +125,14 @@ public class TableTests
             c.WaitFor("optGang", 5, "CardDeal");
             c.Click("CardDeal/optGang");
             c.WaitFor("index \"133\"", 5, "Player0/cardIn");
-            Assert.Equal(new[] { 35, 31, 10 }, Regex.Matches(c.Show("Player0/cardsOut"), "bar.\\(Clone\\)\n    0 <(\\d+)>").Select(m => int.Parse(m.Groups[1].Value)));
+            Assert.Equal(new[] { 35, 31, 10 }, Regex.Matches(c.Show("Player0/cardsOut"), "bar.\\(Clone\\)\\S*\n    0 <(\\d+)>").Select(m => int.Parse(m.Groups[1].Value)));
             Assert.DoesNotContain("et(Clone)", c.Show("Player0/cardsOut"));
             DragDrawn(c);
 
             // Seat 3 discards a 6筒: two runs fit, the chooser shows both; the first is taken.
             c.WaitFor("optChi", 5, "CardDeal");
             c.Click("CardDeal/optChi");
-            Assert.Equal(2, Regex.Matches(c.Show("optTip"), "et\\(Clone\\) \\[button\\]").Count);
+            Assert.Equal(2, Regex.Matches(c.Show("optTip"), "et\\(Clone\\)\\S* \\[button\\]").Count);
             c.Click("optTip/et(Clone)");
             c.WaitFor("et(Clone)\n    0 <22>\n      index \"-1\"\n    1 <23>\n      index \"-1\"\n    2 <24>", 5, "Player0/cardsOut");
             Assert.Equal(new[] { 5, 96 }, HandShown(c));

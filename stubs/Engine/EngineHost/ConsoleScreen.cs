@@ -1,11 +1,13 @@
 // The host's screen and input, for a person and for tests: `show [path]` prints the active
-// objects, `click PATH`, `press PATH` and `release PATH` (a click held between them), `type PATH TEXT`,
-// `drag PATH X Y`, `wait SECONDS`, `quit`.
+// objects (`[N]` after a name that its active siblings repeat), `click PATH`, `press PATH` and
+// `release PATH` (a click held between them), `type PATH TEXT`, `drag PATH X Y`, `wait SECONDS`,
+// `quit`. In a PATH, NAME[N] is the N-th of those same-named siblings.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -45,12 +47,44 @@ namespace EngineHost
             catch (ArgumentException e) { return e.Message + "\n"; }
         }
 
-        /// <summary>The active object at a path: a root name or any object's name, then child names.</summary>
+        /// <summary>The active object at a path: a root name or any object's name, then child names;
+        /// NAME[N] is the N-th active object of that name among its siblings, counting from 0.</summary>
         public static GameObject Resolve(string path)
         {
-            GameObject go = GameObject.Find(path);
+            GameObject go = Resolve(null, path);
             if (go == null) throw new ArgumentException("nothing active at " + path);
             return go;
+        }
+
+        private static GameObject Resolve(GameObject from, string path)
+        {
+            Match m = Regex.Match(path, @"\[(\d+)\](/|$)");
+            if (!m.Success)
+            {
+                if (from == null) return GameObject.Find(path);
+                Transform t = from.transform.FindExisting(path);
+                return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+            }
+            GameObject first = Resolve(from, path.Substring(0, m.Index));
+            if (first == null) return null;
+            GameObject hit = Siblings(first).Where(g => g.name == first.name).ElementAtOrDefault(int.Parse(m.Groups[1].Value));
+            string rest = path.Substring(m.Index + m.Length);
+            return hit == null || rest.Length == 0 ? hit : Resolve(hit, rest);
+        }
+
+        /// <summary>The active objects beside this one (itself included): its parent's children, or the roots.</summary>
+        private static IEnumerable<GameObject> Siblings(GameObject go)
+        {
+            Transform parent = go.transform.parent;
+            if (parent == null) return Loop.Roots().Where(r => r.activeInHierarchy);
+            return parent.m_Children.Where(t => !t.m_Destroyed && t.gameObject.m_ActiveSelf).Select(t => t.gameObject);
+        }
+
+        /// <summary>"[N]" after a name that repeats among its active siblings: its place among them.</summary>
+        private static string Index(GameObject go)
+        {
+            List<GameObject> same = Siblings(go).Where(g => g.name == go.name).ToList();
+            return same.Count > 1 ? "[" + same.IndexOf(go) + "]" : string.Empty;
         }
 
         public static string Show(string path)
@@ -63,7 +97,7 @@ namespace EngineHost
 
         private static void Print(GameObject go, int depth, StringBuilder sb)
         {
-            sb.Append(' ', depth * 2).Append(go.name);
+            sb.Append(' ', depth * 2).Append(go.name).Append(Index(go));
             foreach (Component c in go.m_Components)
             {
                 switch (c)
