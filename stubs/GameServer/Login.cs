@@ -103,8 +103,6 @@ namespace GameServer
             User u = NewUser("游客", true);
             u.Name = "游客" + u.Id;
             SendLogin(link, u, ClientLoginType.kRTouristLogin);
-            // The guest link has done its work: the client goes on to the gateway.
-            link.Close();
         }
 
         private void WeixinLogin(Link link, UnSerialize ar)

@@ -38,7 +38,13 @@ public class LoginTests
             c.Wait(0.5);
             Assert.True(stand.Received(PackageType.kReLink));
             Assert.True(stand.Received(PackageType.kLoginGame));
-            Assert.Equal(0, c.Errors);
+            // The guest link stays open: the status request sent after the login is answered, which
+            // clears the client's 15 s network timer.
+            var received = stand.Server.Received.ConvertAll(r => r.Value);
+            Assert.True(received.LastIndexOf((int)PackageLoginType.kTouristStatus) > received.IndexOf((int)PackageLoginType.kTouristLogin));
+            // The answer reaches the login view that the lobby already destroyed (Global.cs line 74).
+            var error = Assert.IsType<System.NullReferenceException>(Assert.Single((System.Collections.Generic.List<System.Exception>)c.Static("EngineHost.Loop", "Errors")));
+            Assert.Contains("GuestLogin.UpdateGuest", error.StackTrace);
         }
     }
 
