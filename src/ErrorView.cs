@@ -94,7 +94,9 @@ public class ErrorView
 
         if(bIsClear)
         {
+            m_mutex.WaitOne();
             m_pQueue.Clear();
+            m_mutex.ReleaseMutex();
         }  
 		m_pObj.SetActive(false);
         // Lets Update show the next queued message.

@@ -35,7 +35,20 @@ public class HttpManager{
     private void ReadCallback(IAsyncResult asynchronousResult)
     {
         HttpWebRequest request = (HttpWebRequest)asynchronousResult.AsyncState;
-        HttpWebResponse resp = (HttpWebResponse)request.EndGetResponse(asynchronousResult);
+        HttpWebResponse resp = null;
+        try
+        {
+            resp = (HttpWebResponse)request.EndGetResponse(asynchronousResult);
+        }
+        catch (WebException)
+        {
+            // An error status or a failed connection: the handler gets no data.
+            if (m_pHttpHandler != null)
+            {
+                m_pHttpHandler(string.Empty);
+            }
+            return;
+        }
 
         using (StreamReader sr = new StreamReader(resp.GetResponseStream()))
         {
@@ -75,7 +88,16 @@ public class HttpManager{
     private void DownloadCallback(IAsyncResult asynchronousResult)
     {
         HttpWebRequest request = (HttpWebRequest)asynchronousResult.AsyncState;
-        HttpWebResponse resp = (HttpWebResponse)request.EndGetResponse(asynchronousResult);
+        HttpWebResponse resp = null;
+        try
+        {
+            resp = (HttpWebResponse)request.EndGetResponse(asynchronousResult);
+        }
+        catch (WebException)
+        {
+            // Nothing was saved, so the handler, which takes the saved file, is not called.
+            return;
+        }
 
         Stream rs = resp.GetResponseStream();
         Stream fs = new FileStream(m_sPath, FileMode.Create);

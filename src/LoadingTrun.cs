@@ -73,8 +73,8 @@ public class LoadingTrun : MonoBehaviour  // Loadding旋转动画
 		
 		angle = 0;
 		time = delaty;
-		// Zeroing x, y and z while keeping w yields an identity rotation once Unity normalises it.
-		transform.Find("icon").rotation = new Quaternion(0,0,0, transform.Find("icon").rotation.w);
+		// Back to the upright start.
+		transform.Find("icon").rotation = Quaternion.identity;
 	}
 	
 	private void stopAnimationUpdate()
@@ -83,7 +83,7 @@ public class LoadingTrun : MonoBehaviour  // Loadding旋转动画
 			return;
 		animationLoad = false;
 		angle = 0;
-		transform.Find("icon").rotation = new Quaternion(0,0,0, transform.Find("icon").rotation.w);
+		transform.Find("icon").rotation = Quaternion.identity;
 	}
 
 	public void setText(string _text)

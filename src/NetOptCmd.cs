@@ -186,7 +186,8 @@ public class NetOptCmd : INetOpt
 
     /// <summary>
     /// Blocking connect over the server pairs. It stops at the first one whose link status is 1,
-    /// which this class treats as connected.
+    /// which this class treats as connected. A failed last try stays in m_pNet, closed, so the
+    /// senders after it do not meet a null link and its failure starts the wait-link retries.
     /// </summary>
     private void ReLink()
     {
@@ -211,7 +212,7 @@ public class NetOptCmd : INetOpt
             }
             else
             {
-                Close();
+                m_pNet.CloseLink();
             }
         }
     }
@@ -235,7 +236,7 @@ public class NetOptCmd : INetOpt
     {
         CheckNetwork();
         // Only login checks for a null connection. The other senders call m_pNet.Send even when
-        // ReLink did not connect.
+        // ReLink did not connect; the closed link then refuses the send.
         if (m_pNet == null)
         {
             return; 

@@ -35,10 +35,11 @@ public class NetWaitTime
 	    }
 	    else if (m_iWaitStatus == 1) 
 	    {
-		    // 6 * 10,000,000 ticks = 6 seconds. The status stays 1, so the false callback repeats
-		    // on every update after the timeout.
+		    // 6 * 10,000,000 ticks = 6 seconds. The status goes back to idle, so the false callback
+		    // fires once.
 		    if (DateTime.Now.Ticks - iStartWaitTime >= 6 * 10000 * 1000L)
 		    {
+			    m_iWaitStatus = 0;
 			    m_pCallback(false);
 		    } 
 	    }

@@ -1086,9 +1086,9 @@ public class ParseData {
 		string msg=string.Empty;
 		if(m_mapErrorInfo.ContainsKey(value)){
 			msg=m_mapErrorInfo[value];
-			// For the room-card shortage the server-sent contact text replaces the mapped message.
+			// For the room-card shortage the server-sent contact ends the mapped message.
 			if(value==GlobalVariable.ERRORCODE_ROOM_CREATE_CARDNUMLACK){
-				msg=GlobalVariable.sWeixinNumber;
+				msg+=GlobalVariable.sWeixinNumber;
 			}
 
 		}else {

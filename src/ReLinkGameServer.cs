@@ -69,7 +69,7 @@ class WaitLink
             iCountTimer = 0;
             iCount = 0;
 
-            m_FuncReLinkGameNet(true, iMaxCount - iLinkCount);
+            m_FuncReLinkGameNet(true, 0);
         }
         else
         {

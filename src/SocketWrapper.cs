@@ -189,6 +189,7 @@ public class SocketWrapper
 		catch(Exception e77)
 		{
 			string sss = e77.Message;
+			LinkStatus(false);
 		}
 	}
 	void asyncConnectCallback(object sender, SocketAsyncEventArgs e)
@@ -352,7 +353,15 @@ public class SocketWrapper
     {
         StateObject so = (StateObject)ar.AsyncState;
         Socket s = so.workSocket;
-        int read = s.EndSend(ar);
+        int read = 0;
+        try
+        {
+            read = s.EndSend(ar);
+        }
+        catch (Exception)
+        {
+            return;
+        }
         
         GlobalVariable.m_iPackTimer = DateTime.Now.Ticks;
         GlobalVariable.m_bSend = true;
@@ -360,7 +369,7 @@ public class SocketWrapper
 
 	/// <summary>
 	/// Returns false only when packing or BeginSend throws synchronously. Failures during the
-	/// actual send surface in OnAsyncSendCallback instead.
+	/// actual send end in OnAsyncSendCallback, which drops them.
 	/// </summary>
 	public bool Send(byte[] data)
 	{

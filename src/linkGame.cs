@@ -77,7 +77,7 @@ public class linkGame : NetworkWrapper
         bool bAddr = false;
         try
         {
-            System.Net.HttpWebRequest req = (System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create("http://www.game-server.example/sc/baseurl.html");
+            System.Net.HttpWebRequest req = (System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create("https://www.game-server.example/sc/baseurl.html");
             using (System.Net.HttpWebResponse result = (System.Net.HttpWebResponse)req.GetResponse())
             {
                 using (System.IO.StreamReader sr = new System.IO.StreamReader(result.GetResponseStream()))

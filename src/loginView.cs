@@ -165,7 +165,7 @@ public class loginView : MonoBehaviour
             bTokenLogin = true;
             pNetworkLink = new linkGame(Global.m_PlayerMgr);
             pNetworkLink.link();
-            m_pStatusText.GetComponent<Text>().text = "正在验证授权，请稍后  ..." + sToken;
+            m_pStatusText.GetComponent<Text>().text = "正在验证授权，请稍后  ...";
         }
     }
     private void checkWxLogin()
@@ -365,7 +365,7 @@ public class loginView : MonoBehaviour
         angle = 0;
         time = delaty;
 
-        m_pLoading.transform.Find("icon").rotation = new Quaternion(0, 0, 0, m_pLoading.transform.Find("icon").rotation.w);
+        m_pLoading.transform.Find("icon").rotation = Quaternion.identity;
     }
     void stopAnimationUpdate()
     {
@@ -373,7 +373,7 @@ public class loginView : MonoBehaviour
             return;
         animationLoad = false;
         angle = 0;
-        m_pLoading.transform.Find("icon").rotation = new Quaternion(0, 0, 0, m_pLoading.transform.Find("icon").rotation.w);
+        m_pLoading.transform.Find("icon").rotation = Quaternion.identity;
     }
 
     private string sToken = string.Empty;

@@ -195,10 +195,9 @@ public class LobbyTests
             c.Click("MainRoomView/share");
             c.WaitFor("shareFriend", path: "ShareView(Clone)");
             c.Click("ShareView(Clone)/shareFriend");
+            // The failed page request falls back at once, before the 3 s wait runs out.
             c.Wait(2);
-            Assert.Empty(shares);
             Assert.DoesNotContain("ShareView(Clone)", c.Show());
-            c.Wait(1.5);
             dynamic share = Assert.Single(shares);
             Assert.Equal("Text", share.Kind.ToString());
             Assert.Equal(0, (int)share.Scene);

@@ -83,4 +83,21 @@ public class LoginTests
             Assert.Equal(2, stand.Server.Received.FindAll(r => r.Value == (int)PackageLoginType.kWeixinLogin).Count);
         }
     }
+
+    [Fact]
+    public void StoredTokenLoginKeepsTheTokenOffTheScreen()
+    {
+        using (var stand = new Stand(guestMode: false))
+        {
+            Client first = Client.Weixin();
+            User u = Assert.Single(stand.Server.Users.Values);
+            var c = new Client(first.DataFolder);
+            c.WaitFor("login-check");
+            c.Click(Login + "login-check");
+            c.Click(Login + "login-btn");
+            string screen = c.Show("LoginView(Clone)");
+            Assert.DoesNotContain(u.Token, screen);
+            Assert.Contains("status \"正在验证授权，请稍后  ...\"", screen);
+        }
+    }
 }

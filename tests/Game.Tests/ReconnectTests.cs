@@ -88,4 +88,35 @@ public class ReconnectTests
         c.WaitFor("login-btn", 5, "LoginView(Clone)");
         Assert.DoesNotContain("WaitView", c.Show());
     }
+
+    [Fact]
+    public void ARequestAfterTheRelinkFailsOnEveryServerWaitsForTheCountdown()
+    {
+        Client c;
+        using (var stand = new Stand(guestMode: false)) c = Client.Weixin();
+        c.WaitFor("连接中...", 15, "LoadingView");
+        // The replay list request relinks at once and fails on every listed server; the countdown goes on.
+        c.Click("MainRoomView/play");
+        c.WaitFor("连接中...", 5, "LoadingView");
+        Assert.Equal(0, c.Errors);
+    }
+
+    [Fact]
+    public void AJoinAnsweredBeforeTheServerWentKeepsTheRoomAddress()
+    {
+        Client c;
+        using (var stand = new Stand(guestMode: false))
+        {
+            Room room;
+            lock (stand.Server.Lock) room = stand.Server.BotRoom();
+            c = Client.Weixin();
+            c.JoinRoom(room.Number);
+            for (int i = 0; i < 50 && !stand.Received(PackageType.kJoinRoomAddr); i++) System.Threading.Thread.Sleep(100);
+            System.Threading.Thread.Sleep(500);
+        }
+        // The answer names the room host, now gone like every listed server.
+        c.WaitFor("连接中...", 5, "LoadingView");
+        Assert.Equal("127.0.0.1", c.Static("Global", "m_sLinkIp"));
+        Assert.Equal(0, c.Errors);
+    }
 }
