@@ -166,6 +166,7 @@ public class LotteryLayer : BaseObj
 				Global.ShowErrorInfo("暂无抽奖机会，请参加日常任务，赢取更多抽奖机会哦~");
 				return;
 			}
+			m_iRIndex = -1;
 			// The request goes out before spinning starts; the result shows up in m_iRIndex while
 			// the arrow turns.
 			Global.pGlobal.getNetOpt().OptActivityPrize();
@@ -221,10 +222,11 @@ public class LotteryLayer : BaseObj
 					if (m_iCountCount > 6)
 					{
 						// A 4-degree margin on each side of the 30-degree slot keeps the arrow off
-						// the edges; for slot 2 with no offset this is 64 to 86 degrees.
-						if (m_pArrow.transform.eulerAngles.z > ((m_iRIndex * 30 + 4 - m_fAnglesTemp) + 360) % 360)
+						// the edges; for slot 2 with no offset this is 64 to 86 degrees. The arrow is
+						// measured from the band's lower edge, so a band moved across 0 still matches.
+						if ((m_pArrow.transform.eulerAngles.z - (m_iRIndex * 30 + 4 - m_fAnglesTemp) + 720) % 360 > 0)
 						{
-							if (m_pArrow.transform.eulerAngles.z < (((m_iRIndex + 1) * 30 - 4) - m_fAnglesTemp + 360) % 360)
+							if ((m_pArrow.transform.eulerAngles.z - (m_iRIndex * 30 + 4 - m_fAnglesTemp) + 720) % 360 < 30 - 8)
 							{
 								if (m_iRIndex != -1)
 								{

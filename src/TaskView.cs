@@ -80,15 +80,17 @@ public class TaskView : MonoBehaviour
 				pGameObject.GetComponent<TaskFinishLayer>().Show(1, iPrizeCount + "颗钻石", true);
 				pINetCmd.updateDiamondCount(iAllCount);
 				break;
-			// Shared-task rewards show no popup, yet the loaded view is still activated.
+			// Shared-task rewards show no popup, so the loaded view is dropped again.
 			case DayTaskEnum.kSharedTask:
 				pINetCmd.updateDiamondCount(iAllCount);
+				Destroy(pGameObject);
 				break;
 			case DayTaskEnum.kIngetral:
 				pGameObject.GetComponent<TaskFinishLayer>().Show(13, "获得" + iPrizeCount + "积分", true);
 				GlobalVariable.m_iPlayerIntegral = iAllCount;
 				break;
 			default:
+				Destroy(pGameObject);
 				break;
 		}
 		m_pTaskScroll.updateItemUI(iTaskId);

@@ -124,6 +124,7 @@ public class ListTests
             Client c = Client.Weixin();
             User u = stand.Server.Users.Values.Single();
             stand.Server.ListsOf(u).Tasks[1].Cur = 3;
+            stand.Server.ListsOf(u).Tasks.Add(new DayTask { Id = 4, Type = DayTaskEnum.kSharedTask, Reward = 1, Cur = 1, Max = 1, Title = "分享达人", Text = "分享1次" });
             c.Click("MainRoomView/task");
             string list = c.WaitFor("对局达人", path: "TaskView(Clone)");
             Assert.Contains("Text \"1/1\"", list);
@@ -144,6 +145,11 @@ public class ListTests
             Message(c, "任务尚未完成，无法领取奖励，加油噢！");
             Assert.Equal(sent, stand.Server.Received.Count);
             Assert.Equal(2, c.Show("TaskView(Clone)").Split("btngeted").Length - 1);
+            // A shared task pays its diamond with no reward popup.
+            c.Click("Item(Clone)[3]/btnGet");
+            c.WaitFor("mainRoomAmount \"23\"", path: "MainRoomView");
+            c.Wait(0.2);
+            Assert.DoesNotContain("Rewar(Clone)", c.Show());
         }
     }
 
@@ -176,6 +182,33 @@ public class ListTests
             c.Click("PrizeView(Clone)/PrizeRule/btnClose");
             c.Click("PrizeView(Clone)/btnShare");
             Assert.True(WaitUntil(c, () => shares.Count == 1, 6));
+            Assert.Equal(0, c.Errors);
+        }
+    }
+
+    [Fact]
+    public void LotterySpinsThatTheServerDoesNotAnswerGiveUpEachTime()
+    {
+        using (var stand = new Stand(guestMode: false))
+        {
+            Client c = Client.Weixin();
+            User u = stand.Server.Users.Values.Single();
+            stand.Server.ListsOf(u).Draws = 2;
+            c.Click("MainRoomView/lottery");
+            c.WaitFor("txtCount \"剩余2次抽奖机会\"", path: "PrizeView(Clone)");
+            // The server holds its answers: each spin gives up after 5 s, the second one too,
+            // though the first one's prize came late and it starts at full speed.
+            for (int i = 1; i >= 0; i--)
+            {
+                lock (stand.Server.Lock)
+                {
+                    c.Click("PrizeView(Clone)/btnLottery");
+                    Message(c, "抽奖活动火爆,请重新再试");
+                }
+                c.WaitFor("txtCount \"剩余" + i + "次抽奖机会\"", path: "PrizeView(Clone)");
+            }
+            Assert.DoesNotContain("Rewar(Clone)", c.Show());
+            Assert.Equal(2, stand.Server.ListsOf(u).Prizes.Count);
             Assert.Equal(0, c.Errors);
         }
     }
