@@ -97,8 +97,8 @@ public class CreateRoomView : MonoBehaviour
 
                     int iIndex = (int)listData[1];
                     // m_listPlay holds one entry per play group, the chosen item index in that
-                    // group. This relies on AddData adding exactly one selected item per group, so
-                    // that the group index lines up with the list position.
+                    // group. AddData adds exactly one entry per group, so the group index lines up
+                    // with the list position.
                     m_listPlay[iIndex] = (int)listData[2];
                 break;
             case 2:
@@ -560,6 +560,9 @@ public class CreateRoomView : MonoBehaviour
             gameModePlayGroup.iLastGroupAllNumber = iLastGroupNumber;
             iLastGroupNumber += gameModePlayGroup.iGoupNumber;
 
+            // One entry per play group, item 0 until a selected item is found, so m_listPlay
+            // keeps matching the group indexes used in OnClickCallBack.
+            m_listPlay.Add(0);
             for (int t = 0; t < gameModePlayGroup.iGoupNumber; t++)
             {
                 GameModePlay gameModePlay = new GameModePlay();
@@ -569,9 +572,8 @@ public class CreateRoomView : MonoBehaviour
 
                 if (pGameTypeData.pRadioBoxGropPlayer[i].pRadioBox2[t].bSel)
                 {
-                    // Exactly one item per play group is expected to be selected. Other counts
-                    // make m_listPlay stop matching the group indexes used in OnClickCallBack.
-                    m_listPlay.Add(t);
+                    // If several items are flagged as selected, the last one wins.
+                    m_listPlay[i] = t;
                 }
             }
 

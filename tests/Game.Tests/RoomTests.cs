@@ -66,6 +66,29 @@ public class RoomTests
     }
 
     [Fact]
+    public void APlayChoiceSavedPastAShortenedGroupStillLetsTheNextGroupBePicked()
+    {
+        using (var stand = new Stand(guestMode: false))
+        {
+            stand.Server.BotsPerRoom = 2;
+            Client c = Client.Weixin();
+            c.Click("MainRoomView/mainRoomCreateRoom");
+            c.WaitFor("CreateRoomView0", path: "CR(Clone)");
+            c.Click("CreateRoomView0/Layout/PlayTouggleGroup/toggle[2]");
+            // The first game's list changes on the server: two plays left in its group, and a second group.
+            stand.Server.Games[0].Groups = new[] { new[] { "原上漂", "混天霸王调" }, new[] { "甲", "乙" } };
+            Client again = Client.Weixin(c.DataFolder);
+            again.Click("MainRoomView/mainRoomCreateRoom");
+            again.WaitFor("CreateRoomView0", path: "CR(Clone)");
+            again.Click("CreateRoomView0/Layout/PlayTouggleGroup[1]/toggle[1]");
+            again.Click("CR(Clone)/CeatRoomBtnCreat");
+            again.WaitFor("jushu", path: "WaitView(Clone)");
+            Assert.Equal(new[] { 0, 1 }, stand.Server.Rooms.Values.Single().Play);
+            Assert.Equal(0, c.Errors + again.Errors);
+        }
+    }
+
+    [Fact]
     public void JoinByNumberRefusesAnUnknownRoomAndSeatsTheGuestWhoLeavesAgain()
     {
         using (var stand = new Stand(guestMode: false))
