@@ -195,8 +195,9 @@ public class GuideLayer : MonoBehaviour
 
                     Vector2 pEnd = Input.GetTouch(0).position;
                     // Dragging left advances a page, dragging right goes back. It fires during
-                    // Moved, and the slide blocks new swipes until it ends.
-                    if (Camera.main.WorldToScreenPoint(m_pStartPos).x - Camera.main.WorldToScreenPoint(pEnd).x > fW / 8)
+                    // Moved, and the slide blocks new swipes until it ends; the swipe then starts
+                    // again from this point. Touch positions are already screen points.
+                    if (m_pStartPos.x - pEnd.x > fW / 8)
                     {
                         if (m_iSelectIndex >= 3)
                         {
@@ -205,8 +206,9 @@ public class GuideLayer : MonoBehaviour
                         m_iMoveStatus = 1;
                         m_iMoveTime = 0;
                         m_bIsRight = true;
+                        m_pStartPos = pEnd;
                     }
-                    else if (Camera.main.WorldToScreenPoint(pEnd).x - Camera.main.WorldToScreenPoint(m_pStartPos).x > fW / 8)
+                    else if (pEnd.x - m_pStartPos.x > fW / 8)
                     {
                         if (m_iSelectIndex <= 0)
                         {
@@ -215,6 +217,7 @@ public class GuideLayer : MonoBehaviour
                         m_iMoveStatus = 1;
                         m_iMoveTime = 0;
                         m_bIsRight = false;
+                        m_pStartPos = pEnd;
                     }
 
                 }

@@ -86,8 +86,11 @@ public class SoundManager
         if (bBgDisable == bDisable) { return; }
         bBgDisable = bDisable;
 
-        // Throws if no music has been started yet.
-        m_pBackgroundSound.mute = bDisable;
+        // With no music started yet, PlayBGSound applies the stored flag when it starts.
+        if (m_pBackgroundSound != null)
+        {
+            m_pBackgroundSound.mute = bDisable;
+        }
         // Stored inverted: 0 means disabled, matching GetBgSound, so an unsaved key reads as
         // muted.
         PlayerPrefs.SetInt("DisableBgSound", bBgDisable ? 0 : -1);
@@ -158,9 +161,13 @@ public class SoundManager
         {
             m_pBackgroundSound.Stop();
         }
+        if (m_pBackgroundSound != null)
+        {
+            Object.Destroy(m_pBackgroundSound);
+        }
         m_pBackgroundSound = null;
 
-        // Each call adds a new AudioSource to the object; the old one is stopped but stays on it.
+        // Each call adds a new AudioSource to the object; the old one is stopped and removed.
         m_pBackgroundSound = CreateSound(true);
         GetBgSound();
         PlaySound(m_pBackgroundSound, sName, 1f, 1f, true);

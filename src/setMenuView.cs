@@ -89,7 +89,9 @@ public class SetMenuView : MonoBehaviour {
             }
         });
 
-        // Setting isOn fires the listener above, which stores colour 0 again and sets isgreen.
+        // Setting isOn fires the listener above, which stores colour 0 again and sets isgreen;
+        // otherwise isgreen starts from the saved colour.
+        isgreen = PlayerPrefs.GetInt("IsGreen");
         if (PlayerPrefs.GetInt("IsGreen") == 0)
         {
             isgreenToggle.isOn = true;
