@@ -196,10 +196,10 @@ public class Activityshare : MonoBehaviour
         m_Screenshotcamera.Render();
         yield return new WaitForEndOfFrame();
         RenderTexture.active = rt;
-        // Card size in screen pixels: sizeDelta scaled by screen/reference, e.g. 1080 wide on a
-        // 1920 reference with a 1000-wide card gives 562.5, truncated to 562.
-        float width = Screen.width / gameObject.GetComponent<CanvasScaler>().referenceResolution.x * m_InfoBg.GetComponent<RectTransform>().sizeDelta.x;
-        float height = Screen.height / gameObject.GetComponent<CanvasScaler>().referenceResolution.y * m_InfoBg.GetComponent<RectTransform>().sizeDelta.y;
+        // Card size in screen pixels: sizeDelta scaled by the canvas's one scale, e.g. 1080 wide
+        // on a 1920 reference (scale 0.5625) with a 1000-wide card gives 562.5, truncated to 562.
+        float width = m_Canvas.scaleFactor * m_InfoBg.GetComponent<RectTransform>().sizeDelta.x;
+        float height = m_Canvas.scaleFactor * m_InfoBg.GetComponent<RectTransform>().sizeDelta.y;
         Rect mRect = new Rect(0, 0, width,height);
         Texture2D mTexture = new Texture2D((int)mRect.width, (int)mRect.height, TextureFormat.RGB24, false);
         // Reads from the bottom-left corner of the active render texture, so the card must sit
@@ -213,6 +213,7 @@ public class Activityshare : MonoBehaviour
         yield return new WaitForEndOfFrame();
 
         byte[] bytes = mTexture.EncodeToJPG();
+        GameObject.Destroy(mTexture);
         string mFileName = Application.persistentDataPath + "/Shot4Share.jpg";
         System.IO.File.WriteAllBytes(mFileName, bytes);
         WXShare(mFileName);

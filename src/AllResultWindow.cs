@@ -136,10 +136,10 @@ public class AllResultWindow : MonoBehaviour {
         }
         Vector2 pos = RectTransformUtility.WorldToScreenPoint(cam, tf.position);
 
-        // Panel size in reference pixels is scaled to screen pixels per axis, e.g. a 600 width on
-        // a 1280 reference at 1920 screen width gives 900.
-        float fW = (Screen.width / scale.referenceResolution.x) * rectrans.sizeDelta.x;
-        float fH = (Screen.height / scale.referenceResolution.y) * rectrans.sizeDelta.y;
+        // Panel size in reference pixels is scaled to screen pixels by the canvas's one scale, e.g.
+        // a 600 width scaled 1.5 (a 1280 reference at 1920 screen width) gives 900.
+        float fW = m_Canvas.scaleFactor * rectrans.sizeDelta.x;
+        float fH = m_Canvas.scaleFactor * rectrans.sizeDelta.y;
 
         // The rect is centred on the panel's screen point, so this assumes a centre pivot.
         rect = new Rect(pos.x - fW / 2, pos.y - fH / 2, fW, fH);
@@ -158,6 +158,7 @@ public class AllResultWindow : MonoBehaviour {
         tex.Apply();
         //变成Jpg二进制
         byte[] bytes =tex.EncodeToJPG();
+        Destroy(tex);
         // Time.time is used in the file name so each shot gets its own file.
         string filename = Application.persistentDataPath + "/" + Time.time + ".jpg";
         System.IO.File.WriteAllBytes(filename, bytes);

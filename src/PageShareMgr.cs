@@ -273,7 +273,7 @@ public class PageShareMgr {
         // A cached code is looked for first; a miss falls back to the server and marks it for
         // saving.
         string qrPath = "file:///" + Application.persistentDataPath+"/QRCodeShare"+GlobalVariable.m_iWeixinNumber.ToString()+".jpg";
-        if (!File.Exists(qrPath))
+        if (!File.Exists(Application.persistentDataPath+"/QRCodeShare"+GlobalVariable.m_iWeixinNumber.ToString()+".jpg"))
         {       
             qrPath = QRURL+ GlobalVariable.m_iWeixinNumber.ToString();
             isSave = true;

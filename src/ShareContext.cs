@@ -394,8 +394,10 @@ public class ShareContext {
                 "&taskReward=",
                 this.m_sValue
         });
-        // The start time and status are set before the request is sent, so Update can time it out
-        // even if HttpResult never runs.
+        // A reply that came after an earlier request timed out is dropped first. The start time and
+        // status are set before the request is sent, so Update can time it out even if HttpResult
+        // never runs.
+        this.ReInit();
         this.m_iStartShareTime = DateTime.Now.Ticks;
         this.IsShareStatus = 1;
         HttpManager httpManager = new HttpManager();

@@ -169,6 +169,7 @@ public class ShareTools : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		//convert to byte
 		byte[] bytes = mTexture.EncodeToJPG();
+		Destroy (mTexture);
 		// This is the same path that setMsWeChat stores in m_strFileName, which CaptureImage()
 		// reads.
 		string mFileName = Application.persistentDataPath + "/Shot4Share.jpg";

@@ -271,8 +271,8 @@ public class PageShareWindow : MonoBehaviour {
 
 	Rect rect = new Rect();
 	/// <summary>
-	/// Converts the panel's reference-resolution size to pixels; for example a 600-wide panel at
-	/// reference width 1280 on a 1920 screen captures 900 pixels.
+	/// Converts the panel's reference-resolution size to pixels by the canvas's one scale; for
+	/// example a 600-wide panel scaled 1.5 (reference width 1280 on a 1920 screen) captures 900.
 	/// </summary>
 	private void Screenshot(Transform tf) 
 	{
@@ -284,8 +284,8 @@ public class PageShareWindow : MonoBehaviour {
 			cam = Camera.main;
 		
 		Vector2 position = RectTransformUtility.WorldToScreenPoint (cam, tf.position);
-		float width = Screen.width / cs.referenceResolution.x * rtf.sizeDelta.x;
-		float height = Screen.height / cs.referenceResolution.y * rtf.sizeDelta.y;
+		float width = m_Canvas.scaleFactor * rtf.sizeDelta.x;
+		float height = m_Canvas.scaleFactor * rtf.sizeDelta.y;
 		rect = new Rect (position.x - width / 2, position.y - height / 2, width, height);
 
 		StartCoroutine (CreateTexture (rect));
@@ -302,6 +302,7 @@ public class PageShareWindow : MonoBehaviour {
 		tex.ReadPixels (rect, 0, 0);
 		tex.Apply ();
 		byte[] bytes = tex.EncodeToJPG ();
+		Destroy (tex);
 		// Time.time names the file, so two captures in the same frame would overwrite each other.
 		string filename = Application.persistentDataPath + "/" + Time.time + ".jpg";
 		System.IO.File.WriteAllBytes (filename, bytes);

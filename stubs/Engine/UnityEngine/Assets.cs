@@ -173,6 +173,7 @@ namespace UnityEngine
         public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceCamera;
         public int sortingOrder { get; set; }
         public bool overrideSorting { get; set; }
+        public float scaleFactor { get; set; } = 1f;
     }
 
     public class CanvasGroup : Behaviour
