@@ -127,7 +127,6 @@ public class AllResultWindow : MonoBehaviour {
 
     void Screenshot(Transform tf)
     {
-        CanvasScaler scale = transform.GetComponent<CanvasScaler>();
         RectTransform rectrans = tf as RectTransform;
         Camera cam = m_Canvas.worldCamera;
         if (cam == null)

@@ -276,8 +276,6 @@ public class PageShareWindow : MonoBehaviour {
 	/// </summary>
 	private void Screenshot(Transform tf) 
 	{
-		CanvasScaler cs = transform.GetComponent<CanvasScaler>();
-		
 		RectTransform rtf = tf as RectTransform;
 		Camera cam = m_Canvas.worldCamera;
 		if(cam == null)
