@@ -303,8 +303,8 @@ public class CardOptTip
         }
     }
     /// <summary>
-    /// Single row for the repair bar. Unlike the other rows, it is not added to a clone list, so
-    /// reInit does not destroy it.
+    /// Single row for the repair bar. Like the other rows, it is added to a clone list, so reInit
+    /// destroys it.
     /// </summary>
     public void AddRepair()
     {
@@ -315,6 +315,7 @@ public class CardOptTip
         byte index = m_pRepair.ucIndex;
 
         GameObject clone = GameObject.Instantiate(m_pBar);
+        m_pEatClone.Add(clone);
         for (int j = 0; j < 4; j++)
         {
             Image image = clone.transform.GetChild(j).gameObject.GetComponent<Image>();

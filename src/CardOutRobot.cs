@@ -61,7 +61,7 @@ public class CardOutRobot
             foreach (MahjongData mahjongData in shoupais)
             {
                 // Returns on a matching index even when an equal-name tile appeared earlier,
-                // because the loop stops at the first name match.
+                // because the loop goes on past a name match.
                 if (mahjongData.ucIndex == zhupais.ucIndex)
                 {
                     return CardOut_robot(shoupais);
@@ -70,7 +70,6 @@ public class CardOutRobot
                 if (mahjongData.ucName == zhupais.ucName && mahjongData.sType == zhupais.sType)
                 {
                     isRemoveMahjongData = true;
-                    break;
                 }
             }
             if (!isRemoveMahjongData)

@@ -201,10 +201,10 @@ public class DownPickAnime : MonoBehaviour {
 		// showNullTime is 1, so this counts down one real second before the upper panel appears.
 		showNullTimeF -= showNullTime * Time.deltaTime;
 		if (showNullTimeF <= 0) {
-			GameObject lj = Global.pDeskTopView.transform.Find("liuju").gameObject;
+			Transform lj = Global.pDeskTopView.transform.Find("liuju");
 			if (lj!=null)
 			{
-				lj.SetActive(false);
+				lj.gameObject.SetActive(false);
 			}
 			showNullTimeF = showNullTime;
 			// Status 2 is STATUS_UP_LAYER_SHOW.

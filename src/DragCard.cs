@@ -108,7 +108,7 @@ public class DragCard : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 		if (m_iDownNum > 0) {
 			// Ticks are 100 ns, so 10,000,000 ticks is one second between taps for a double tap.
 			if (System.DateTime.Now.Ticks - m_lDownTime < 10000000) {
-				m_iDownNum = 2;
+				m_iDownNum = 0;
 				touchCard (eventData);
 				if (m_DraggingIcon != null) {
 					touchCardUp (eventData);

@@ -334,12 +334,11 @@ public class GameEnd : MonoBehaviour
 		this.showNullTimeF -= 1f * Time.deltaTime;
 		if (this.showNullTimeF <= 0f)
 		{
-			// Find returns null on a missing child, so a missing node throws at .gameObject before
-			// the null check below is reached.
-			GameObject gameObject = Global.pDeskTopView.transform.Find("liuju").gameObject;
-			if (gameObject != null)
+			// Find returns null on a missing child, which is checked before its object is reached.
+			Transform transform = Global.pDeskTopView.transform.Find("liuju");
+			if (transform != null)
 			{
-				gameObject.SetActive(false);
+				transform.gameObject.SetActive(false);
 			}
 			this.showNullTimeF = 1f;
 			this.status = 2;

@@ -329,10 +329,10 @@ public class GameEndGZ : MonoBehaviour {
         showNullTimeF -= 1 * Time.deltaTime;
         if (showNullTimeF <= 0)
         {
-            GameObject hugang = Global.pDeskTopView.transform.Find("liuju").gameObject;
+            Transform hugang = Global.pDeskTopView.transform.Find("liuju");
             if (hugang != null)
             {
-                hugang.SetActive(false);
+                hugang.gameObject.SetActive(false);
             }
             showNullTimeF = showNullTime;
             status = STATUS_UP_LAYER_SHOW;

@@ -248,12 +248,11 @@ public class GameEndNCHTYX : MonoBehaviour
         if (showNullTimeF <= 0)
         {
             const string liuju = "liuju";
-            // If "liuju" is not a child of the desk view, Find returns null and .gameObject throws
-            // before the null check is reached.
-            GameObject liujuGameObj = Global.pDeskTopView.transform.Find(liuju).gameObject;
-            if (liujuGameObj != null)
+            // If "liuju" is not a child of the desk view, Find returns null and nothing is hidden.
+            Transform liujuTrans = Global.pDeskTopView.transform.Find(liuju);
+            if (liujuTrans != null)
             {
-                liujuGameObj.SetActive(false);
+                liujuTrans.gameObject.SetActive(false);
             }
             showNullTimeF = showNullTime;
             status = STATUS_UP_LAYER_SHOW;

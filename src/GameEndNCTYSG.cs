@@ -254,12 +254,11 @@ public class GameEndNCTYSG : MonoBehaviour
 
         if (showNullTimeF <= 0f)
         {
-            // Find returning null throws at gameObject before the null check is reached, so the
-            // check only guards a destroyed object.
-            GameObject ComeAndLeaveLiuJu = Global.pDeskTopView.transform.Find("liuju").gameObject;//流局来去
+            // Find returns null on a missing child, which the check catches before gameObject.
+            Transform ComeAndLeaveLiuJu = Global.pDeskTopView.transform.Find("liuju");//流局来去
             if (ComeAndLeaveLiuJu != null)
             {
-                ComeAndLeaveLiuJu.SetActive(false);
+                ComeAndLeaveLiuJu.gameObject.SetActive(false);
             }
             showNullTimeF = 1f;
             status = STATUS_UP_LAYER_SHOW;

@@ -115,10 +115,10 @@ public class Playback : PlayerMgr {
             // absent, seat 0 is used.
             if (GlobalVariable.m_iWeixinNumber == int.Parse(weixinData.uid))
             {
-                iMasterPlayer = i;
+                iMasterPlayer = iPlayer;
             }
             // Records with a seat outside 0..3 are skipped, leaving that slot null, which the
-            // integral loop below would dereference.
+            // integral loop below passes over.
             weixinDatas[iPlayer] = weixinData;
         }
         m_iRoomNumberBak = GlobalVariable.m_iRoomNumber;
@@ -164,7 +164,10 @@ public class Playback : PlayerMgr {
         {
             pParse.parse((byte[])m_pPlaybackData[m_iPlaybackCount++]);
             m_iInitPlayeData++;
-            SetPlayerIntegral(i, weixinDatas[i].iIntegral);
+            if (weixinDatas[i] != null)
+            {
+                SetPlayerIntegral(i, weixinDatas[i].iIntegral);
+            }
         }
         pPlayer[1].UpdateUICards();
         bPlayback = false;

@@ -553,7 +553,7 @@ public class PlayerMgr : IGameMgr, INetCmd {
 				pPlayer[iPlayer].UpdateCardInfo();
 				m_iPlayerCardOutIndex = iPlayer;
 			}
-			pPlayer[iPlayer].PlayerCardOutSound(iCardIndex);
+			pPlayer[m_iPlayerCardOutIndex].PlayerCardOutSound(iCardIndex);
 			return;
 		}
 		if (GlobalVariable.m_iPlayer == iPlayer) { // 我出牌

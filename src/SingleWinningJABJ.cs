@@ -96,6 +96,7 @@ public class SingleWinningJABJ :SingleWinning
 			switch(GlobalVariable.s_iGamePlayType)
 			{
 			case 6://成都麻将
+			case 9://绵阳郑州麻将
 				obj = Global.LoadView("SingleResult");
 				base.ReInit(obj);
 				obj.SetActive(true);

@@ -513,11 +513,11 @@ public class TweenFunc
                 num = this.BounceEaseInOut(t, b, c, d);
                 break;
         }
-        // The cap compares against c, the change, not b + c; with b = 10, c = 5 the result is cut
-        // to 5 once it passes 5, so it only acts as an end cap when b is 0.
-        if (num > c)
+        // The cap is the end value b + c; with b = 10, c = 5 the result is cut to 15 once it
+        // passes 15.
+        if (num > b + c)
         {
-            num = c;
+            num = b + c;
         }
         return num;
     }

@@ -75,6 +75,7 @@ public class UpDown : MonoBehaviour
 	private void init()
 	{
 		this.index = 0;
+		this.isDown = false;
 		this.isAnim = true;
 		this.x = base.gameObject.transform.localPosition.x;
 		this.y = base.gameObject.transform.localPosition.y;
