@@ -33,6 +33,8 @@ namespace GameServer
         public int VoteMs = 120000;
         /// <summary>Setting: the diamonds a shared result page earns.</summary>
         public int ResultShareReward = 1;
+        /// <summary>Setting: JABJ's layout flag in the round result (1 or 2 its own view, 0 the plain one).</summary>
+        public int JabjLayout = 1;
         public readonly Dictionary<Room, Tally> Tallies = new Dictionary<Room, Tally>();
         private int m_NextShare = 1;
 
@@ -235,7 +237,7 @@ namespace GameServer
             s.setInt(type);
             bool jabj = type >= GlobalVariable.PLAY_TYPE_JINAN_ZHAZHADA;
             // JABJ's layout flag: 1 takes its own view with the multiplier and cap per player.
-            if (jabj) s.setInt(1);
+            if (jabj) s.setInt(JabjLayout);
             s.setInt(winner);
             switch (type)
             {
@@ -293,7 +295,7 @@ namespace GameServer
                 for (int k = 0; k < 5; k++) s.setInt(0);
                 if (type == GlobalVariable.PLAY_TYPE_HUATAN) s.setInt(0);
                 if (type == GlobalVariable.PLAY_TYPE_TAIYUAN) s.setInt(down);
-                if (jabj)
+                if (jabj && JabjLayout != 0)
                 {
                     s.setInt(1);
                     s.setBool(false);

@@ -93,6 +93,19 @@ public class RoundTests
         }
     }
 
+    [Fact]
+    public void JabjPlayType9WithoutItsLayoutFlagEndsInThePlainResultView()
+    {
+        using (var stand = new Stand(guestMode: false))
+        {
+            stand.Server.JabjLayout = 0;
+            Client c = Joined(stand, 2, 3, out Room room);
+            Hu(c);
+            Assert.Contains("bg0\n    shengli", c.WaitFor("reStartGame", 40, "SingleResult(Clone)"));
+            Assert.Equal(0, c.Errors);
+        }
+    }
+
     [Theory]
     [InlineData(3, 0, false)]
     [InlineData(5, 0, true)]
