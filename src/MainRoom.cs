@@ -332,10 +332,10 @@ public class MainRoom : MonoBehaviour
     //创建房间和返回按钮切换
     public void UpdateCreateButton(bool bIsCreate)
     {
-        // mainRoomleft_back is set twice; the second call wins, so it ends as !bIsCreate.
+        // The create buttons show with bIsCreate, the return buttons without it.
         GameObject createRoom = gameObject.transform.Find("mainRoomCreateRoom").gameObject;
         createRoom.SetActive(bIsCreate);
-        GameObject left_backobj = gameObject.transform.Find("mainRoomleft_back").gameObject;
+        GameObject left_backobj = gameObject.transform.Find("mainRoomleft").gameObject;
         left_backobj.SetActive(bIsCreate);
 
         GameObject returnButtonobj = gameObject.transform.Find("returnButton").gameObject;

@@ -299,10 +299,7 @@ public class SocketWrapper
 		{
 			if(null!=m_socket)
 			{
-				if(m_socket.Connected)
-				{
-					m_socket.Close();
-				}
+				m_socket.Close();
 				m_socket=null;
 				isOK=true;
 			}
