@@ -1,318 +1,630 @@
 using UnityEngine;
-using System.Threading;
-using System;
 using UnityEngine.UI;
-using Assets.Script.Common;
+using UnityEngine.EventSystems;
+using System.Collections;
+using System.Collections.Generic;
+using System;
+using System.IO;
 
-/// <summary>
-/// Connects on a background thread; Update must be called from the main loop to pump the link and
-/// report the result to the login view.
-/// </summary>
-public class GuestLogin
+public partial class Global : MonoBehaviour, IGlobal
 {
-    private bool m_bLinkFinish = false;
+    public static GameObject pCurrentView;
+    public static GameObject pMainRoomView;
+    public static GameObject pDeskTopView;
+    public static GameObject pJoinRoomView;
+    public static GameObject pUserInfoMenuView;
+    public static GameObject pJiesanRoom;
+    public static GameObject pChatView;
+    public static GameObject pNoticeView;
+    public static GameObject pWeixinObj;
+    public static GameObject pLoadingView;
+    public static GameObject pToastNoticeView;
+    
+    public GameObject MainRoomView;
+    public GameObject DeskTopView;
+    public GameObject JoinRoomView;
+    public GameObject UserInfoMenuView;
+    public GameObject JiesanRoom;
+    public GameObject ChatView;
+    public GameObject ErrorView;
+    public GameObject NoticeView;
+    public GameObject LoadingView;
+    public GameObject ToastNoticeView;
+    public static bool iscanprop = true; 
+    public static SoundManager pSoundManager;
+    public static PlayerMgr m_PlayerMgr;
+    private static ErrorView m_pErrorView;
+    public static int m_iLocalVersion = -1;
+    private float propcd;
+    public static IGlobal pGlobal;
+    public static IPlayback pIPlayback = null;
+    public static IGameMgr pGameMgr;
+    public static int m_iTickCount;
+    public static int m_iSendCount;
+    public static string m_sLinkIp = string.Empty;
+    public static string m_sLinkPort = string.Empty;
+    public static ShareContext pShareContext; 
+    public AssetBundles.IsShowfuliDelegate IsShow;        //是否显示 福利页面中 抢红包处的影响
+    public static void SetSystemEvent(bool bEnabled)
+    {
+        GameObject es = GameObject.Find("EventSystem");
+        EventSystem ess = es.GetComponent<EventSystem>();
+        ess.enabled = bEnabled;
+    }
+
+    void Start()
+    {
+        m_iTickCount = 0;
+        m_iSendCount = 0;
+        pGlobal = this;
+        m_pNetOptCmd = new NetOptCmd();
+        pIPlayback = new PlaybackOpt(this.gameObject);
+        pMainRoomView = MainRoomView;
+        pDeskTopView = DeskTopView;
+        pJoinRoomView = JoinRoomView;
+        pUserInfoMenuView = UserInfoMenuView;
+        pJiesanRoom = JiesanRoom;
+        pChatView = ChatView;
+        pNoticeView = this.NoticeView;
+        pWeixinObj = this.gameObject;
+        pLoadingView = this.LoadingView;
+        pToastNoticeView = this.ToastNoticeView;
+        com.solrevan.MsWeChat com_wechat = this.gameObject.GetComponent<com.solrevan.MsWeChat>();
+
+        com_wechat.Init();
+
+        pSoundManager = new SoundManager(this.gameObject);
+        m_PlayerMgr = new PlayerMgr(DeskTopView.gameObject, this.gameObject);
+        pGameMgr = m_PlayerMgr;
+
+        pSoundManager.PlayBGSound("Sound/bg");
+
+        SetLoginView(false);
+
+        m_pErrorView = new ErrorView(this.ErrorView);
+
+        pShareContext = new ShareContext();
+
+        ChangeCardColor();
+
+        m_pGuestLogin = new GuestLogin();
+        m_pGuestLogin.Init();
+
+        //设置语言类型
+        SoundManager.g_IsLanguagesOfChinese = (UserData.getLauage() == 0 ? true : false);
+    }
+
+    public void guestlogin()
+    {
+        if(m_pGuestLogin != null)
+        {
+            m_pGuestLogin.reLink(true);
+        }
+    }
+
+    public void reCheckGuestLogin()
+    {
+        if(m_pGuestLogin != null)
+        {
+            m_pGuestLogin.guestLoginStatus();
+        }
+    }
+
+    void Update()
+    {
+        if(m_pGuestLogin != null)
+        {
+            m_pGuestLogin.Update();
+        }
+
+        if (pIPlayback != null)
+        {
+            pIPlayback.Update();
+        }
+
+        if (m_PlayerMgr != null)
+        {
+            m_PlayerMgr.Update();
+        }
+
+        if (m_pErrorView != null)
+        {
+            m_pErrorView.Update();
+        }
+
+        getNetOpt().Update();
+
+        if (pShareContext != null)
+        {
+            pShareContext.Update();
+        }
+    }
+
+    void FixedUpdate()
+    {
+        if(!iscanprop) propcd += Time.fixedDeltaTime;
+        if(!iscanprop && propcd >= 10)
+        {
+            iscanprop = true;
+            propcd = 0;
+        }
+    }
+
+    public static void ClearPlayback()
+    {
+        pIPlayback.ClosePlayback();
+        pMainRoomView.SetActive(true);
+        GlobalVariable.bInJoinRoom = false;
+    }
+
+    public static void DragEnd(int iCardIndex, string parentName)
+    {
+        m_PlayerMgr.DragEnd(iCardIndex, parentName);
+    }
+
+    public static void ShowErrorInfo(string sText)
+    {
+        if (m_pErrorView != null)
+        {
+            m_pErrorView.setShowText(sText);
+        }
+    }
+
+    public static string GetTimer()
+    {
+        string sH = DateTime.Now.Hour < 10 ? "0" + DateTime.Now.Hour.ToString() : DateTime.Now.Hour.ToString();
+        string sM = DateTime.Now.Minute < 10 ? "0" + DateTime.Now.Minute.ToString() : DateTime.Now.Minute.ToString();
+        return sH + ":" + sM; ;
+    }
+
+    public void AnimationFinish(int iPickType)
+    {
+        if (pIPlayback != null && pIPlayback.Run())
+        {
+            pIPlayback.AnimationFinish(iPickType);
+        }
+        else
+        {
+            m_PlayerMgr.AnimationFinish(iPickType);
+        }
+    }
+
+    public INetOpt getNetOpt()
+    {
+        if (m_pNetOptCmd == null)
+        {
+            m_pNetOptCmd = new NetOptCmd();
+        }
+        return m_pNetOptCmd;
+    }
+}
+
+public class GlobalVariable
+{
+    public const int Version = 20000;
+    //热更新服务器
+    public const string HOT_UPDATE_ROOT_URL = "http://hotupdate.example/sc/";
+    
+    //热更新AssetBundle包名
+    public const string HOT_UPDATE_ASSETBUNDLE_NAME = "hotview_ab";
+
+    //分享分包活动已改为与红包活动界面一起
+    public const string ACTIVE_SHARE_AB_NAME = "activeshare_ab";
+
+    //总结算界面的分享分包
+    public const string RESULT_SHARE_AB_NAME = "pageshare_ab";
+    
+    public const string NOT_SHOW_ACTIVITY_VIEW = "NotShowActivityView";
+
+    public const int OPT_MEND = (int)OptTypeEnum.kOPT_Repair;
+    public const int OPT_HUROBBING = (int)OptTypeEnum.kOPT_RobbingBar;
+
+    public const int ERRORCODE_ROOM_CREATE_ISIN = (int)GameCode.k0001;
+    public const int ERRORCODE_ROOM_CREATE_CARDNUMLACK = (int)GameCode.k0002;
+    public const int ERRORCODE_ROOM_JOIN_ISIN = (int)GameCode.k0003;
+    public const int ERRORCODE_ROOM_CREATE_OVERLOAD = (int)GameCode.k0004;
+    public const int ERRORCODE_ROOM_CREATE_OTHER = (int)GameCode.k0005;
+    public const int ERRORCODE_ROOM_JOIN_NULL = (int)GameCode.k0006;
+    public const int ERRORCODE_ROOM_JOIN_OVERLOAD = (int)GameCode.k0007;
+    public const int ERRORCODE_GATEWAY_CREATE_OVERLOAD = (int)GameCode.k0008;
+    public const int ERRORCODE_RELINK = (int)GameCode.k0009;
+    public const int ERRORCODE_PLAYBACK_NULL = (int)GameCode.k0010;
+    public const int ERRORCODE_KIND_NULL = (int)GameCode.k0011;
+    public const int ERRORCODE_USERINFO_NULL = (int)GameCode.k0012;
+    public const int ERRORCODE_HALLCONNECT = (int)GameCode.k0013;
+    public const int ERRORCODE_HALLAPPCODE = (int)GameCode.k0014;
+    public const int ERRORCODE_GATEWAYSWITCH = (int)GameCode.k0015;
+    public const int ERRORCODE_ACTIVITY_NULL = (int)OperateErrorEnum.kOperate001;
+    public const int ERRORCODE_BINGDING_SAME = (int)OperateErrorEnum.kOperate002;
+    public const int ERRORCODE_DATA_NULL = (int)OperateErrorEnum.kOperate003;
+    public const int ERRORCODE_ITEM_NULL = (int)OperateErrorEnum.kOperate004;
+    public const int ERRORCODE_BINDING_NOT_REPEAT = (int)OperateErrorEnum.kOperate005;
+    public const int ERRORCODE_BINDING_NOT_PLAYER = (int)OperateErrorEnum.kOperate006;
+    public const int ERRORCODE_BINDING_FAILED = (int)OperateErrorEnum.kOperate007;
+    public const int ERRORCODE_TASK_SIGNIN = (int)OperateErrorEnum.kOperate008;
+    public const int ERRORCODE_SHOP_ID_NULL = (int)OperateErrorEnum.kOperate009;
+    public const int ERRORCODE_SHOP_SCORE_LACK = (int)OperateErrorEnum.kOperate010;
+    public const int ERRORCODE_SHOP_LV_LACK = (int)OperateErrorEnum.kOperate011;
+    public const int ERRORCODE_SHOP_FAILED = (int)OperateErrorEnum.kOperate012;
+
+    //玩法类型，与开局动画(ShaiZiActon)和结束动画(DesktopView.TrueDownCard)的编号一致
+    public const int PLAY_TYPE_WZQ = 0;
+    public const int PLAY_TYPE_HUATAN = 1;
+    public const int PLAY_TYPE_TAIYUAN = 2;
+    public const int PLAY_TYPE_JINANPAIJU = 3;
+    public const int PLAY_TYPE_GUANZHONGBUKAIWEI = 4;
+    public const int PLAY_TYPE_JINAN_ZHAZHADA = 6;
+    public const int PLAY_TYPE_JINAN_JIABEI = 7;
+    public const int PLAY_TYPE_JINAN_DONGDANDA = 8;
+    public const int PLAY_TYPE_JINAN_49DA = 9;
+
+    //走SingleWinning结算的房间类型，其余类型走SingleWinManager
+    public const int TYPE_HN = (int)GameType.kJXNCGame;
+    public const int TYPE_GD_QD = (int)GameType.kJXGZGame;
+    public const int TYPE_GD_SK = (int)GameType.kJAGame;
+    public const int TYPE_GD_CZ = (int)GameType.kXGGame;
+    public const int TYPE_YZHZ = (int)GameType.kSCBJGame;
+    public const int TYPE_YZHM = (int)GameType.kSCCGGame;
+
+    public static int iCurCount;
+    public static int iMaxCount;
+    public static int iBaseScore;
+
+    public static string version = "V1.2.0";
+    public static string sInfo1 = "购买钻石请加QQ: 10000001\n代理咨询请加微信: demo_agent\n投诉建议请加QQ: 10000002";
+    public static string sNote = "祝您在欢乐麻将玩的愉快!!!";
+    public static List<string> sNotes = new List<string>();
+    public static bool m_bStopPlay = false;      // true  游戏已经开始，不可玩法
+    public static byte[] m_sGameList = null;
+
+    public static string OldPlayerInfo = "邀请新玩家绑定ID即可免费获得3钻石的奖励快去呼唤小伙伴吧！";
+    public static string NewPlayerInfo = "绑定推荐者游戏ID，可获得免费钻石哦~";
+    public static string s_sUpdateURL = "http://update.example/sc/";
+	public static string WEB_URL = "www.portal.example";
+    public static int s_iCreateRoomType = 6816012;
+    public static string s_sCreateRoomInfoText = String.Empty;
+    public static int s_iGamePlayType = 0;
+    public static Sprite pPickSprite = null;
+    public static int s_iCreateRoomPlayType = 0;
+    public static int CardColorIsGreen = 0;     //牌的颜色是否为绿色,0:绿色，1:蓝色
+    public static string CardPath = "Player/p0/";      //牌的路径   
+    public static bool bCanDragCard = false;
+    public static bool bIsAutoJoinRoom = false;     //自动加入
+    public static bool m_bDownPickAnimationStatus = false;
+    public static bool bIsOpenLogin = false;
+    public static bool bIsShowBirdAnimation = true;
+    public static bool bGameoverCloseConn = false;
+    public static bool m_bGuestStatus = false;
+    public static bool m_bGuestFinish = false;
+    public static bool m_bHotShowPanel = false;
+
+    public static int iGuestPort = 15001;
+    public static bool bInJoinRoom = false;
+    public static bool bInviter = false;
+
+    public static string sWeixinNumber = "微信号demo_service或demo_agent";
+    public static string sWeixinNumber2 = "微信号demo_service或demo_agent";
+    public static long m_iPackTimer = 0;
+
+    public static float m_fTimer = 0;
+    public static string m_sTimer = string.Empty;
+    public static bool m_bSend = false;
+
+    public static int m_iWeixinNumber = 0;    // 1表示微信二次确认了 2表示获取了用户的微信号并且保存在手机里面;
+
+    public static string sToken = "0";
+    public static string m_sUid;
+    public static string sTokenEx = "0";
+    public static int m_iRoomNumber = 0;
+    public static int m_iRandNumber = 0;
+    public static int m_iPlayer = -1;
+    public static bool m_bGuestLink = false;
+    public static ArrayList pGameTag = new ArrayList();
+    public static ArrayList pServerData = new ArrayList();   
+
+    public static int m_iDiamondCount = 0;
+    public static bool IsUpdateCardCount = false;
+    public static int m_iPlayerIntegral = 0;
+    //钻石广告平铺
+    public static bool s_bShow = false;
+    public static string s_sInfo = "更多";
+    public static string s_sDownUrl = "www.download.example";
+
+    public static bool m_bShowTopView = false;      //是否显示头部TopView
+    public static DynAdImage s_pLoginAd = new DynAdImage();   //登陆界面图片广告
+    public static DynAdImage s_pWelfareAd = new DynAdImage();   //福利界面广告
+  
+    //玩家数据缓存--是否存在
+    public static bool GetPersistentBool(string keyStr, bool defaultValue)
+    {
+        if (PlayerPrefs.HasKey(keyStr))
+        {
+            return GetBool(keyStr);
+        }
+        else
+        {
+            return defaultValue;
+        }
+    }
+    private static bool GetBool(string keyStr)
+    {
+        return PlayerPrefs.GetInt(keyStr) == 0 ? false : true;
+    }
+
+    public static void SetPersistentBool(string keyStr, bool value)
+    {
+        PlayerPrefs.SetInt(keyStr, value ? 1 : 0);
+        PlayerPrefs.Save();
+    }
+
+    //广告图片和分享图片的链接\信息
+    public class DynAdImage
+    {
+        public string s_ImageUrl = string.Empty;
+        public string s_ShareImageUrl = string.Empty;
+        public string s_MD5_One = string.Empty;
+        public string s_MD5_Two = string.Empty;
+        public bool bIsShow = false;
+    }
+
+}
+
+public partial class Global
+{
+    private NetOptCmd m_pNetOptCmd;
+    public static int m_iGameVersion;
+    public static bool m_bIsLink;
     public static NetworkWrapper m_pNetworkLink = null;
-    private int m_iGuestLoginStatus;
+    private GuestLogin m_pGuestLogin;
+    public static bool bCanShowWeixinData = false;
 
-    public void Init()
+    /** 登陆界面 **/
+    public static GameObject m_pLoginView;
+
+    public void SetLoginView(bool bClose)
     {
-        // Background thread because syncConnect blocks up to its timeouts and must not stall
-        // frames or app exit.
-        new Thread(new ThreadStart(guestLoginStatus))
+        if(m_pLoginView != null)
         {
-            IsBackground = true
-        }.Start();
-    }
-
-    private long iLastTimer = 0;
-    public void guestLoginStatus()
-    {
-        reLink(false);
-    }
-
-    public void reLink(bool bReLink)
-    {
-        m_iGuestLoginStatus = 0;
-        m_bLinkFinish = false;
-        iLastTimer = 0;
-        Close();
-        m_pNetworkLink = new NetworkWrapper(Global.m_PlayerMgr);
-        m_pNetworkLink.m_bSilence = true;
-        string ip = linkGame.ServerIP;
-        iLastTimer = DateTime.Now.Ticks;
-        // Failure only sets -1 here; UpdateGuest reports it on the main thread in the next Update.
-        if (!m_pNetworkLink.syncConnect(ip, 10007, false, 15000, 3000))
-        {
-            m_iGuestLoginStatus = -1;
-        }else{
-            m_iGuestLoginStatus = 1;
-            // On reconnect the guest login command is sent at once; the first connect only asks
-            // for the status later in UpdateGuest.
-            if (bReLink)
-            {
-                CMDGuestLogin pCmd = new CMDGuestLogin();
-                m_pNetworkLink.Send(pCmd.pack());
-            }
-        }
-    }
-
-    private void UpdateGuest()
-    {
-
-        if (m_iGuestLoginStatus == -1)
-        {
-            iLastTimer = 0;
-            m_iGuestLoginStatus = 0;
-            Global.m_pLoginView.GetComponent<loginView>().guestLoginFinish(false);
-            Close();
+            m_pLoginView.GetComponent<loginView>().Close();
+            Destroy(m_pLoginView);
+            m_pLoginView = null;
         }
 
-        if (m_bLinkFinish && GlobalVariable.m_bGuestFinish)
-        {
-            iLastTimer = 0;
-            GlobalVariable.m_bGuestFinish = false;
-            Global.m_pLoginView.GetComponent<loginView>().guestLoginFinish(GlobalVariable.m_bGuestStatus);
-        }
-
-        // Waits until the link reports 1; m_bLinkFinish makes the status command go out only once
-        // per link.
-        if (m_pNetworkLink == null || m_pNetworkLink.getLinkStatus() == -1 || m_bLinkFinish)
+        if(bClose)
         {
             return;
         }
 
-        if (m_pNetworkLink.getLinkStatus() == 1)
+        m_pLoginView = LoadView("LoginView");
+        m_pLoginView.SetActive(true);
+    }
+
+    public void weixinLogin()
+    {
+       m_pLoginView.GetComponent<loginView>().login(true);
+    }
+
+    public static GameObject LoadView(string sPath)
+    {
+        GameObject pObject = Instantiate(Resources.Load<GameObject>("Prefab/" + sPath)) as GameObject;
+        pObject.GetComponent<Canvas>().worldCamera = Camera.main;
+        return pObject;
+    }
+
+    //Hot Update
+    private long m_iStartTipsTime;
+
+    //Hot Update
+    public void EnableHotUpdate(GameObject m_pSlider, GameObject m_pInfo,GameObject m_pPercentage,AssetBundles.LoadAssetBundleFinish func)
+    {
+        StartCoroutine(HotUpdateCoroutine(m_pSlider, m_pInfo, m_pPercentage, func));
+    }
+
+    public IEnumerator HotUpdateCoroutine(GameObject m_pSlider, GameObject m_pInfo, GameObject m_pPercentage, AssetBundles.LoadAssetBundleFinish func)
+    {
+        yield return StartCoroutine(IsHaveAndroidorIos(m_pSlider,m_pInfo,m_pPercentage,func));
+    }
+    private IEnumerator IsHaveAndroidorIos(GameObject m_pSlider, GameObject m_pInfo, GameObject m_pPercentage, AssetBundles.LoadAssetBundleFinish func)
+    {
+        //是否有更新
+        string url = GlobalVariable.HOT_UPDATE_ROOT_URL + AssetBundles.Utility.GetPlatformName() + '/' + AssetBundles.Utility.GetPlatformName();
+        url = AssetBundles.AssetBundleManager.URLAntiCacheRandomizer(url);
+        WWW www = new WWW(url);
+        m_iStartTipsTime = System.DateTime.Now.Ticks;
+
+        while (!www.isDone)
         {
-            m_bLinkFinish = true;
-            CMDGuestStatus pCmd = new CMDGuestStatus();
-            m_pNetworkLink.m_bSilence = false;
-            m_pNetworkLink.Send(pCmd.pack());
+            if (System.DateTime.Now.Ticks - m_iStartTipsTime >= 30000000)
+            {
+                m_iStartTipsTime = 0;
+                func();
+                yield break;
+            }
+
+            yield return null;
+        }
+        
+        //WWW连接错误
+        if (www.error != null)
+        {
+            Debug.Log(www.error);
+            func();
+            yield break;
+        }
+
+        //Initialize
+        yield return StartCoroutine(HotUpdateInitialize());
+
+        yield return StartCoroutine(InstantiateGameObjectAsync(m_pSlider, m_pInfo, m_pPercentage, func));
+    }
+
+    //静态包初始化整个显示系统
+    protected IEnumerator HotUpdateInitialize()
+    {
+        //让AbMgr知道从哪个服务器下载assetbundle
+        AssetBundles.AssetBundleManager.SetSourceAssetBundleURL(GlobalVariable.HOT_UPDATE_ROOT_URL);
+
+        AssetBundles.AssetBundleLoadManifestOperation request = AssetBundles.AssetBundleManager.Initialize();
+        if (request != null)
+        {
+            yield return StartCoroutine(request);
         }
     }
 
-
-
-
-    public void Update()
+    protected IEnumerator InstantiateGameObjectAsync(GameObject m_pSlider, GameObject m_pInfo, GameObject m_pPercentage, AssetBundles.LoadAssetBundleFinish func)
     {
-        if (m_pNetworkLink != null)
-        {
-            m_pNetworkLink.update();
-            UpdateGuest();
 
-            if (iLastTimer != 0)
-            {
-                // Ticks are 100 ns, so 1500 * 100000 = 150,000,000 ticks = 15 s, the same as the
-                // 15000 ms connect timeout; clearing the timer shows the message once.
-                if (DateTime.Now.Ticks - iLastTimer >= 1500 * 100000)
-                {
-                    iLastTimer = 0;
-                    Global.ShowErrorInfo("6.网络未开启，请打开网络后重试...");
-                }
-            }
+        string[] allNeedRefleshBundles = new string[2] { GlobalVariable.HOT_UPDATE_ASSETBUNDLE_NAME, GlobalVariable.ACTIVE_SHARE_AB_NAME };
+
+        yield return StartCoroutine(AssetBundles.AssetBundleManager.RefleshAssetAsync(allNeedRefleshBundles, m_pSlider, m_pInfo, m_pPercentage, func));
+    }
+
+    private static bool FileExists(string shortFileName)
+    {
+        string filePath = Path.Combine(Application.persistentDataPath, shortFileName);
+        bool exists = File.Exists(filePath);
+        Debug.LogFormat("#Test# {0} Exists {1}", filePath, exists);
+        return exists;
+    }
+
+    //Hot Update
+    public void LoadViewInCoroutine(string abName, string viewName)
+    {
+        StartCoroutine(InstantiateGameObjectAsync(abName, viewName, null));
+    }
+
+    //Hot Update 加载福利界面活动与抢红包界面
+    public void LoadViewInCoroutine(string abName, string viewName, AssetBundles.IsShowfuliDelegate isshowfuli)
+    {
+        StartCoroutine(InstantiateGameObjectAsync(abName, viewName, isshowfuli));
+    }
+
+    protected IEnumerator InstantiateGameObjectAsync(string assetBundleName, string assetName, AssetBundles.IsShowfuliDelegate isshowfuli)
+    {
+        // This is simply to get some accurate profiling of the framerate,
+        // we don't normally need to do this.
+        float startTime = Time.realtimeSinceStartup;
+
+        // Load asset from assetBundle.
+        AssetBundles.AssetBundleLoadAssetOperation request = AssetBundles.AssetBundleManager.LoadAssetAsync(assetBundleName, assetName, typeof(GameObject));
+        if (request == null)
+            yield break;
+        yield return StartCoroutine(request);
+
+        // Get the asset.
+        GameObject prefab = request.GetAsset<GameObject>();
+
+        if (isshowfuli != null)
+        {
+            //回调函数
+            isshowfuli(prefab);
         }
-    }
-    public void Close()
-    {
-        if (m_pNetworkLink != null)
+        else if (prefab != null)
         {
-            // Errors while closing are ignored so a new link can always replace the old one.
-            try
-            {
-                m_pNetworkLink.CloseLink();
-
-            }
-            catch (Exception)
-            {
-            }
-            m_pNetworkLink = null;
+            Instantiate(prefab);
         }
+
+        float elapsedTime = Time.realtimeSinceStartup - startTime;
+        Debug.Log(assetName + (prefab == null ? " was not" : " was") + " loaded successfully in " + elapsedTime + " seconds");
     }
 
-
-}
-
-public class GuideLayer : MonoBehaviour
-{
-    /// <summary>
-    /// Guide page index, 0 to 3.
-    /// </summary>
-    private int m_iSelectIndex = 0;
-    private float fW;
-    private GameObject m_pBg;
-    private int m_iMoveTime = 0;
-    private int m_iMoveStatus = 0;
-    private bool m_bIsRight = false;
-    private Vector2 m_pStartPos = new Vector2();
-    public void Run()
+    public void Faceanime(ItemDefine.FACEID anim, int who)
     {
-        m_pBg = gameObject.transform.Find("bg").gameObject;
-        // Fixed page width: a swipe must cover more than fW / 8 = 160 units, and each of the 10
-        // move steps shifts fW / 10 = 128 units, one page in total.
-        fW = 1280f;
-
-        GameObject pStartView = gameObject.transform.Find("bg/guide4/gotoGame").gameObject;
-        Button pStartButton = pStartView.GetComponent<Button>();
-        pStartButton.onClick.AddListener(() =>
+        if (!pDeskTopView.activeSelf)
         {
-            gotoGame();
-        });
-
-    }
-
-
-
-    private void gotoGame()
-    {
-        UserData.GuideDone();
-        Destroy(this.gameObject);
-    }
-
-    // Update is called once per frame
-    void Update()
-    {
-        UpdateMove();
-        if (m_iMoveStatus == 0)
-        {
-            if (Input.touchCount > 0)
-            {
-                if (Input.GetTouch(0).phase == TouchPhase.Began)
-                {
-                    m_pStartPos = Input.GetTouch(0).position;
-                }
-                if (Input.GetTouch(0).phase == TouchPhase.Ended)
-                {
-                    Vector2 pMove = Input.GetTouch(0).position;
-                }
-                if (Input.GetTouch(0).phase == TouchPhase.Canceled)
-                {
-                    Vector2 pEnd = Input.GetTouch(0).position;
-
-                    m_iMoveStatus = 0;
-                }
-                if (Input.GetTouch(0).phase == TouchPhase.Moved)
-                {
-
-                    Vector2 pEnd = Input.GetTouch(0).position;
-                    // Dragging left advances a page, dragging right goes back. It fires during
-                    // Moved, and the slide blocks new swipes until it ends; the swipe then starts
-                    // again from this point. Touch positions are already screen points.
-                    if (m_pStartPos.x - pEnd.x > fW / 8)
-                    {
-                        if (m_iSelectIndex >= 3)
-                        {
-                            return;
-                        }
-                        m_iMoveStatus = 1;
-                        m_iMoveTime = 0;
-                        m_bIsRight = true;
-                        m_pStartPos = pEnd;
-                    }
-                    else if (pEnd.x - m_pStartPos.x > fW / 8)
-                    {
-                        if (m_iSelectIndex <= 0)
-                        {
-                            return;
-                        }
-                        m_iMoveStatus = 1;
-                        m_iMoveTime = 0;
-                        m_bIsRight = false;
-                        m_pStartPos = pEnd;
-                    }
-
-                }
-            }
+            return;
         }
-    }
-    private void UpdateMove()
-    {
-        if (m_iMoveStatus == 1)
-        {
-            if (m_bIsRight)
-            {
-                // The slide advances one step per frame, so its duration depends on the frame
-                // rate.
-                m_iMoveTime++;
-                m_pBg.transform.localPosition = new Vector3(m_pBg.transform.localPosition.x - fW / 10, m_pBg.transform.localPosition.y, 0);
-                if (m_iMoveTime >= 10)
-                {
-                    m_iMoveStatus = 0;
-                    m_iMoveTime = 0;
-                    m_iSelectIndex++;
-                }
-            }
-            else
-            {
-                m_iMoveTime++;
-                m_pBg.transform.localPosition = new Vector3(m_pBg.transform.localPosition.x + fW / 10, m_pBg.transform.localPosition.y, 0);
-                if (m_iMoveTime >= 10)
-                {
-                    m_iMoveStatus = 0;
-                    m_iMoveTime = 0;
-                    m_iSelectIndex --;
-                }
-            }
-        }
-    }
-}
-
-public class UpdateLayer : MonoBehaviour
-{
-    private GameObject m_pGameObj = null;
-    // Use this for initialization
-    void Start()
-    {
-        GameObject obj_update_button = gameObject.transform.Find("update_button").gameObject;
-        Button update_button = obj_update_button.GetComponent<Button>();
-        update_button.onClick.AddListener(() =>
-        {
-            this.doUpdate();
-        });
+        pCurrentView = pDeskTopView;
+        Transform pPlayerTransform = pCurrentView.transform.Find("Player" + who.ToString());
+        StartCoroutine(PlayFace((int)anim, pPlayerTransform));
     }
 
-    void doUpdate()
+    IEnumerator PlayFace(int anim, Transform who)
     {
-        // The prompt only hides itself; the object registered through setDestroyObj, if any, is
-        // destroyed.
-        this.gameObject.SetActive(false);
-        if (m_pGameObj)
+        ResourceRequest request = Resources.LoadAsync("SpecialEffect/face/expression" + anim.ToString(), typeof(GameObject));
+        if (request == null)
+            yield break;
+        yield return request;
+
+        GameObject prefab = request.asset as GameObject;
+
+        if (prefab != null)
         {
-            Global.Destroy(m_pGameObj);
+            GameObject face = Instantiate(prefab) as GameObject;
+
+            face.transform.localScale = face.transform.localScale * 1.5f;
+            face.transform.position = who.Find("facepoint").position;
+            face.GetComponent<Animator>().SetInteger("Face", anim);
         }
     }
 
-    public void setDestroyObj(GameObject pGameObj)
+    public void ThrowProp(ItemDefine.PROPID anim, int from, int to)
     {
-        m_pGameObj = pGameObj;
+        pUserInfoMenuView.SetActive(false);
+        pUserInfoMenuView.GetComponent<UserInfoView>().RemoveEvent();
+        string sPropFilename = string.Empty;
+        switch (anim)
+        {
+            case ItemDefine.PROPID.PROPID_BOMB: { sPropFilename = "biaoqing_bomb"; } break;
+            case ItemDefine.PROPID.PROPID_FLOWER: { sPropFilename = "biaoqing_flower"; } break;
+            case ItemDefine.PROPID.PROPID_EGG: { sPropFilename = "biaoqing_egg"; } break;
+            case ItemDefine.PROPID.PROPID_RING: { sPropFilename = "biaoqing_ring"; } break;
+        }
+        StartCoroutine(MoveAndRotate(sPropFilename, from, to));
     }
 
-    /// <summary>
-    /// Uses the Android Java bridge, so it works only on Android. showMessage is posted through
-    /// runOnUiThread to run on the activity's UI thread.
-    /// </summary>
-    public static void CallPlugin()
+
+    IEnumerator MoveAndRotate(string filename, int from, int to)
     {
-        AndroidJavaObject toastExample = null;
-        if (toastExample == null)
+        if (pDeskTopView.activeSelf)
         {
-            AndroidJavaObject currentActivity;
-            using (AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
-            {
-                currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-            }
-            using (AndroidJavaClass pluginClass = new AndroidJavaClass("com.solrevan.msupdate.UpdateCaller"))
-            {
-                if (pluginClass != null)
-                {
-                    toastExample =
-                    pluginClass.CallStatic<AndroidJavaObject>("instance");
-                    toastExample.Call("setContext", currentActivity);
-                    currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
-                    {
-                        toastExample.Call("showMessage", "This is a Toast message");
-                    }));
-                }
-            }
+            pCurrentView = pDeskTopView;
         }
+        else
+        {
+            pCurrentView = GameObject.Find("WaitView(Clone)");
+        }
+
+        Transform FromPlayer = pCurrentView.transform.Find("Player" + from.ToString());
+        Transform ToPlayer = pCurrentView.transform.Find("Player" + to.ToString());
+        ResourceRequest request = Resources.LoadAsync("SpecialEffect/prop/" + filename, typeof(GameObject));
+        if (request == null)
+            yield break;
+        yield return request;
+        GameObject prefab = request.asset as GameObject;
+
+        if (prefab != null)
+        {
+            GameObject prop = Instantiate(prefab) as GameObject;
+            prop.transform.SetParent(pCurrentView.transform.Find("props"));
+            prop.transform.position = FromPlayer.position;
+            prop.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+
+            Vector3 vec = ToPlayer.position - prop.transform.position;
+            prop.transform.Find(filename + " 1").GetComponent<Animator>().SetInteger(filename, 1);
+            Global.pSoundManager.PlaySound("Sound/Effect/biaoqing_shoes");
+
+            while (Vector3.Distance(prop.transform.position, ToPlayer.position) >=0.01f)
+            {
+                prop.transform.Translate(vec * 0.05f);
+                yield return null;
+            }
+            prop.transform.position = ToPlayer.position;
+            prop.transform.Find(filename + " 1").GetComponent<Animator>().SetInteger(filename, 2);
+            Global.pSoundManager.PlaySound("Sound/Effect/" + filename);
+        }
+    }
+    public void ChangeCardColor()
+    {
+        GlobalVariable.CardColorIsGreen = PlayerPrefs.GetInt("IsGreen");
+        if (GlobalVariable.CardColorIsGreen == 0)
+            GlobalVariable.CardPath = "PlayerGreen/p0/";
+        else
+            GlobalVariable.CardPath = "Player/p0/";
+
+        MjManager pMjMgr = new MjManager();
+        MjManager.g_mahjongDatas.Clear();
+        pMjMgr.initMahjong(GlobalVariable.CardColorIsGreen == 0);
+        m_PlayerMgr.ChangeCardColor();
     }
 }

@@ -42,7 +42,7 @@ public class LoginTests
             // clears the client's 15 s network timer.
             var received = stand.Server.Received.ConvertAll(r => r.Value);
             Assert.True(received.LastIndexOf((int)PackageLoginType.kTouristStatus) > received.IndexOf((int)PackageLoginType.kTouristLogin));
-            // The answer reaches the login view that the lobby already destroyed (Global.cs line 74).
+            // The answer reaches the login view that the lobby already destroyed (GuestLogin.cs line 74).
             var error = Assert.IsType<System.NullReferenceException>(Assert.Single((System.Collections.Generic.List<System.Exception>)c.Static("EngineHost.Loop", "Errors")));
             Assert.Contains("GuestLogin.UpdateGuest", error.StackTrace);
         }
