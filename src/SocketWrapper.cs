@@ -157,9 +157,9 @@ public class SocketWrapper
 				m_socket.Close();
 			}
 		}
-		catch(Exception e77)
+		catch(Exception ex)
 		{
-			string sss = e77.Message;
+			string errorInfo = ex.Message;
 		}
 		return m_iLinkResult==1;
 	}
@@ -186,9 +186,9 @@ public class SocketWrapper
 			e.Completed += new EventHandler<SocketAsyncEventArgs>(asyncConnectCallback2);
 			if(!m_socket.ConnectAsync(e)) asyncConnectCallback2(m_socket, e);
 		}
-		catch(Exception e77)
+		catch(Exception ex)
 		{
-			string sss = e77.Message;
+			string errorInfo = ex.Message;
 			LinkStatus(false);
 		}
 	}
@@ -286,8 +286,8 @@ public class SocketWrapper
         
         // The 7 is one "#" plus six length digits. It has to match the D6 format above.
         byte[] sendBuf = new byte[7+outData.Length];
-        byte[] l = Encoding.UTF8.GetBytes(dataLeng.ToString());
-        l.CopyTo(sendBuf,0);
+        byte[] headBytes = Encoding.UTF8.GetBytes(dataLeng.ToString());
+        headBytes.CopyTo(sendBuf,0);
         outData.CopyTo(sendBuf,7);
         return sendBuf;        
     }
@@ -491,11 +491,11 @@ public class SocketWrapper
 				// The last piece may be cut off mid-package. If it fails the length check, it is
 				// re-prefixed with "#" and kept for the next chunk.
 				string lastPkg = plist[n-1];
-				string appData2;
-				if(fetchAndCheckPackage(lastPkg,out appData2))
+				string lastAppData;
+				if(fetchAndCheckPackage(lastPkg,out lastAppData))
 				{
 					long start_load_timer=System.DateTime.Now.Ticks;
-					byte[] appBytes2 = strToToHexByte(appData2);
+					byte[] lastAppBytes = strToToHexByte(lastAppData);
 					float fLoadTime=((System.DateTime.Now.Ticks - start_load_timer)/10000f);
 					if(GlobalVariable.m_bSend==true)
 					{
@@ -505,7 +505,7 @@ public class SocketWrapper
 						GlobalVariable.m_sTimer = "\n解包"+fLoadTime.ToString("f2")+"ms";
 						GlobalVariable.m_iPackTimer = 0;
 					}
-					recvData(appBytes2);
+					recvData(lastAppBytes);
 				}
 				//最后一个包可能是完整包有可能是截断后的包 若不是完整的包，则拼上刚刚收到数据的开头的“#”进入下一次轮训再进行处理
 				else if(lastPkg!=null && lastPkg.Length>0)

@@ -51,20 +51,20 @@ public class linkGame : NetworkWrapper
             sLinkIp3 = sIp2;
         }
 
-        ServerAddr item = new ServerAddr();
-        item.sIp = sLinkIp1;
-        item.iPort = 19001;
-        vec.Add(item);    
+        ServerAddr addr1 = new ServerAddr();
+        addr1.sIp = sLinkIp1;
+        addr1.iPort = 19001;
+        vec.Add(addr1);    
 
-        ServerAddr item2 = new ServerAddr();
-        item2.sIp = sLinkIp2;
-        item2.iPort = 19001;
-        vec.Add(item2);
+        ServerAddr addr2 = new ServerAddr();
+        addr2.sIp = sLinkIp2;
+        addr2.iPort = 19001;
+        vec.Add(addr2);
 
-        ServerAddr item3 = new ServerAddr();
-        item3.sIp = sLinkIp3;
-        item3.iPort = 19001;
-        vec.Add(item3);
+        ServerAddr addr3 = new ServerAddr();
+        addr3.sIp = sLinkIp3;
+        addr3.iPort = 19001;
+        vec.Add(addr3);
 
         if (!setLinkIp())
         {
@@ -91,10 +91,10 @@ public class linkGame : NetworkWrapper
                         {
                             string sIp = arr[0];
                             int iPort = int.Parse(arr[1]);
-                            ServerAddr item3 = new ServerAddr();
-                            item3.sIp = sIp;
-                            item3.iPort = iPort;
-                            vec.Add(item3);
+                            ServerAddr serverAddr = new ServerAddr();
+                            serverAddr.sIp = sIp;
+                            serverAddr.iPort = iPort;
+                            vec.Add(serverAddr);
                             bAddr = true;
                             m_bSilence = false;
                         }
