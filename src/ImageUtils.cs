@@ -17,18 +17,18 @@ public class ImageUtils
 		// On a hit the cached sprite is reused, so no new Sprite is created.
 		if( m_mapData.ContainsKey( filename ) )
 		{
-			Image m_image = obj.GetComponent<Image>( );
-			m_image.sprite = m_mapData[filename];	
+			Image pImage = obj.GetComponent<Image>( );
+			pImage.sprite = m_mapData[filename];	
 		}
 		else
 		{
 			Texture2D tmpTex2D = Resources.Load(filename) as Texture2D ;
 			if( null != tmpTex2D )
 			{
-				Image m_image = obj.GetComponent<Image>( );
+				Image pImage = obj.GetComponent<Image>( );
 				// 生成Sprite
 				Sprite sprite = Sprite.Create(tmpTex2D, new Rect(0,0,tmpTex2D.width,tmpTex2D.height), new Vector2(0.5f, 0.5f));
-				m_image.sprite = sprite;
+				pImage.sprite = sprite;
 				m_mapData[filename] = sprite;	
 			}
 			else

@@ -108,9 +108,9 @@ public class NoticeView : MonoBehaviour {
                 break;
             case 5:
                 // Counts how often the update notice was shown and records the day.
-                int num = PlayerPrefs.GetInt("updateinfo");
-                num++;
-                PlayerPrefs.SetInt("updateinfo", num);
+                int iShowCount = PlayerPrefs.GetInt("updateinfo");
+                iShowCount++;
+                PlayerPrefs.SetInt("updateinfo", iShowCount);
                 PlayerPrefs.SetString("updatedate", DateTime.Now.Date.ToString());
                 pTipText.text = (String)obj[1];
                 break;

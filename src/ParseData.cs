@@ -391,24 +391,24 @@ public class ParseData {
 			int iValue=ar.getInt();
 
 
-			ArrayList array=new ArrayList();
+			ArrayList pArr=new ArrayList();
 			CardOptType pOpt=new CardOptType();
 			pOpt.iType= GlobalVariable.OPT_MEND;
 			// iValue is used as a tile index without the range check that kROptTip applies.
 			pOpt.vec.Add(MjManager.g_mahjongDatas[iValue]);
-			array.Add(pOpt);
-			m_pINetCmd.cardOutTip(iIndex, iValue,array);
+			pArr.Add(pOpt);
+			m_pINetCmd.cardOutTip(iIndex, iValue,pArr);
 		} //修补提示
 			break;
 
 		case ClientType.kRRobbingBar: {//抢杠可胡
 
-			ArrayList array=new ArrayList();
+			ArrayList pArr=new ArrayList();
 			CardOptType pOpt=new CardOptType();
 			pOpt.iType= GlobalVariable.OPT_HUROBBING;
-			array.Add(pOpt);
+			pArr.Add(pOpt);
 			// Minus one for seat and card marks a prompt that has no specific discarder.
-			m_pINetCmd.cardOutTip(-1, -1,array);
+			m_pINetCmd.cardOutTip(-1, -1,pArr);
 		} //抢杠可胡
 			break;
 
@@ -482,9 +482,9 @@ public class ParseData {
 			break;
 		case ClientType.kRRemoveRoomResult:
 			bool bResult = ar.getBool();
-			int iIndex_1 = ar.getInt();
+			int iRemoveOpt = ar.getInt();
 			string sUid = ar.getString();
-			m_pINetCmd.RemoveRoomOpt(bResult, iIndex_1, sUid);
+			m_pINetCmd.RemoveRoomOpt(bResult, iRemoveOpt, sUid);
 			break;
 		case ClientType.kRRemoveRoomStatus:
 		{
@@ -846,9 +846,9 @@ public class ParseData {
 			m_pINetCmd.updateDiamondCount( iCount);
 			GlobalVariable.bInviter = ar.getInt() > 0 ? true : false;
 
-			bool bFlag = ar.getBool();
+			bool bShowInfo = ar.getBool();
 			string sInfo = ar.getString();
-			if( bFlag && GlobalVariable.m_bGuestStatus == false )
+			if( bShowInfo && GlobalVariable.m_bGuestStatus == false )
 				Global.ShowErrorInfo( sInfo );
 
 			bool bTipOpen = ar.getBool();
@@ -904,8 +904,8 @@ public class ParseData {
 			break;
 
 		case ClientLoginType.kRTokenLogin: {
-			bool bFlag = ar.getBool();
-			if( bFlag ) {
+			bool bSuccess = ar.getBool();
+			if( bSuccess ) {
 
 				int iWeixinID = ar.getInt();
 				string sTokenEx = ar.getString();
@@ -940,10 +940,10 @@ public class ParseData {
 		case ClientLoginType.kRMoreAppInfo: {//关闭按钮信息
 			string sInfo = ar.getString();
 			string sDownUrl = ar.getString();
-			bool bFlag = ar.getBool();
+			bool bShow = ar.getBool();
 			GlobalVariable.s_sInfo = sInfo;
 			GlobalVariable.s_sDownUrl = sDownUrl;
-			GlobalVariable.s_bShow = bFlag;
+			GlobalVariable.s_bShow = bShow;
 			GlobalVariable.m_bShowTopView = ar.getBool();
 			
 			string sLoginUrl = ar.getString();
