@@ -12,17 +12,17 @@ public class LiscenseView : MonoBehaviour
 
     void Start()
 	{ 
-        GameObject buttontest = gameObject.transform.Find ("loginnoChk").gameObject;
-		UnityEngine.UI.Button btnOK = buttontest.GetComponent<UnityEngine.UI.Button> ();
+        GameObject objNo = gameObject.transform.Find ("loginnoChk").gameObject;
+		UnityEngine.UI.Button btnNo = objNo.GetComponent<UnityEngine.UI.Button> ();
 		// The button named "loginnoChk" leaves the toggle off.
-		btnOK.onClick.AddListener (() => {
+		btnNo.onClick.AddListener (() => {
 			Global.pSoundManager.PlaySound("Sound/btn-click");
 			SetLiscense(false);
 		} );
 
-		GameObject buttontest1 = gameObject.transform.Find ("loginyesChk").gameObject;
-		UnityEngine.UI.Button btnCancel = buttontest1.GetComponent<UnityEngine.UI.Button> ();
-		btnCancel.onClick.AddListener (() => {
+		GameObject objYes = gameObject.transform.Find ("loginyesChk").gameObject;
+		UnityEngine.UI.Button btnYes = objYes.GetComponent<UnityEngine.UI.Button> ();
+		btnYes.onClick.AddListener (() => {
 			Global.pSoundManager.PlaySound("Sound/btn-click");
 			SetLiscense(true);
 		} );

@@ -23,9 +23,9 @@ public class NoticeView : MonoBehaviour {
             OnOk();
         });
 
-        GameObject pbtn1 = gameObject.transform.Find("NoticeButtonquxiao").gameObject;
-        Button obtn1 = pbtn1.GetComponent<Button>();
-        obtn1.onClick.AddListener(() =>
+        GameObject pbtnCancel = gameObject.transform.Find("NoticeButtonquxiao").gameObject;
+        Button obtnCancel = pbtnCancel.GetComponent<Button>();
+        obtnCancel.onClick.AddListener(() =>
         {
             Global.pSoundManager.PlaySound("Sound/btn-click");
             OnCancel();

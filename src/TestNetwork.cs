@@ -13,8 +13,8 @@ public class TestNetwork : MonoBehaviour
 
 	void Start ()
 	{
-		GameObject pG = gameObject.transform.Find("0").gameObject;
-		m_pText = pG.GetComponent<Text>();
+		GameObject pTextObj = gameObject.transform.Find("0").gameObject;
+		m_pText = pTextObj.GetComponent<Text>();
 	}
 	
 	void Update ()
