@@ -406,7 +406,7 @@ public partial class Global
 
     public static GameObject LoadView(string sPath)
     {
-        GameObject pObject = Instantiate(Resources.Load<GameObject>("Prefab/" + sPath)) as GameObject;
+        GameObject pObject = Instantiate(Resources.Load<GameObject>("Prefab/" + sPath));
         pObject.GetComponent<Canvas>().worldCamera = Camera.main;
         return pObject;
     }
@@ -550,7 +550,7 @@ public partial class Global
 
         if (prefab != null)
         {
-            GameObject face = Instantiate(prefab) as GameObject;
+            GameObject face = Instantiate(prefab);
 
             face.transform.localScale = face.transform.localScale * 1.5f;
             face.transform.position = who.Find("facepoint").position;
@@ -595,7 +595,7 @@ public partial class Global
 
         if (prefab != null)
         {
-            GameObject prop = Instantiate(prefab) as GameObject;
+            GameObject prop = Instantiate(prefab);
             prop.transform.SetParent(pCurrentView.transform.Find("props"));
             prop.transform.position = FromPlayer.position;
             prop.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);

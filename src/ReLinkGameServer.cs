@@ -22,7 +22,7 @@ class WaitLink
         iLastTimer = 0;
         iLinkCount = 0;
         iCountTimer = 0;
-        m_FuncReLinkGameNet = (ReLinkGame)pFuncReLinkGameNet;
+        m_FuncReLinkGameNet = pFuncReLinkGameNet;
     }
     public void Update()
     {

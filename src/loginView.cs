@@ -55,7 +55,7 @@ public class loginView : MonoBehaviour
         m_pLoading.SetActive(false);
         animationLoad = false;
         GameObject goMainCamera = GameObject.FindGameObjectWithTag("MainCamera");
-        m_pMsWeChat = goMainCamera.GetComponent<com.msnow.MsWeChat>() as com.msnow.MsWeChat;
+        m_pMsWeChat = goMainCamera.GetComponent<com.msnow.MsWeChat>();
         ShareTools sTools = goMainCamera.GetComponent<ShareTools>();
         sTools.setMsWeChat(m_pMsWeChat);
         //修改按钮响应
@@ -309,7 +309,7 @@ public class loginView : MonoBehaviour
     }
     bool isLiscense()
     {
-        Toggle toggle = m_pCheck.GetComponent<Toggle>() as Toggle;
+        Toggle toggle = m_pCheck.GetComponent<Toggle>();
         if (toggle != null)
         {
             return toggle.isOn;

@@ -19,7 +19,7 @@ namespace com.msui
 		{
 			m_pText = m_pObj.AddComponent<Text>();
 
-			m_pText.color = new Color((float)v3Color.x/255, (float)v3Color.y/255, (float)v3Color.z/255);
+			m_pText.color = new Color(v3Color.x/255, v3Color.y/255, v3Color.z/255);
 			m_pText.text = sText;
 			m_pText.font = pFont;
 
