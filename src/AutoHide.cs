@@ -11,7 +11,7 @@ public class AutoHide : MonoBehaviour {
 	void Update()
 	{
 		// m_TimeSF is in seconds, with 10,000,000 ticks per second.
-		if(System.DateTime.Now.Ticks-m_startTime>=m_TimeSF*10000000)
+		if(System.DateTime.Now.Ticks-m_startTime>=m_TimeSF*m_Time)
 		{
 			gameObject.SetActive(false);
 

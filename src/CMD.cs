@@ -67,7 +67,7 @@ class CMDGuestLogin:CMDReqBase
 	{
 		base.pack();
 		
-		buffer.PushInt(0x4e20);
+		buffer.PushInt(GlobalVariable.Version);
 		return buffer.ToByteArray();
 	}
 }
@@ -109,7 +109,7 @@ class CMDGuestStatus:CMDReqBase
 	{
 		base.pack();
 		
-		buffer.PushInt(0x4e20);
+		buffer.PushInt(GlobalVariable.Version);
 		buffer.PushInt(1);
 		return buffer.ToByteArray();
 	}
@@ -129,7 +129,7 @@ class CMDWeixinLogin:CMDReqBase
 		base.pack();
 		// The token goes through PushByteArray here but PushString in TokenLogin.
 		buffer.PushByteArray(System.Text.Encoding.UTF8.GetBytes(token));
-		buffer.PushInt(0x4e20);
+		buffer.PushInt(GlobalVariable.Version);
 		string pStr = "android";
 		buffer.PushString(pStr);
 		
@@ -153,7 +153,7 @@ class TokenLogin:CMDReqBase
 		
 		buffer.PushString(sToken);
 		buffer.PushInt(iAppid);
-		buffer.PushInt(0x4e20);
+		buffer.PushInt(GlobalVariable.Version);
 		return buffer.ToByteArray();
 	}
 }

@@ -11,7 +11,7 @@ class StateObject
 {
     public const int BufferSize = 40960;
     public Socket workSocket;
-    public byte[] buffer = new byte[40960];
+    public byte[] buffer = new byte[BufferSize];
     public StringBuilder sb = new StringBuilder();
     public object m_sbMutex = new object();
 }
