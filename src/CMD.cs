@@ -60,7 +60,7 @@ class CMDGuestLogin:CMDReqBase
 {
 	public CMDGuestLogin ()
 	{
-		cmd = 0x14000001;
+		cmd = (int)PackageLoginType.kTouristLogin;
 	}
 	
 	public override byte[] pack()
@@ -86,7 +86,7 @@ class CMDRespGuestLogin:CMDRespBase
 	public override void unpack ()
 	{
 		// On any other reply cmd the fields keep their defaults: 0 and empty strings.
-		if (rCmd != 0x30000006) {
+		if (rCmd != (int)ClientLoginType.kRTouristLogin) {
 			return;
 		}
 		iAppId = buffer.PopInt();
@@ -102,7 +102,7 @@ class CMDGuestStatus:CMDReqBase
 {
 	public CMDGuestStatus ()
 	{
-		cmd = 0x14000002; 
+		cmd = (int)PackageLoginType.kTouristStatus; 
 	}
 	
 	public override byte[] pack ()
@@ -120,7 +120,7 @@ class CMDWeixinLogin:CMDReqBase
 	public string token = string.Empty;
 	public CMDWeixinLogin()
 	{
-		cmd = 0x10000001;
+		cmd = (int)PackageLoginType.kWeixinLogin;
 	}
 	
 	
@@ -144,7 +144,7 @@ class TokenLogin:CMDReqBase
 	
 	public TokenLogin ()
 	{
-		cmd = 0x13000003;
+		cmd = (int)PackageLoginType.kTokenLogin;
 	}
 	
 	public override byte[] pack ()
@@ -171,7 +171,7 @@ class CMDRespWeixinLogin:CMDRespBase
 	
 	public override void unpack ()
 	{
-		if (rCmd != 0x30000001)
+		if (rCmd != (int)ClientLoginType.kRWeixinLogin)
 		{
 			return;
 		}

@@ -102,7 +102,7 @@ public class NetOptCmd : INetOpt
             }
             // begin1
             Serialize spk1 = new Serialize();
-            spk1.setInt(671088648); //0x28000008
+            spk1.setInt((int)PackageType.kReLink); //0x28000008
             spk1.setInt(GlobalVariable.m_iWeixinNumber);
             spk1.setInt(GlobalVariable.m_iRandNumber);
             spk1.setString(GlobalVariable.sTokenEx);
@@ -161,7 +161,7 @@ public class NetOptCmd : INetOpt
         Global.pLoadingView.SetActive(true);
         Global.pLoadingView.GetComponent<LoadingTrun>().setText("正在创建房间");
         Serialize sl = new Serialize();
-        sl.setInt(536870913); //0x20000001
+        sl.setInt((int)PackageType.kCreateRoom); //0x20000001
         sl.setInt(GlobalVariable.m_iWeixinNumber);
         sl.setInt(GlobalVariable.m_iRandNumber);
         sl.setInt(iCardType);
@@ -242,7 +242,7 @@ public class NetOptCmd : INetOpt
             return; 
         }
         Serialize sLogin = new Serialize();
-        sLogin.setInt(553648142); //0x2100000E
+        sLogin.setInt((int)PackageType.kLoginGame); //0x2100000E
         sLogin.setInt(GlobalVariable.m_iWeixinNumber);
         sLogin.setInt(GlobalVariable.m_iRandNumber);
         m_pNet.Send(sLogin.package());
@@ -253,7 +253,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize spGetPlayerAttr = new Serialize();
-        spGetPlayerAttr.setInt(553648143); //0x2100000F
+        spGetPlayerAttr.setInt((int)PackageType.kPlayerInfo); //0x2100000F
         spGetPlayerAttr.setInt(GlobalVariable.m_iWeixinNumber);
         spGetPlayerAttr.setInt(GlobalVariable.m_iRandNumber);
         m_pNet.Send(spGetPlayerAttr.package());
@@ -264,7 +264,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize spGetGameList = new Serialize();
-        spGetGameList.setInt(536870918); //0x20000006
+        spGetGameList.setInt((int)PackageType.kGameList); //0x20000006
         spGetGameList.setInt(GlobalVariable.m_iWeixinNumber);
         spGetGameList.setInt(GlobalVariable.m_iRandNumber);
         m_pNet.Send(spGetGameList.package());
@@ -281,7 +281,7 @@ public class NetOptCmd : INetOpt
         if (m_pNet.getLinkStatus() != 1)
             ReLink();
         Serialize sl = new Serialize();
-        sl.setInt(536870914); //0x20000002
+        sl.setInt((int)PackageType.kJoinRoom); //0x20000002
         sl.setInt(GlobalVariable.m_iWeixinNumber);
         sl.setInt(GlobalVariable.m_iRandNumber);
         sl.setInt(iRoomNumber);
@@ -300,7 +300,7 @@ public class NetOptCmd : INetOpt
     {
         CheckNetwork();
         Serialize spQuitRoom = new Serialize();
-        spQuitRoom.setInt(536870915); //0x20000003
+        spQuitRoom.setInt((int)PackageType.kExitRoom); //0x20000003
         spQuitRoom.setInt(GlobalVariable.m_iWeixinNumber);
         spQuitRoom.setInt(GlobalVariable.m_iRandNumber);
         m_pNet.Send(spQuitRoom.package());
@@ -311,7 +311,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize spRemoveRoom = new Serialize();
-        spRemoveRoom.setInt(536870916); //0x20000004
+        spRemoveRoom.setInt((int)PackageType.kRemoveRoom); //0x20000004
         spRemoveRoom.setInt(GlobalVariable.m_iWeixinNumber);
         spRemoveRoom.setInt(GlobalVariable.m_iRandNumber);
         m_pNet.Send(spRemoveRoom.package());
@@ -322,7 +322,7 @@ public class NetOptCmd : INetOpt
 	{
 		CheckNetwork();
         Serialize sl = new Serialize();
-        sl.setInt(536870917); //0x20000005
+        sl.setInt((int)PackageType.kJoinRoomAddr); //0x20000005
         sl.setInt(GlobalVariable.m_iWeixinNumber);
         sl.setInt(GlobalVariable.m_iRandNumber);
         sl.setInt(iRoomNumber);
@@ -333,7 +333,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize spStart = new Serialize();
-        spStart.setInt(553648129); //0x21000001
+        spStart.setInt((int)PackageType.kStartGameAction); //0x21000001
         spStart.setInt(GlobalVariable.m_iWeixinNumber);
         spStart.setInt(GlobalVariable.m_iRandNumber);
         spStart.setBool(bStart);
@@ -345,7 +345,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize spCardOut = new Serialize();
-        spCardOut.setInt(553648130); //0x21000002
+        spCardOut.setInt((int)PackageType.kCardOutAction); //0x21000002
         spCardOut.setInt(GlobalVariable.m_iWeixinNumber);
         spCardOut.setInt(GlobalVariable.m_iRandNumber);
         spCardOut.setUChar(iOutCard);
@@ -357,7 +357,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize spEat = new Serialize();
-        spEat.setInt(553648131); //0x21000003
+        spEat.setInt((int)PackageType.kEatCardAction); //0x21000003
         spEat.setInt(GlobalVariable.m_iWeixinNumber);
         spEat.setInt(GlobalVariable.m_iRandNumber);
         spEat.setUChar(iFirstCard);
@@ -370,7 +370,7 @@ public class NetOptCmd : INetOpt
     {
         CheckNetwork();
         Serialize spUse = new Serialize();
-        spUse.setInt(654311425); //0x27000001
+        spUse.setInt((int)PackageType.kUseItem); //0x27000001
         spUse.setInt(GlobalVariable.m_iWeixinNumber);
         spUse.setInt(GlobalVariable.m_iRandNumber);
         spUse.setInt(itemGroupType);
@@ -390,7 +390,7 @@ public class NetOptCmd : INetOpt
     {
         CheckNetwork();
         Serialize spTouch = new Serialize();
-        spTouch.setInt(553648132); //0x21000004
+        spTouch.setInt((int)PackageType.kTouchCardAction); //0x21000004
         spTouch.setInt(GlobalVariable.m_iWeixinNumber);
         spTouch.setInt(GlobalVariable.m_iRandNumber);
         spTouch.setUChar(iFirstCard);
@@ -403,7 +403,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize spBar = new Serialize();
-        spBar.setInt(553648133); //0x21000005
+        spBar.setInt((int)PackageType.kOpenBarCardAction); //0x21000005
         spBar.setInt(GlobalVariable.m_iWeixinNumber);
         spBar.setInt(GlobalVariable.m_iRandNumber);
         spBar.setUChar(iFirstCard);
@@ -417,7 +417,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize spBar = new Serialize();
-        spBar.setInt(553648134); //0x21000006
+        spBar.setInt((int)PackageType.kSecretBarCardAction); //0x21000006
         spBar.setInt(GlobalVariable.m_iWeixinNumber);
         spBar.setInt(GlobalVariable.m_iRandNumber);
         spBar.setUChar(iFirstCard);
@@ -432,7 +432,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
 		Serialize spBar = new Serialize();
-		spBar.setInt(553648135); //0x21000007
+		spBar.setInt((int)PackageType.kRepairBarCardAction); //0x21000007
 		spBar.setInt(GlobalVariable.m_iWeixinNumber);
 		spBar.setInt(GlobalVariable.m_iRandNumber);
 		spBar.setUChar(iRepairCard);
@@ -444,7 +444,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize spPass = new Serialize();
-        spPass.setInt(553648136); //0x21000008
+        spPass.setInt((int)PackageType.kGiveupPrivateAction); //0x21000008
         spPass.setInt(GlobalVariable.m_iWeixinNumber);
         spPass.setInt(GlobalVariable.m_iRandNumber);
         m_pNet.Send(spPass.package());
@@ -455,7 +455,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize spWinning = new Serialize();
-        spWinning.setInt(553648137); //0x21000009
+        spWinning.setInt((int)PackageType.kWinningAction); //0x21000009
         spWinning.setInt(GlobalVariable.m_iWeixinNumber);
         spWinning.setInt(GlobalVariable.m_iRandNumber);
         spWinning.setUChar(type);
@@ -467,7 +467,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize sl = new Serialize();
-        sl.setInt(553648138); //0x2100000A
+        sl.setInt((int)PackageType.kResponseRemoveRoomAction); //0x2100000A
         sl.setInt(GlobalVariable.m_iWeixinNumber);
         sl.setInt(GlobalVariable.m_iRandNumber);
         sl.setBool(bAgree);
@@ -479,7 +479,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize spWinning = new Serialize();
-        spWinning.setInt(553648139); //0x2100000B
+        spWinning.setInt((int)PackageType.kPlayAudioAction); //0x2100000B
         spWinning.setInt(GlobalVariable.m_iWeixinNumber);
         spWinning.setInt(GlobalVariable.m_iRandNumber);
         spWinning.setInt(iIndex);
@@ -491,7 +491,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize spWinning = new Serialize();
-        spWinning.setInt(553648140); //0x2100000C
+        spWinning.setInt((int)PackageType.kTextChatAction); //0x2100000C
         spWinning.setInt(GlobalVariable.m_iWeixinNumber);
         spWinning.setInt(GlobalVariable.m_iRandNumber);
         spWinning.setString(sUrl);
@@ -503,7 +503,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize spWinning = new Serialize();
-        spWinning.setInt(553648141); //0x2100000D
+        spWinning.setInt((int)PackageType.kSoundChatAction); //0x2100000D
         spWinning.setInt(GlobalVariable.m_iWeixinNumber);
         spWinning.setInt(GlobalVariable.m_iRandNumber);
         spWinning.setString(sUrl);
@@ -514,7 +514,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize sl = new Serialize();
-        sl.setInt(536870919); //0x20000007
+        sl.setInt((int)PackageType.kPlaybackRoom); //0x20000007
         sl.setInt(GlobalVariable.m_iWeixinNumber);
         sl.setInt(GlobalVariable.m_iRandNumber);
         m_pNet.Send(sl.package());
@@ -524,7 +524,7 @@ public class NetOptCmd : INetOpt
     {
         CheckNetwork();
         Serialize sl = new Serialize();
-        sl.setInt(654311431); //0x27000007
+        sl.setInt((int)PackageType.kShareSuccess); //0x27000007
         sl.setInt(GlobalVariable.m_iWeixinNumber);
         sl.setInt(GlobalVariable.m_iRandNumber);
         sl.setInt(SingorAll);
@@ -535,7 +535,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize sl = new Serialize();
-        sl.setInt(536870920); //0x20000008
+        sl.setInt((int)PackageType.kPlaybackRoomInfo); //0x20000008
         sl.setInt(GlobalVariable.m_iWeixinNumber);
         sl.setInt(GlobalVariable.m_iRandNumber);
         sl.setString(sKey);
@@ -559,7 +559,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize sl = new Serialize();
-        sl.setInt(536870921); //0x20000009
+        sl.setInt((int)PackageType.kPlaybackData); //0x20000009
         sl.setInt(GlobalVariable.m_iWeixinNumber);
         sl.setInt(GlobalVariable.m_iRandNumber);
         sl.setString(sKey);
@@ -571,7 +571,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize sOperate = new Serialize();
-        sOperate.setInt(620756993); //0x25000001
+        sOperate.setInt((int)PackageType.kOptUserLogin); //0x25000001
         sOperate.setInt(GlobalVariable.m_iWeixinNumber);
         sOperate.setInt(GlobalVariable.m_iRandNumber);
         m_pNet.Send(sOperate.package());
@@ -584,7 +584,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize sOperate = new Serialize();
-        sOperate.setInt(570425345); //0x22000001
+        sOperate.setInt((int)PackageType.kOptGameRoom); //0x22000001
         sOperate.setInt(GlobalVariable.m_iWeixinNumber);
         sOperate.setInt(GlobalVariable.m_iRandNumber);
 
@@ -599,14 +599,14 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize sOperate = new Serialize();
-        sOperate.setInt(603979777); //0x24000001
+        sOperate.setInt((int)PackageType.kOptActivity); //0x24000001
         sOperate.setInt(GlobalVariable.m_iWeixinNumber);
         sOperate.setInt(GlobalVariable.m_iRandNumber);
 
         Serialize spChild = new Serialize();
         // The activity sub-commands are consecutive: 0x00030000 prize, 0x00030001 prize count,
         // 0x00030002 prize list.
-        spChild.setInt(196608); //0x00030000
+        spChild.setInt((int)OperateOptEnum.kPrize); //0x00030000
 
         sOperate.setBytes(spChild.package());
         m_pNet.Send(sOperate.package());
@@ -615,12 +615,12 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize sOperate = new Serialize();
-        sOperate.setInt(603979777); //0x24000001
+        sOperate.setInt((int)PackageType.kOptActivity); //0x24000001
         sOperate.setInt(GlobalVariable.m_iWeixinNumber);
         sOperate.setInt(GlobalVariable.m_iRandNumber);
 
         Serialize spChild = new Serialize();
-        spChild.setInt(196609); //0x00030001
+        spChild.setInt((int)OperateOptEnum.kPrizeCount); //0x00030001
 
         sOperate.setBytes(spChild.package());
 
@@ -630,12 +630,12 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize sOperate = new Serialize();
-        sOperate.setInt(603979777); //0x24000001
+        sOperate.setInt((int)PackageType.kOptActivity); //0x24000001
         sOperate.setInt(GlobalVariable.m_iWeixinNumber);
         sOperate.setInt(GlobalVariable.m_iRandNumber);
 
         Serialize spChild = new Serialize();
-        spChild.setInt(196610); //0x00030002
+        spChild.setInt((int)OperateOptEnum.kPrizeListData); //0x00030002
 
         sOperate.setBytes(spChild.package());
 
@@ -645,13 +645,13 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize sOperate = new Serialize();
-        sOperate.setInt(637534209); //0x26000001
+        sOperate.setInt((int)PackageType.kOptEmailMsg); //0x26000001
         sOperate.setInt(GlobalVariable.m_iWeixinNumber);
         sOperate.setInt(GlobalVariable.m_iRandNumber);
 
         Serialize spChild = new Serialize();
         // Mail sub-commands: 0x100 list, 0x101 a single item by its id.
-        spChild.setInt(256); //0x00000100
+        spChild.setInt((int)OpterateEmailChildEnum.kGetEmailList); //0x00000100
 
         sOperate.setBytes(spChild.package());
 
@@ -661,12 +661,12 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize sOperate = new Serialize();
-        sOperate.setInt(637534209); //0x26000001
+        sOperate.setInt((int)PackageType.kOptEmailMsg); //0x26000001
         sOperate.setInt(GlobalVariable.m_iWeixinNumber);
         sOperate.setInt(GlobalVariable.m_iRandNumber);
 
         Serialize spChild = new Serialize();
-        spChild.setInt(257); //0x00000101
+        spChild.setInt((int)OpterateEmailChildEnum.kGetMailItem); //0x00000101
         spChild.setInt(iOptId);
 
         sOperate.setBytes(spChild.package());
@@ -678,7 +678,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize sOperate = new Serialize();
-        sOperate.setInt(570425345); //0x22000001
+        sOperate.setInt((int)PackageType.kOptGameRoom); //0x22000001
         sOperate.setInt(GlobalVariable.m_iWeixinNumber);
         sOperate.setInt(GlobalVariable.m_iRandNumber);
 
@@ -711,7 +711,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize sOperate = new Serialize();
-        sOperate.setInt(570425345); //0x22000001
+        sOperate.setInt((int)PackageType.kOptGameRoom); //0x22000001
         sOperate.setInt(GlobalVariable.m_iWeixinNumber);
         sOperate.setInt(GlobalVariable.m_iRandNumber);
 
@@ -725,7 +725,7 @@ public class NetOptCmd : INetOpt
     {
 		CheckNetwork();
         Serialize sOperate = new Serialize();
-        sOperate.setInt(570425345); //0x22000001
+        sOperate.setInt((int)PackageType.kOptGameRoom); //0x22000001
         sOperate.setInt(GlobalVariable.m_iWeixinNumber);
         sOperate.setInt(GlobalVariable.m_iRandNumber);
 
