@@ -130,8 +130,7 @@ class CMDWeixinLogin:CMDReqBase
 		// The token goes through PushByteArray here but PushString in TokenLogin.
 		buffer.PushByteArray(System.Text.Encoding.UTF8.GetBytes(token));
 		buffer.PushInt(GlobalVariable.Version);
-		string pStr = "android";
-		buffer.PushString(pStr);
+		buffer.PushString("android");
 		
 		return buffer.ToByteArray();
 	}

@@ -106,8 +106,7 @@ public class NetOptCmd : INetOpt
             spk1.setInt(GlobalVariable.m_iWeixinNumber);
             spk1.setInt(GlobalVariable.m_iRandNumber);
             spk1.setString(GlobalVariable.sTokenEx);
-            byte[] begin1 = spk1.package();
-            m_pNet.Send(begin1);
+            m_pNet.Send(spk1.package());
         }
         else
         {

@@ -1070,8 +1070,7 @@ public class ParseData {
 		for( int i=0; i<iCount; ++i ) {
 			string[] serveraddr = ar.getString ().Split (new char[]{ ':' });
 			if (serveraddr.Length == 2) {
-				string ip = serveraddr[0];
-				GlobalVariable.pServerData.Add( ip );
+				GlobalVariable.pServerData.Add( serveraddr[0] );
 				GlobalVariable.pServerData.Add( serveraddr[1] );
 			}
 
@@ -1122,8 +1121,7 @@ public class ParseData {
 		{
 			string[] serveraddr = ar.getString ().Split (new char[]{ ':' });
 			if (serveraddr.Length == 2) {
-				string ip = serveraddr[0];
-				GlobalVariable.pServerData.Add( ip );
+				GlobalVariable.pServerData.Add( serveraddr[0] );
 				GlobalVariable.pServerData.Add( serveraddr[1] );
 			}
 

@@ -479,8 +479,7 @@ public class SocketWrapper
 						if(GlobalVariable.m_bSend==true)
 						{
 							GlobalVariable.m_bSend=false;
-							long byravsk = System.DateTime.Now.Ticks-GlobalVariable.m_iPackTimer;
-							GlobalVariable.m_fTimer = byravsk/10000f;
+							GlobalVariable.m_fTimer = (System.DateTime.Now.Ticks-GlobalVariable.m_iPackTimer)/10000f;
 							GlobalVariable.m_sTimer = "\n解包"+fLoadTime.ToString("f2")+"ms";
 							GlobalVariable.m_iPackTimer = 0;
 						}
@@ -500,8 +499,7 @@ public class SocketWrapper
 					if(GlobalVariable.m_bSend==true)
 					{
 						GlobalVariable.m_bSend=false;
-						long byravsk = System.DateTime.Now.Ticks-GlobalVariable.m_iPackTimer;
-						GlobalVariable.m_fTimer = byravsk/10000f;
+						GlobalVariable.m_fTimer = (System.DateTime.Now.Ticks-GlobalVariable.m_iPackTimer)/10000f;
 						GlobalVariable.m_sTimer = "\n解包"+fLoadTime.ToString("f2")+"ms";
 						GlobalVariable.m_iPackTimer = 0;
 					}

@@ -21,7 +21,6 @@ public class TestNetwork : MonoBehaviour
 	{
 		// The "延迟" value is the count of unanswered heartbeats, not a time. The real latency in ms
 		// comes from m_fTimer.
-		string appendXXX = "发送:"+Global.m_iSendCount.ToString()+"延迟:"+Global.m_iTickCount.ToString() + " 延迟时间:" + GlobalVariable.m_fTimer.ToString("f2") + "ms"+GlobalVariable.m_sTimer;
-		m_pText.text=appendXXX;
+		m_pText.text = "发送:"+Global.m_iSendCount.ToString()+"延迟:"+Global.m_iTickCount.ToString() + " 延迟时间:" + GlobalVariable.m_fTimer.ToString("f2") + "ms"+GlobalVariable.m_sTimer;
 	}
 }
