@@ -415,16 +415,16 @@ public partial class Global
     private long m_iStartTipsTime;
 
     //Hot Update
-    public void EnableHotUpdate(GameObject m_pSlider, GameObject m_pInfo,GameObject m_pPercentage,AssetBundles.LoadAssetBundleFinish func)
+    public void EnableHotUpdate(GameObject pSlider, GameObject pInfo,GameObject pPercentage,AssetBundles.LoadAssetBundleFinish func)
     {
-        StartCoroutine(HotUpdateCoroutine(m_pSlider, m_pInfo, m_pPercentage, func));
+        StartCoroutine(HotUpdateCoroutine(pSlider, pInfo, pPercentage, func));
     }
 
-    public IEnumerator HotUpdateCoroutine(GameObject m_pSlider, GameObject m_pInfo, GameObject m_pPercentage, AssetBundles.LoadAssetBundleFinish func)
+    public IEnumerator HotUpdateCoroutine(GameObject pSlider, GameObject pInfo, GameObject pPercentage, AssetBundles.LoadAssetBundleFinish func)
     {
-        yield return StartCoroutine(IsHaveAndroidorIos(m_pSlider,m_pInfo,m_pPercentage,func));
+        yield return StartCoroutine(IsHaveAndroidorIos(pSlider,pInfo,pPercentage,func));
     }
-    private IEnumerator IsHaveAndroidorIos(GameObject m_pSlider, GameObject m_pInfo, GameObject m_pPercentage, AssetBundles.LoadAssetBundleFinish func)
+    private IEnumerator IsHaveAndroidorIos(GameObject pSlider, GameObject pInfo, GameObject pPercentage, AssetBundles.LoadAssetBundleFinish func)
     {
         //是否有更新
         string url = GlobalVariable.HOT_UPDATE_ROOT_URL + AssetBundles.Utility.GetPlatformName() + '/' + AssetBundles.Utility.GetPlatformName();
@@ -455,7 +455,7 @@ public partial class Global
         //Initialize
         yield return StartCoroutine(HotUpdateInitialize());
 
-        yield return StartCoroutine(InstantiateGameObjectAsync(m_pSlider, m_pInfo, m_pPercentage, func));
+        yield return StartCoroutine(InstantiateGameObjectAsync(pSlider, pInfo, pPercentage, func));
     }
 
     //静态包初始化整个显示系统
@@ -471,12 +471,12 @@ public partial class Global
         }
     }
 
-    protected IEnumerator InstantiateGameObjectAsync(GameObject m_pSlider, GameObject m_pInfo, GameObject m_pPercentage, AssetBundles.LoadAssetBundleFinish func)
+    protected IEnumerator InstantiateGameObjectAsync(GameObject pSlider, GameObject pInfo, GameObject pPercentage, AssetBundles.LoadAssetBundleFinish func)
     {
 
         string[] allNeedRefleshBundles = new string[2] { GlobalVariable.HOT_UPDATE_ASSETBUNDLE_NAME, GlobalVariable.ACTIVE_SHARE_AB_NAME };
 
-        yield return StartCoroutine(AssetBundles.AssetBundleManager.RefleshAssetAsync(allNeedRefleshBundles, m_pSlider, m_pInfo, m_pPercentage, func));
+        yield return StartCoroutine(AssetBundles.AssetBundleManager.RefleshAssetAsync(allNeedRefleshBundles, pSlider, pInfo, pPercentage, func));
     }
 
     private static bool FileExists(string shortFileName)

@@ -12,6 +12,6 @@ public interface IGlobal
     void weixinLogin();
     void guestlogin();
     void reCheckGuestLogin();
-    void EnableHotUpdate(GameObject m_pSlider, GameObject m_pInfo, GameObject m_pPercentage, AssetBundles.LoadAssetBundleFinish func);
+    void EnableHotUpdate(GameObject pSlider, GameObject pInfo, GameObject pPercentage, AssetBundles.LoadAssetBundleFinish func);
     void ChangeCardColor();
 }

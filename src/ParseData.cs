@@ -1097,7 +1097,7 @@ public class ParseData {
 	}
 
 	//微信登陆解析
-	private void WeixinLoginParse(UnSerialize ar, bool bFlag) {
+	private void WeixinLoginParse(UnSerialize ar, bool bWeixinLogin) {
 		WeixinData pData=new WeixinData();
 		int iWeixinNuID = ar.getInt();
 		int iRandNumber = ar.getInt();
@@ -1131,7 +1131,7 @@ public class ParseData {
 
 		// The activity popup shows only for the WeChat login path and only when the last login
 		// info asked for it.
-		if (this.bShowPopView&&bFlag) {
+		if (this.bShowPopView&&bWeixinLogin) {
 			GameObject pPopView = Global.LoadView ("ActivityPopView");
             pPopView.GetComponent<ActivityPopView> ().SetText (activityText);
 			pPopView.SetActive (true);

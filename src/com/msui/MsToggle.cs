@@ -34,7 +34,7 @@ namespace com.msui
 		{
 			// The callback reads the toggle's current state rather than the event argument, and
 			// gets the same listData list every time.
-			m_pToggle.onValueChanged.AddListener(delegate(bool pIsOn) {
+			m_pToggle.onValueChanged.AddListener(delegate(bool bIsOn) {
 				if (deleToggleCallBack != null)
 				{
 					deleToggleCallBack(listData, m_pToggle.isOn);

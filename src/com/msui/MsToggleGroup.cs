@@ -14,9 +14,9 @@ namespace com.msui
 			m_pToggleGroup = m_pObj.AddComponent<ToggleGroup>();
 		}
 
-		public void SetAllowOff(bool pIsAllowOff)
+		public void SetAllowOff(bool bIsAllowOff)
 		{
-			m_pToggleGroup.allowSwitchOff = pIsAllowOff;
+			m_pToggleGroup.allowSwitchOff = bIsAllowOff;
 		}
 		public void AddToggle(MsToggle pMsToggle)
 		{
