@@ -11,8 +11,8 @@ public class AnnouncementScroll : MonoBehaviour
     /// </summary>
     private int CurrentItem;
     public List<AnnouncementData> Datas = new List<AnnouncementData>();
-    private GameObject iItem;
-    private GameObject iImage;
+    private GameObject pItem;
+    private GameObject pImage;
 
     /// <summary>
     /// Datas must hold at least one entry before Awake, because the items are built here and entry
@@ -20,15 +20,15 @@ public class AnnouncementScroll : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        iItem = transform.Find("Viewport/Content/Item").gameObject;
-        iImage = transform.parent.Find("bg/hotbg").gameObject;
+        pItem = transform.Find("Viewport/Content/Item").gameObject;
+        pImage = transform.parent.Find("bg/hotbg").gameObject;
         InstantiateItem();
     }
     public void InstantiateItem()
     {
         for (int i = 0; i < Datas.Count; i++)
         {
-            Datas[i].item = Instantiate(iItem);
+            Datas[i].item = Instantiate(pItem);
             Datas[i].item.transform.Find("Text").GetComponent<Text>().text = Datas[i].sData;
             Datas[i].item.transform.parent = transform.Find("Viewport/Content");
             Datas[i].item.transform.localScale = new Vector3(1, 1, 1);
@@ -39,7 +39,7 @@ public class AnnouncementScroll : MonoBehaviour
 
             // The image is cloned before the load starts, so LoadAndSet can assign the sprite to
             // data.image.
-            Datas[i].image = Instantiate(iImage);
+            Datas[i].image = Instantiate(pImage);
 
             SetImageByAb(Datas[i]);
             

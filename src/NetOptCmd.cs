@@ -69,7 +69,7 @@ public class NetOptCmd : INetOpt
     /// Called by NetWaitTime when its wait ends. On success the loader is hidden; on failure the
     /// next relink round starts.
     /// </summary>
-    private void WaitLinkResult1(bool bSuccess)
+    private void NetWaitTimeResult(bool bSuccess)
     {
         m_pNetWaitTime = null;
         bIsWaitLink = false;
@@ -98,7 +98,7 @@ public class NetOptCmd : INetOpt
             // Only a relink waits for confirmation; a plain connect does not start the timer.
             if (bIsWaitLink)
             {
-                m_pNetWaitTime = new NetWaitTime(new NetWaitTime.Callback(WaitLinkResult1));
+                m_pNetWaitTime = new NetWaitTime(new NetWaitTime.Callback(NetWaitTimeResult));
             }
             // begin1
             Serialize spk1 = new Serialize();
