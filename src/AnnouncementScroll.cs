@@ -71,16 +71,16 @@ public class AnnouncementScroll : MonoBehaviour
     {
         foreach (AnnouncementData data in Datas)
         {
-            GameObject temp = data.item;
-			Button btnItem = temp.GetComponent<Button> ();
+            GameObject objItem = data.item;
+			Button btnItem = objItem.GetComponent<Button> ();
 			btnItem.onClick.AddListener(()=>{
-				ItemOnclick (temp);
+				ItemOnclick (objItem);
 			});
 
-			GameObject temp1 = data.image;
-			Button btnImage = temp1.GetComponent<Button> ();
+			GameObject objImage = data.image;
+			Button btnImage = objImage.GetComponent<Button> ();
 			btnImage.onClick.AddListener(()=>{
-				ImageOnclick (temp1);
+				ImageOnclick (objImage);
 			});
         }
     }

@@ -33,16 +33,16 @@ public class PlayerWeixinData: MonoBehaviour, IWeixinData
         }
         if (isDown)
         {
-            WWW pTexture = new WWW(pWeiXinInfo.sUrl);
-            yield return pTexture;
+            WWW www = new WWW(pWeiXinInfo.sUrl);
+            yield return www;
 
             // On success the PNG is cached under the player's uid and the sprite is set; on
             // failure the status stays -1 so Update retries it.
-            if (pTexture != null && pTexture.error == null && pTexture.texture != null)
+            if (www != null && www.error == null && www.texture != null)
             {
-                byte[] pByte = pTexture.texture.EncodeToPNG();
+                byte[] pByte = www.texture.EncodeToPNG();
                 File.WriteAllBytes(sPath, pByte);
-				pWeiXinInfo.icon = Sprite.Create( pTexture.texture, new Rect(0,0,pTexture.texture.width,pTexture.texture.height), new Vector2(0.5f, 0.5f));
+				pWeiXinInfo.icon = Sprite.Create( www.texture, new Rect(0,0,www.texture.width,www.texture.height), new Vector2(0.5f, 0.5f));
                 pWeiXinInfo.iDownloadStatus = 1;
                 pWeiXinInfo.bIsFinish = true;
             }
