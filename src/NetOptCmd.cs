@@ -101,12 +101,12 @@ public class NetOptCmd : INetOpt
                 m_pNetWaitTime = new NetWaitTime(new NetWaitTime.Callback(NetWaitTimeResult));
             }
             // begin1
-            Serialize spk1 = new Serialize();
-            spk1.setInt((int)PackageType.kReLink); //0x28000008
-            spk1.setInt(GlobalVariable.m_iWeixinNumber);
-            spk1.setInt(GlobalVariable.m_iRandNumber);
-            spk1.setString(GlobalVariable.sTokenEx);
-            m_pNet.Send(spk1.package());
+            Serialize spReLink = new Serialize();
+            spReLink.setInt((int)PackageType.kReLink); //0x28000008
+            spReLink.setInt(GlobalVariable.m_iWeixinNumber);
+            spReLink.setInt(GlobalVariable.m_iRandNumber);
+            spReLink.setString(GlobalVariable.sTokenEx);
+            m_pNet.Send(spReLink.package());
         }
         else
         {
@@ -477,36 +477,36 @@ public class NetOptCmd : INetOpt
     public void PlayAudio(int iIndex)
     {
 		CheckNetwork();
-        Serialize spWinning = new Serialize();
-        spWinning.setInt((int)PackageType.kPlayAudioAction); //0x2100000B
-        spWinning.setInt(GlobalVariable.m_iWeixinNumber);
-        spWinning.setInt(GlobalVariable.m_iRandNumber);
-        spWinning.setInt(iIndex);
-        m_pNet.Send(spWinning.package());
+        Serialize spAudio = new Serialize();
+        spAudio.setInt((int)PackageType.kPlayAudioAction); //0x2100000B
+        spAudio.setInt(GlobalVariable.m_iWeixinNumber);
+        spAudio.setInt(GlobalVariable.m_iRandNumber);
+        spAudio.setInt(iIndex);
+        m_pNet.Send(spAudio.package());
     }
 
     //文字聊天
     public void TextChat(string sUrl)
     {
 		CheckNetwork();
-        Serialize spWinning = new Serialize();
-        spWinning.setInt((int)PackageType.kTextChatAction); //0x2100000C
-        spWinning.setInt(GlobalVariable.m_iWeixinNumber);
-        spWinning.setInt(GlobalVariable.m_iRandNumber);
-        spWinning.setString(sUrl);
-        m_pNet.Send(spWinning.package());
+        Serialize spTextChat = new Serialize();
+        spTextChat.setInt((int)PackageType.kTextChatAction); //0x2100000C
+        spTextChat.setInt(GlobalVariable.m_iWeixinNumber);
+        spTextChat.setInt(GlobalVariable.m_iRandNumber);
+        spTextChat.setString(sUrl);
+        m_pNet.Send(spTextChat.package());
     }
 
     //文件聊天
     public void SoundChat(string sUrl)
     {
 		CheckNetwork();
-        Serialize spWinning = new Serialize();
-        spWinning.setInt((int)PackageType.kSoundChatAction); //0x2100000D
-        spWinning.setInt(GlobalVariable.m_iWeixinNumber);
-        spWinning.setInt(GlobalVariable.m_iRandNumber);
-        spWinning.setString(sUrl);
-        m_pNet.Send(spWinning.package());
+        Serialize spSoundChat = new Serialize();
+        spSoundChat.setInt((int)PackageType.kSoundChatAction); //0x2100000D
+        spSoundChat.setInt(GlobalVariable.m_iWeixinNumber);
+        spSoundChat.setInt(GlobalVariable.m_iRandNumber);
+        spSoundChat.setString(sUrl);
+        m_pNet.Send(spSoundChat.package());
     }
 
     public void getPlaybackList()

@@ -205,14 +205,14 @@ public class ParseData {
 			break;
 		case ClientType.kRReJoinRoom:
 		{
-			int kRoomKind = ar.getInt();
+			int iRoomKind = ar.getInt();
 			int iRoomID = ar.getInt();
 
 			NetWaitTime.Finish ();
 			m_pINetCmd.ClearTip ();
 
 			// The rest of the rejoin payload is left in ar for reJoinRoom to read.
-			m_pINetCmd.reJoinRoom( kRoomKind, iRoomID, ar);
+			m_pINetCmd.reJoinRoom( iRoomKind, iRoomID, ar);
 
 
 		}
@@ -481,10 +481,10 @@ public class ParseData {
 		}
 			break;
 		case ClientType.kRRemoveRoomResult:
-			bool bResult = ar.getBool();
+			bool bStartGame = ar.getBool();
 			int iRemoveOpt = ar.getInt();
-			string sUid = ar.getString();
-			m_pINetCmd.RemoveRoomOpt(bResult, iRemoveOpt, sUid);
+			string sPlayerNames = ar.getString();
+			m_pINetCmd.RemoveRoomOpt(bStartGame, iRemoveOpt, sPlayerNames);
 			break;
 		case ClientType.kRRemoveRoomStatus:
 		{
