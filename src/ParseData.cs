@@ -195,7 +195,7 @@ public class ParseData {
 		case ClientType.kRPlayerStatus://准备
 		{
 			// Status always arrives for four seats, two booleans each, read in seat order.
-			for( int i=0; i<4; ++i ) {
+			for( int i=0; i<NetCmd.kPerDeskMostPlayer; ++i ) {
 				bool bReady = ar.getBool();
 				bool bCheck = ar.getBool();
 				m_pINetCmd.updatePlayerStatus( i, bReady, bCheck);
@@ -498,8 +498,8 @@ public class ParseData {
 		}break;
 		case ClientType.kRPlayerIntegral:
 		{
-			string[] sInfo = new string[4];
-			for( int i=0; i<4; ++i ) {
+			string[] sInfo = new string[NetCmd.kPerDeskMostPlayer];
+			for( int i=0; i<NetCmd.kPerDeskMostPlayer; ++i ) {
 				sInfo[i] = ar.getInt().ToString();
 			}
 			m_pINetCmd.PlayerIntegral( sInfo );
@@ -602,7 +602,7 @@ public class ParseData {
 				PlaybackListData pPlayback=new PlaybackListData();
 				pPlayback.sRoomNumberId = ar.getString();
 				pPlayback.sRoomNumber = ar.getInt().ToString();
-				for(int j=0;j<4;j++){
+				for(int j=0;j<NetCmd.kPerDeskMostPlayer;j++){
 					PlaybackData pPlayerData=new PlaybackData();
 					// The per-player ID is read only to advance the stream.
 					ar.getInt();

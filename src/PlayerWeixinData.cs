@@ -9,7 +9,7 @@ using System.IO;
 /// </summary>
 public class PlayerWeixinData: MonoBehaviour, IWeixinData
 {
-    WeixinData[] m_pWeiXinInfo = new WeixinData[4];
+    WeixinData[] m_pWeiXinInfo = new WeixinData[NetCmd.kPerDeskMostPlayer];
     bool bDownload = false;
 
 	public PlayerWeixinData()
@@ -69,7 +69,7 @@ public class PlayerWeixinData: MonoBehaviour, IWeixinData
         WeixinData pDownload = null;
         // Among slots still pending (status -1), the one with the fewest attempts is picked, so a
         // failing URL does not starve the others.
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < NetCmd.kPerDeskMostPlayer; i++)
         {
             WeixinData pWeiXinInfo = m_pWeiXinInfo[i];
             if (pWeiXinInfo == null)
@@ -123,7 +123,7 @@ public class PlayerWeixinData: MonoBehaviour, IWeixinData
     /// </summary>
     public void ClearData()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < NetCmd.kPerDeskMostPlayer; i++)
         {
             if (i == GlobalVariable.m_iPlayer)
             {
@@ -135,7 +135,7 @@ public class PlayerWeixinData: MonoBehaviour, IWeixinData
 
     public void ClearAllData()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < NetCmd.kPerDeskMostPlayer; i++)
         {
             m_pWeiXinInfo[i] = null;
         }
