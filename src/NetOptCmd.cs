@@ -486,14 +486,14 @@ public class NetOptCmd : INetOpt
     }
 
     //文字聊天
-    public void TextChat(string sUrl)
+    public void TextChat(string sText)
     {
 		CheckNetwork();
         Serialize spTextChat = new Serialize();
         spTextChat.setInt((int)PackageType.kTextChatAction); //0x2100000C
         spTextChat.setInt(GlobalVariable.m_iWeixinNumber);
         spTextChat.setInt(GlobalVariable.m_iRandNumber);
-        spTextChat.setString(sUrl);
+        spTextChat.setString(sText);
         m_pNet.Send(spTextChat.package());
     }
 
