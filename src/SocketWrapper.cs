@@ -258,7 +258,7 @@ public class SocketWrapper
 	/// Odd-length input returns null. A non-hex pair throws from Convert.ToByte, which the receive
 	/// callback's outer catch reports as an error.
 	/// </summary>
-	static byte[] strToToHexByte(string hexString) { 
+	static byte[] hexStrToByte(string hexString) { 
 		
         if(hexString.Length%2!=0) 
 		{
@@ -474,7 +474,7 @@ public class SocketWrapper
 					if(fetchAndCheckPackage(pkgAll,out appData))
 					{
 						long start_load_timer=System.DateTime.Now.Ticks;
-						byte[] appBytes = strToToHexByte(appData);
+						byte[] appBytes = hexStrToByte(appData);
 						float fLoadTime=((System.DateTime.Now.Ticks - start_load_timer)/10000f);
 						if(GlobalVariable.m_bSend==true)
 						{
@@ -494,7 +494,7 @@ public class SocketWrapper
 				if(fetchAndCheckPackage(lastPkg,out lastAppData))
 				{
 					long start_load_timer=System.DateTime.Now.Ticks;
-					byte[] lastAppBytes = strToToHexByte(lastAppData);
+					byte[] lastAppBytes = hexStrToByte(lastAppData);
 					float fLoadTime=((System.DateTime.Now.Ticks - start_load_timer)/10000f);
 					if(GlobalVariable.m_bSend==true)
 					{
