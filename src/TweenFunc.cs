@@ -13,16 +13,14 @@ public class TweenFunc
 
     private float QuadEaseIn(float t, float b, float c, float d)
     {
-        float num = c;
         t /= d;
-        return num * t * t + b;
+        return c * t * t + b;
     }
 
     private float QuadEaseOut(float t, float b, float c, float d)
     {
-        float num = -c;
         t /= d;
-        return num * t * (t - 2f) + b;
+        return -c * t * (t - 2f) + b;
     }
 
     private float QuadEaseInOut(float t, float b, float c, float d)
@@ -33,24 +31,20 @@ public class TweenFunc
         {
             return c / 2f * t * t + b;
         }
-        float num = -c / 2f;
-        float num2 = t - 1f;
-        t = num2;
-        return num * (num2 * (t - 2f) - 1f) + b;
+        t -= 1f;
+        return -c / 2f * (t * (t - 2f) - 1f) + b;
     }
 
     private float CubicEaseIn(float t, float b, float c, float d)
     {
-        float num = c;
         t /= d;
-        return num * t * t * t + b;
+        return c * t * t * t + b;
     }
 
     private float CubicEaseOut(float t, float b, float c, float d)
     {
-        float num = c;
         t = t / d - 1f;
-        return num * (t * t * t + 1f) + b;
+        return c * (t * t * t + 1f) + b;
     }
 
     private float CubicEaseInOut(float t, float b, float c, float d)
@@ -61,24 +55,20 @@ public class TweenFunc
         {
             return c / 2f * t * t * t + b;
         }
-        float num = c / 2f;
-        float num2 = t - 2f;
-        t = num2;
-        return num * (num2 * t * t + 2f) + b;
+        t -= 2f;
+        return c / 2f * (t * t * t + 2f) + b;
     }
 
     private float QuartEaseIn(float t, float b, float c, float d)
     {
-        float num = c;
         t /= d;
-        return num * t * t * t * t + b;
+        return c * t * t * t * t + b;
     }
 
     private float QuartEaseOut(float t, float b, float c, float d)
     {
-        float num = -c;
         t = t / d - 1f;
-        return num * (t * t * t * t - 1f) + b;
+        return -c * (t * t * t * t - 1f) + b;
     }
 
     private float QuartEaseInOut(float t, float b, float c, float d)
@@ -87,24 +77,20 @@ public class TweenFunc
         {
             return c / 2f * t * t * t * t + b;
         }
-        float num = -c / 2f;
-        float num2 = t - 2f;
-        t = num2;
-        return num * (num2 * t * t * t - 2f) + b;
+        t -= 2f;
+        return -c / 2f * (t * t * t * t - 2f) + b;
     }
 
     private float QuintEaseIn(float t, float b, float c, float d)
     {
-        float num = c;
         t /= d;
-        return num * t * t * t * t * t + b;
+        return c * t * t * t * t * t + b;
     }
 
     private float QuintEaseOut(float t, float b, float c, float d)
     {
-        float num = c;
         t = t / d - 1f;
-        return num * (t * t * t * t * t + 1f) + b;
+        return c * (t * t * t * t * t + 1f) + b;
     }
 
     private float QuintEaseInOut(float t, float b, float c, float d)
@@ -113,10 +99,8 @@ public class TweenFunc
         {
             return c / 2f * t * t * t * t * t + b;
         }
-        float num = c / 2f;
-        float num2 = t - 2f;
-        t = num2;
-        return num * (num2 * t * t * t * t + 2f) + b;
+        t -= 2f;
+        return c / 2f * (t * t * t * t * t + 2f) + b;
     }
 
     private float SineEaseIn(float t, float b, float c, float d)
@@ -168,21 +152,15 @@ public class TweenFunc
 
     private float CircEaseIn(float t, float b, float c, float d)
     {
-        float num = -c;
-        float num2 = 1f;
         // Sqrt of 1 - t*t is only real for t/d within -1..1; past the duration it yields NaN.
-        float num3 = t / d;
-        t = num3;
-        return num * ((float)Math.Sqrt((double)(num2 - num3 * t)) - 1f) + b;
+        t /= d;
+        return -c * ((float)Math.Sqrt((double)(1f - t * t)) - 1f) + b;
     }
 
     private float CircEaseOut(float t, float b, float c, float d)
     {
-        float num = c;
-        float num2 = 1f;
-        float num3 = t / d - 1f;
-        t = num3;
-        return num * (float)Math.Sqrt((double)(num2 - num3 * t)) + b;
+        t = t / d - 1f;
+        return c * (float)Math.Sqrt((double)(1f - t * t)) + b;
     }
 
     private float CircEaseInOut(float t, float b, float c, float d)
@@ -191,11 +169,8 @@ public class TweenFunc
         {
             return -c / 2f * ((float)Math.Sqrt((double)(1f - t * t)) - 1f) + b;
         }
-        float num = c / 2f;
-        float num2 = 1f;
-        float num3 = t - 2f;
-        t = num3;
-        return num * ((float)Math.Sqrt((double)(num2 - num3 * t)) + 1f) + b;
+        t -= 2f;
+        return c / 2f * ((float)Math.Sqrt((double)(1f - t * t)) + 1f) + b;
     }
 
     private float ElasticEaseIn(float t, float b, float c, float d)
@@ -295,16 +270,9 @@ public class TweenFunc
         }
         if (t < 1f)
         {
-            float num4 = -0.5f;
-            float num5 = num;
-            double num6 = 2.0;
-            double num7 = (double)(10f * (t -= 1f));
-            return num4 * (num5 * (float)Math.Pow(num6, num7) * (float)Math.Sin((double)((t * d - num3) * 6.283185f / num2))) + b;
+            return -0.5f * (num * (float)Math.Pow(2.0, (double)(10f * (t -= 1f))) * (float)Math.Sin((double)((t * d - num3) * 6.283185f / num2))) + b;
         }
-        float num8 = num;
-        double num9 = 2.0;
-        double num10 = (double)(-10f * (t -= 1f));
-        return num8 * (float)Math.Pow(num9, num10) * (float)Math.Sin((double)((t * d - num3) * 6.283185f / num2)) * 0.5f + c + b;
+        return num * (float)Math.Pow(2.0, (double)(-10f * (t -= 1f))) * (float)Math.Sin((double)((t * d - num3) * 6.283185f / num2)) * 0.5f + c + b;
     }
 
     private float BackEaseIn(float t, float b, float c, float d)
@@ -316,10 +284,8 @@ public class TweenFunc
         {
             num = 1.70158f;
         }
-        float num2 = c;
-        float num3 = t / d;
-        t = num3;
-        return num2 * num3 * t * ((num + 1f) * t - num) + b;
+        t /= d;
+        return c * t * t * ((num + 1f) * t - num) + b;
     }
 
     private float BackEaseOut(float t, float b, float c, float d)
@@ -329,10 +295,8 @@ public class TweenFunc
         {
             num = 1.70158f;
         }
-        float num2 = c;
-        float num3 = t / d - 1f;
-        t = num3;
-        return num2 * (num3 * t * ((num + 1f) * t + num) + 1f) + b;
+        t = t / d - 1f;
+        return c * (t * t * ((num + 1f) * t + num) + 1f) + b;
     }
 
     private float BackEaseInOut(float t, float b, float c, float d)
@@ -344,21 +308,14 @@ public class TweenFunc
         }
         if ((t /= d / 2f) < 1f)
         {
-            float num2 = c / 2f;
-            float num3 = t * t;
             // The overshoot is scaled by 1.525 for the in-out curve so each half overshoots by
             // about the same share.
-            float num4 = num * 1.525f;
-            num = num4;
-            return num2 * (num3 * ((num4 + 1f) * t - num)) + b;
+            num *= 1.525f;
+            return c / 2f * (t * t * ((num + 1f) * t - num)) + b;
         }
-        float num5 = c / 2f;
-        float num6 = t - 2f;
-        t = num6;
-        float num7 = num6 * t;
-        float num8 = num * 1.525f;
-        num = num8;
-        return num5 * (num7 * ((num8 + 1f) * t + num) + 2f) + b;
+        t -= 2f;
+        num *= 1.525f;
+        return c / 2f * (t * t * ((num + 1f) * t + num) + 2f) + b;
     }
 
     private float BounceEaseOut(float t, float b, float c, float d)
@@ -372,25 +329,16 @@ public class TweenFunc
         }
         if (t < 0.7272727272727273)
         {
-            float num = c;
-            float num2 = 7.5625f;
-            float num3 = t - 0.54545456f;
-            t = num3;
-            return num * (num2 * num3 * t + 0.75f) + b;
+            t -= 0.54545456f;
+            return c * (7.5625f * t * t + 0.75f) + b;
         }
         if (t < 0.9090909090909091)
         {
-            float num4 = c;
-            float num5 = 7.5625f;
-            float num6 = t - 0.8181818f;
-            t = num6;
-            return num4 * (num5 * num6 * t + 0.9375f) + b;
+            t -= 0.8181818f;
+            return c * (7.5625f * t * t + 0.9375f) + b;
         }
-        float num7 = c;
-        float num8 = 7.5625f;
-        float num9 = t - 0.95454544f;
-        t = num9;
-        return num7 * (num8 * num9 * t + 0.984375f) + b;
+        t -= 0.95454544f;
+        return c * (7.5625f * t * t + 0.984375f) + b;
     }
 
     private float BounceEaseIn(float t, float b, float c, float d)
