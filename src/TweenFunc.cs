@@ -177,9 +177,9 @@ public class TweenFunc
     {
         // Amplitude, period and phase start at 0 so the defaults below always apply: period 0.3 *
         // d, amplitude c, phase a quarter period.
-        float num = 0f;
-        float num2 = 0f;
-        float num3 = 0f;
+        float fAmplitude = 0f;
+        float fPeriod = 0f;
+        float fPhase = 0f;
         // The ends are returned exactly since the decaying sine does not land on b or b + c by
         // itself.
         if (t == 0f)
@@ -191,29 +191,29 @@ public class TweenFunc
         {
             return b + c;
         }
-        if (num2 <= 0f)
+        if (fPeriod <= 0f)
         {
-            num2 = d * 0.3f;
+            fPeriod = d * 0.3f;
         }
-        if (num <= 0f || num < Math.Abs(c))
+        if (fAmplitude <= 0f || fAmplitude < Math.Abs(c))
         {
-            num = c;
-            num3 = num2 / 4f;
+            fAmplitude = c;
+            fPhase = fPeriod / 4f;
         }
         else
         {
-            num3 = num2 / 6.283185f * (float)Math.Asin((double)(c / num));
+            fPhase = fPeriod / 6.283185f * (float)Math.Asin((double)(c / fAmplitude));
         }
         // t is shifted by -1 inside the power before the sine reads it, so the sine uses the
         // shifted time.
-        return -(num * (float)Math.Pow(2.0, (double)(10f * (t -= 1f))) * (float)Math.Sin((double)((t * d - num3) * 6.283185f / num2))) + b;
+        return -(fAmplitude * (float)Math.Pow(2.0, (double)(10f * (t -= 1f))) * (float)Math.Sin((double)((t * d - fPhase) * 6.283185f / fPeriod))) + b;
     }
 
     private float ElasticEaseOut(float t, float b, float c, float d)
     {
-        float num = 0f;
-        float num2 = 0f;
-        float num3 = 0f;
+        float fAmplitude = 0f;
+        float fPeriod = 0f;
+        float fPhase = 0f;
         if (t == 0f)
         {
             return b;
@@ -223,27 +223,27 @@ public class TweenFunc
         {
             return b + c;
         }
-        if (num2 <= 0f)
+        if (fPeriod <= 0f)
         {
-            num2 = d * 0.3f;
+            fPeriod = d * 0.3f;
         }
-        if (num <= 0f || num < Math.Abs(c))
+        if (fAmplitude <= 0f || fAmplitude < Math.Abs(c))
         {
-            num = c;
-            num3 = num2 / 4f;
+            fAmplitude = c;
+            fPhase = fPeriod / 4f;
         }
         else
         {
-            num3 = num2 / 6.283185f * (float)Math.Sin((double)(c / num));
+            fPhase = fPeriod / 6.283185f * (float)Math.Sin((double)(c / fAmplitude));
         }
-        return num * (float)Math.Pow(2.0, (double)(-10f * t)) * (float)Math.Sin((double)((t * d - num3) * 6.283185f / num2)) + c + b;
+        return fAmplitude * (float)Math.Pow(2.0, (double)(-10f * t)) * (float)Math.Sin((double)((t * d - fPhase) * 6.283185f / fPeriod)) + c + b;
     }
 
     private float ElasticEaseInOut(float t, float b, float c, float d)
     {
-        float num = 0f;
-        float num2 = 0f;
-        float num3 = 0f;
+        float fAmplitude = 0f;
+        float fPeriod = 0f;
+        float fPhase = 0f;
         if (t == 0f)
         {
             return b;
@@ -254,68 +254,68 @@ public class TweenFunc
         {
             return b + c;
         }
-        if (num2 <= 0f)
+        if (fPeriod <= 0f)
         {
             // The in-out period is 0.45 * d, longer than the 0.3 * d of the one-sided curves.
-            num2 = d * 0.45000002f;
+            fPeriod = d * 0.45000002f;
         }
-        if (num <= 0f || num < Math.Abs(c))
+        if (fAmplitude <= 0f || fAmplitude < Math.Abs(c))
         {
-            num = c;
-            num3 = num2 / 4f;
+            fAmplitude = c;
+            fPhase = fPeriod / 4f;
         }
         else
         {
-            num3 = num2 / 6.283185f * (float)Math.Asin((double)(c / num));
+            fPhase = fPeriod / 6.283185f * (float)Math.Asin((double)(c / fAmplitude));
         }
         if (t < 1f)
         {
-            return -0.5f * (num * (float)Math.Pow(2.0, (double)(10f * (t -= 1f))) * (float)Math.Sin((double)((t * d - num3) * 6.283185f / num2))) + b;
+            return -0.5f * (fAmplitude * (float)Math.Pow(2.0, (double)(10f * (t -= 1f))) * (float)Math.Sin((double)((t * d - fPhase) * 6.283185f / fPeriod))) + b;
         }
-        return num * (float)Math.Pow(2.0, (double)(-10f * (t -= 1f))) * (float)Math.Sin((double)((t * d - num3) * 6.283185f / num2)) * 0.5f + c + b;
+        return fAmplitude * (float)Math.Pow(2.0, (double)(-10f * (t -= 1f))) * (float)Math.Sin((double)((t * d - fPhase) * 6.283185f / fPeriod)) * 0.5f + c + b;
     }
 
     private float BackEaseIn(float t, float b, float c, float d)
     {
-        float num = 0f;
+        float fOvershoot = 0f;
         // The overshoot starts at 0, so this check always sets the usual 1.70158, which overshoots
         // by about 10 percent of c.
-        if (num >= -1E-06f && num <= 1E-06f)
+        if (fOvershoot >= -1E-06f && fOvershoot <= 1E-06f)
         {
-            num = 1.70158f;
+            fOvershoot = 1.70158f;
         }
         t /= d;
-        return c * t * t * ((num + 1f) * t - num) + b;
+        return c * t * t * ((fOvershoot + 1f) * t - fOvershoot) + b;
     }
 
     private float BackEaseOut(float t, float b, float c, float d)
     {
-        float num = 0f;
-        if (num >= -1E-06f && num <= 1E-06f)
+        float fOvershoot = 0f;
+        if (fOvershoot >= -1E-06f && fOvershoot <= 1E-06f)
         {
-            num = 1.70158f;
+            fOvershoot = 1.70158f;
         }
         t = t / d - 1f;
-        return c * (t * t * ((num + 1f) * t + num) + 1f) + b;
+        return c * (t * t * ((fOvershoot + 1f) * t + fOvershoot) + 1f) + b;
     }
 
     private float BackEaseInOut(float t, float b, float c, float d)
     {
-        float num = 0f;
-        if (num >= -1E-06f && num <= 1E-06f)
+        float fOvershoot = 0f;
+        if (fOvershoot >= -1E-06f && fOvershoot <= 1E-06f)
         {
-            num = 1.70158f;
+            fOvershoot = 1.70158f;
         }
         if ((t /= d / 2f) < 1f)
         {
             // The overshoot is scaled by 1.525 for the in-out curve so each half overshoots by
             // about the same share.
-            num *= 1.525f;
-            return c / 2f * (t * t * ((num + 1f) * t - num)) + b;
+            fOvershoot *= 1.525f;
+            return c / 2f * (t * t * ((fOvershoot + 1f) * t - fOvershoot)) + b;
         }
         t -= 2f;
-        num *= 1.525f;
-        return c / 2f * (t * t * ((num + 1f) * t + num) + 2f) + b;
+        fOvershoot *= 1.525f;
+        return c / 2f * (t * t * ((fOvershoot + 1f) * t + fOvershoot) + 2f) + b;
     }
 
     private float BounceEaseOut(float t, float b, float c, float d)
@@ -364,109 +364,109 @@ public class TweenFunc
     /// </summary>
     private float TweenFunc1(JTerseTweenEnum iEnum, float t, float b, float c, float d)
     {
-        float num = 0f;
+        float fResult = 0f;
         switch (iEnum)
         {
             case JTerseTweenEnum.JTerseLinear:
-                num = this.LinearEaseIn(t, b, c, d);
+                fResult = this.LinearEaseIn(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseQuadEaseIn:
-                num = this.QuadEaseIn(t, b, c, d);
+                fResult = this.QuadEaseIn(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseQuadEaseOut:
-                num = this.QuadEaseOut(t, b, c, d);
+                fResult = this.QuadEaseOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseQuadEaseInOut:
-                num = this.QuadEaseInOut(t, b, c, d);
+                fResult = this.QuadEaseInOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseCubicEaseIn:
-                num = this.CubicEaseIn(t, b, c, d);
+                fResult = this.CubicEaseIn(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseCubicEaseOut:
-                num = this.CubicEaseOut(t, b, c, d);
+                fResult = this.CubicEaseOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseCubicEaseInOut:
-                num = this.CubicEaseInOut(t, b, c, d);
+                fResult = this.CubicEaseInOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseQuartEaseIn:
-                num = this.QuartEaseIn(t, b, c, d);
+                fResult = this.QuartEaseIn(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseQuartEaseOut:
-                num = this.QuartEaseOut(t, b, c, d);
+                fResult = this.QuartEaseOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseQuartEaseInOut:
-                num = this.QuartEaseInOut(t, b, c, d);
+                fResult = this.QuartEaseInOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseQuintEaseIn:
-                num = this.QuintEaseIn(t, b, c, d);
+                fResult = this.QuintEaseIn(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseQuintEaseOut:
-                num = this.QuintEaseOut(t, b, c, d);
+                fResult = this.QuintEaseOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseQuintEaseInOut:
-                num = this.QuintEaseInOut(t, b, c, d);
+                fResult = this.QuintEaseInOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseSineEaseIn:
-                num = this.SineEaseIn(t, b, c, d);
+                fResult = this.SineEaseIn(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseSineEaseOut:
-                num = this.SineEaseOut(t, b, c, d);
+                fResult = this.SineEaseOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseSineEaseInOut:
-                num = this.SineEaseInOut(t, b, c, d);
+                fResult = this.SineEaseInOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseExpoEaseIn:
-                num = this.ExpoEaseIn(t, b, c, d);
+                fResult = this.ExpoEaseIn(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseExpoEaseOut:
-                num = this.ExpoEaseOut(t, b, c, d);
+                fResult = this.ExpoEaseOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseExpoEaseInOut:
-                num = this.ExpoEaseInOut(t, b, c, d);
+                fResult = this.ExpoEaseInOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseCircEaseIn:
-                num = this.CircEaseIn(t, b, c, d);
+                fResult = this.CircEaseIn(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseCircEaseOut:
-                num = this.CircEaseOut(t, b, c, d);
+                fResult = this.CircEaseOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseCircEaseInOut:
-                num = this.CircEaseInOut(t, b, c, d);
+                fResult = this.CircEaseInOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseElasticEaseIn:
-                num = this.ElasticEaseIn(t, b, c, d);
+                fResult = this.ElasticEaseIn(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseElasticEaseOut:
-                num = this.ElasticEaseOut(t, b, c, d);
+                fResult = this.ElasticEaseOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseElasticEaseInOut:
-                num = this.ElasticEaseInOut(t, b, c, d);
+                fResult = this.ElasticEaseInOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseBackEaseIn:
-                num = this.BackEaseIn(t, b, c, d);
+                fResult = this.BackEaseIn(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseBackEaseOut:
-                num = this.BackEaseOut(t, b, c, d);
+                fResult = this.BackEaseOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseBackEaseInOut:
-                num = this.BackEaseInOut(t, b, c, d);
+                fResult = this.BackEaseInOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseBounceEaseOut:
-                num = this.BounceEaseOut(t, b, c, d);
+                fResult = this.BounceEaseOut(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseBounceEaseIn:
-                num = this.BounceEaseIn(t, b, c, d);
+                fResult = this.BounceEaseIn(t, b, c, d);
                 break;
             case JTerseTweenEnum.JTerseBounceEaseInOut:
-                num = this.BounceEaseInOut(t, b, c, d);
+                fResult = this.BounceEaseInOut(t, b, c, d);
                 break;
         }
         // The cap is the end value b + c; with b = 10, c = 5 the result is cut to 15 once it
         // passes 15.
-        if (num > b + c)
+        if (fResult > b + c)
         {
-            num = b + c;
+            fResult = b + c;
         }
-        return num;
+        return fResult;
     }
 }
