@@ -115,7 +115,7 @@ public class TweenFunc
 
     private float SineEaseInOut(float t, float b, float c, float d)
     {
-        return -c / 2f * ((float)Math.Cos((double)(3.1415925f * t / d)) - 1f) + b;
+        return -c / 2f * ((float)Math.Cos((double)(PI * t / d)) - 1f) + b;
     }
 
     private float ExpoEaseIn(float t, float b, float c, float d)
@@ -280,7 +280,7 @@ public class TweenFunc
         float fOvershoot = 0f;
         // The overshoot starts at 0, so this check always sets the usual 1.70158, which overshoots
         // by about 10 percent of c.
-        if (fOvershoot >= -1E-06f && fOvershoot <= 1E-06f)
+        if (fOvershoot >= -PRECISION && fOvershoot <= PRECISION)
         {
             fOvershoot = 1.70158f;
         }
@@ -291,7 +291,7 @@ public class TweenFunc
     private float BackEaseOut(float t, float b, float c, float d)
     {
         float fOvershoot = 0f;
-        if (fOvershoot >= -1E-06f && fOvershoot <= 1E-06f)
+        if (fOvershoot >= -PRECISION && fOvershoot <= PRECISION)
         {
             fOvershoot = 1.70158f;
         }
@@ -302,7 +302,7 @@ public class TweenFunc
     private float BackEaseInOut(float t, float b, float c, float d)
     {
         float fOvershoot = 0f;
-        if (fOvershoot >= -1E-06f && fOvershoot <= 1E-06f)
+        if (fOvershoot >= -PRECISION && fOvershoot <= PRECISION)
         {
             fOvershoot = 1.70158f;
         }
