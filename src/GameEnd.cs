@@ -283,15 +283,15 @@ public class GameEnd : MonoBehaviour
 		this.down_Panel.GetComponent<CanvasGroup>().alpha = 0f;
 		this.down_obj_left.GetComponent<CanvasGroup>().alpha = 0f;
 		this.down_obj_right.GetComponent<CanvasGroup>().alpha = 0f;
-		GameObject gameObject = base.gameObject.transform.Find("deskxiajing/SetxiajingPai").gameObject;
-		gameObject.GetComponent<CanvasGroup>().alpha = 1f;
-		GameObject gameObject2 = base.gameObject.transform.Find("deskxiajing/down_left").gameObject;
-		gameObject2.GetComponent<CanvasGroup>().alpha = 0f;
-		GameObject gameObject3 = base.gameObject.transform.Find("deskxiajing/down_right").gameObject;
-		gameObject3.GetComponent<CanvasGroup>().alpha = 0f;
+		GameObject deskPai = base.gameObject.transform.Find("deskxiajing/SetxiajingPai").gameObject;
+		deskPai.GetComponent<CanvasGroup>().alpha = 1f;
+		GameObject deskLeft = base.gameObject.transform.Find("deskxiajing/down_left").gameObject;
+		deskLeft.GetComponent<CanvasGroup>().alpha = 0f;
+		GameObject deskRight = base.gameObject.transform.Find("deskxiajing/down_right").gameObject;
+		deskRight.GetComponent<CanvasGroup>().alpha = 0f;
 		// Copies the desk tile sprite back onto the left tile, undoing the face swap made in
 		// statusDownTurnBack.
-		this.down_obj_left.GetComponent<Image>().sprite = gameObject.GetComponent<Image>().sprite;
+		this.down_obj_left.GetComponent<Image>().sprite = deskPai.GetComponent<Image>().sprite;
 		this.status = 0;
 		base.gameObject.transform.Find("down_pick").gameObject.SetActive(false);
 		Global.SetSystemEvent(true);
@@ -313,15 +313,15 @@ public class GameEnd : MonoBehaviour
 	/// </summary>
 	private int setAlphaToZero(GameObject obj, float time)
 	{
-		float num = obj.GetComponent<CanvasGroup>().alpha;
-		num -= time;
-		if (num <= 0.1f)
+		float alpha = obj.GetComponent<CanvasGroup>().alpha;
+		alpha -= time;
+		if (alpha <= 0.1f)
 		{
-			num = 0f;
-			obj.GetComponent<CanvasGroup>().alpha = num;
+			alpha = 0f;
+			obj.GetComponent<CanvasGroup>().alpha = alpha;
 			return 0;
 		}
-		obj.GetComponent<CanvasGroup>().alpha = num;
+		obj.GetComponent<CanvasGroup>().alpha = alpha;
 		return 1;
 	}
 
@@ -335,10 +335,10 @@ public class GameEnd : MonoBehaviour
 		if (this.showNullTimeF <= 0f)
 		{
 			// Find returns null on a missing child, which is checked before its object is reached.
-			Transform transform = Global.pDeskTopView.transform.Find("liuju");
-			if (transform != null)
+			Transform liuju = Global.pDeskTopView.transform.Find("liuju");
+			if (liuju != null)
 			{
-				transform.gameObject.SetActive(false);
+				liuju.gameObject.SetActive(false);
 			}
 			this.showNullTimeF = 1f;
 			this.status = 2;
@@ -364,13 +364,13 @@ public class GameEnd : MonoBehaviour
 	{
 		// At 0.5 alpha per second, the fade from 1 takes about 1.8 seconds because it snaps at
 		// 0.1.
-		int num = this.setAlphaToZero(this.up_Panel, 0.5f * Time.deltaTime);
-		if (num == 0)
+		int result = this.setAlphaToZero(this.up_Panel, 0.5f * Time.deltaTime);
+		if (result == 0)
 		{
 			this.up_Panel.GetComponent<CanvasGroup>().alpha = 0f;
 			this.down_obj_left.GetComponent<CanvasGroup>().alpha = 1f;
-			GameObject gameObject = base.gameObject.transform.Find("deskxiajing/SetxiajingPai").gameObject;
-			gameObject.GetComponent<CanvasGroup>().alpha = 0f;
+			GameObject deskPai = base.gameObject.transform.Find("deskxiajing/SetxiajingPai").gameObject;
+			deskPai.GetComponent<CanvasGroup>().alpha = 0f;
 			// Jumps straight to the turn-back state, skipping value 4.
 			this.status = 5;
 			base.gameObject.transform.Find("down_pick/down_show").gameObject.GetComponent<CanvasGroup>().alpha = 1f;
@@ -433,25 +433,25 @@ public class GameEnd : MonoBehaviour
 		// Only the right tile's result is used to end the step. Both start at alpha 1 and fade at
 		// the same rate, so they reach zero together.
 		this.setAlphaToZero(this.down_obj_left, 1f * Time.deltaTime);
-		int num = this.setAlphaToZero(this.down_obj_right, 1f * Time.deltaTime);
-		if (num == 0)
+		int result = this.setAlphaToZero(this.down_obj_right, 1f * Time.deltaTime);
+		if (result == 0)
 		{
 			base.gameObject.transform.Find("down_pick/down_show").gameObject.GetComponent<CanvasGroup>().alpha = 0f;
 			this.up_Panel.GetComponent<CanvasGroup>().alpha = 0f;
 			this.down_obj_left.GetComponent<CanvasGroup>().alpha = 0f;
 			this.down_obj_right.GetComponent<CanvasGroup>().alpha = 0f;
-			GameObject gameObject = base.gameObject.transform.Find("deskxiajing/down_left").gameObject;
-			gameObject.GetComponent<CanvasGroup>().alpha = 1f;
-			GameObject gameObject2 = base.gameObject.transform.Find("deskxiajing/down_right").gameObject;
-			gameObject2.GetComponent<CanvasGroup>().alpha = 1f;
+			GameObject deskLeft = base.gameObject.transform.Find("deskxiajing/down_left").gameObject;
+			deskLeft.GetComponent<CanvasGroup>().alpha = 1f;
+			GameObject deskRight = base.gameObject.transform.Find("deskxiajing/down_right").gameObject;
+			deskRight.GetComponent<CanvasGroup>().alpha = 1f;
 			this.tranDownPick.Find("pick1").GetComponent<CanvasGroup>().alpha = 1f;
 			this.tranDownPick.Find("pick2").GetComponent<CanvasGroup>().alpha = 1f;
 			if (MjManager.m_iPickDownCard1 != null)
 			{
 				this.tranDownPick.Find("pick1").GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
 				this.tranDownPick.Find("pick2").GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
-				gameObject.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
-				gameObject2.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
+				deskLeft.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
+				deskRight.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
 			}
 			this.status = 9;
 		}
@@ -473,8 +473,8 @@ public class GameEnd : MonoBehaviour
 
 	private void statusDownLayerHide()
 	{
-		int num = this.setAlphaToZero(this.down_Panel, 0.5f * Time.deltaTime);
-		if (num == 0)
+		int result = this.setAlphaToZero(this.down_Panel, 0.5f * Time.deltaTime);
+		if (result == 0)
 		{
 			this.down_Panel.GetComponent<CanvasGroup>().alpha = 0f;
 			this.status = 12;
