@@ -589,8 +589,8 @@ public class SingleWinning
         bool bHasDeguoEx = ar.getBool();                    //二点红(bHasDeguoEx)
         if (bHasDeguoEx)
         {
-            GameObject obj2 = (GameObject)m_pWinningType[13];
-            obj2.SetActive(true);
+            GameObject pType = (GameObject)m_pWinningType[13];
+            pType.SetActive(true);
         }
 
         // This order is fixed: winner, two-dot-red flag, banker, discarder, five pattern flags,
@@ -599,35 +599,35 @@ public class SingleWinning
         int iFirstPlayer = ar.getInt();                 //放炮玩家
         if (iFirstPlayer != -1)
         {
-            GameObject obj3 = (GameObject)m_pWinningType[8];
-            obj3.SetActive(true);
+            GameObject pType = (GameObject)m_pWinningType[8];
+            pType.SetActive(true);
         }
         bool bbh = ar.getBool();                                      //碰碰胡
         if (bbh)
         {
-            GameObject obj4 = (GameObject)m_pWinningType[11];
-            obj4.SetActive(true);
+            GameObject pType = (GameObject)m_pWinningType[11];
+            pType.SetActive(true);
         }
 
         bool bqd = ar.getBool();                                      //七对
         if (bqd)
         {
-            GameObject obj5 = (GameObject)m_pWinningType[12];
-            obj5.SetActive(true);
+            GameObject pType = (GameObject)m_pWinningType[12];
+            pType.SetActive(true);
         }
 
         bool isKAtenw = ar.getBool();                                 //是否是天天喜
         if (isKAtenw)
         {
-            GameObject obj6 = (GameObject)m_pWinningType[9];
-            obj6.SetActive(true);
+            GameObject pType = (GameObject)m_pWinningType[9];
+            pType.SetActive(true);
         }
 
         bool isKAtend = ar.getBool();                                    //是否是地地喜
         if (isKAtend)
         {
-            GameObject obj7 = (GameObject)m_pWinningType[10];
-            obj7.SetActive(true);
+            GameObject pType = (GameObject)m_pWinningType[10];
+            pType.SetActive(true);
         }
         int ib = ar.getInt();
         // Only the local player's own win gets the victory banner; a draw and a loss by this
@@ -898,11 +898,11 @@ public class SingleWinning
             int iSize =  vec.Count/3;
             for(int i = 0;i < iSize; i++)
             {
-                GameObject obj5 =  UnityEngine.Object.Instantiate(copyCard);
+                GameObject pGroup =  UnityEngine.Object.Instantiate(copyCard);
                 int iIndex = i*3;
                 for(int j = 0;j < 3; j++)
                 {
-                    Image pImage = obj5.transform.GetChild(j).gameObject.GetComponent<Image>();
+                    Image pImage = pGroup.transform.GetChild(j).gameObject.GetComponent<Image>();
                     if(pImage != null)
                     {
                         string str = GlobalVariable.CardPath;
@@ -910,9 +910,9 @@ public class SingleWinning
                         pImage.sprite = (Sprite) Resources.Load(str + index.ToString(), typeof(Sprite));
                     }
                 }
-                obj5.transform.SetParent(cards.transform);
-                obj5.transform.localScale = new Vector3(1, 1, 1);
-                obj5.SetActive(true);
+                pGroup.transform.SetParent(cards.transform);
+                pGroup.transform.localScale = new Vector3(1, 1, 1);
+                pGroup.SetActive(true);
             }
         }
     }
@@ -925,31 +925,31 @@ public class SingleWinning
     protected void AddOptCard(GameObject copyCard, int iCardIndex, int iCount)
     {
         int index = ((iCardIndex>>2) + 1);
-        GameObject obj5 =  UnityEngine.Object.Instantiate(copyCard);
+        GameObject pGroup =  UnityEngine.Object.Instantiate(copyCard);
         String str = GlobalVariable.CardPath;
         Sprite pImage = (Sprite)Resources.Load(str + index.ToString(), typeof(Sprite));
         if(iCount == 5)
         {
-            for (int i = 0; i < obj5.transform.childCount; i++)
+            for (int i = 0; i < pGroup.transform.childCount; i++)
             {
-                ImageUtils.ChangeImageFromFile(obj5.transform.GetChild(i).gameObject, GlobalVariable.CardPath+"35");
+                ImageUtils.ChangeImageFromFile(pGroup.transform.GetChild(i).gameObject, GlobalVariable.CardPath+"35");
             }
 
-            Image card = obj5.transform.GetChild(3).gameObject.GetComponent<Image>();
+            Image card = pGroup.transform.GetChild(3).gameObject.GetComponent<Image>();
             card.sprite = pImage;
         }
         else
         {
             for (int j = 0; j < iCount; j++)
             {
-                Image  card = obj5.transform.GetChild(j).gameObject.GetComponent<Image>();
+                Image  card = pGroup.transform.GetChild(j).gameObject.GetComponent<Image>();
                 card.sprite = pImage;
             }
         }
 
-        obj5.transform.SetParent(cards.transform);
-        obj5.transform.localScale = new Vector3(1, 1, 1);
-        obj5.SetActive(true);
+        pGroup.transform.SetParent(cards.transform);
+        pGroup.transform.localScale = new Vector3(1, 1, 1);
+        pGroup.SetActive(true);
         
     }
 
@@ -961,13 +961,13 @@ public class SingleWinning
     protected void addCard(int iWinCard, int iCardIndex, GameObject copyObj, bool bIsPick)           //bIsPick 是否有高亮
     {
 
-        GameObject obj5 =  UnityEngine.Object.Instantiate(copyObj);
-        obj5.transform.SetParent( card1Copy.transform);
-        obj5.transform.localScale = new Vector3(1, 1, 1);
+        GameObject pCard =  UnityEngine.Object.Instantiate(copyObj);
+        pCard.transform.SetParent( card1Copy.transform);
+        pCard.transform.localScale = new Vector3(1, 1, 1);
         if(iCardIndex != -1)
         {
             MahjongData pData =  (MahjongData)MjManager.g_mahjongDatas[iCardIndex];
-            Image pImage = obj5.GetComponent<Image>();
+            Image pImage = pCard.GetComponent<Image>();
             pImage.sprite = pData.pImage;
 
 
@@ -977,7 +977,7 @@ public class SingleWinning
             }
         }
         
-        obj5.SetActive(true);
+        pCard.SetActive(true);
     }
 
 

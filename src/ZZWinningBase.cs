@@ -145,14 +145,14 @@ public class ZZWinningBase : BaseObj
 //显示玩家胜利手牌
     protected void addCard(int iWinCard,  int iCardIndex, GameObject copyObj, GameObject pCards,bool bIsPick)
     {
-        var gameObject = Instantiate(copyObj);
-        gameObject.transform.SetParent(pCards.transform);
-        gameObject.transform.localScale = new Vector3(1, 1, 1);
+        var card = Instantiate(copyObj);
+        card.transform.SetParent(pCards.transform);
+        card.transform.localScale = new Vector3(1, 1, 1);
         // -1 places an empty slot with the template's own image.
         if (iCardIndex != -1)
         {
             MahjongData mahjongData = (MahjongData)MjManager.g_mahjongDatas[iCardIndex];
-            Image  image = gameObject.GetComponent<Image>();
+            Image  image = card.GetComponent<Image>();
             image.sprite = mahjongData.pImage;
             // The winning card is tinted yellow so it stands out in the hand.
             if (iWinCard == iCardIndex)
@@ -160,7 +160,7 @@ public class ZZWinningBase : BaseObj
                 image.color = Color.yellow;
             }
         }
-        gameObject.SetActive(true);
+        card.SetActive(true);
     }
 
     public virtual void UpdateButton(int iType)
