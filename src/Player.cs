@@ -723,12 +723,12 @@ public class Player
 		
 		iLastTimer2 = System.DateTime.Now.Ticks;
 		
-		Vector3 vector = cardTemp.transform.position;
-		Vector3 vector2 = vector;
+		Vector3 vCardPos = cardTemp.transform.position;
+		Vector3 vTargetPos = vCardPos;
 		
 		if(m_pSelfCardOut!=null)
 		{
-			vector2 = m_pSelfCardOut.transform.position;
+			vTargetPos = m_pSelfCardOut.transform.position;
 		}
 	}
 	
@@ -879,8 +879,8 @@ public class Player
 				pImage3.sprite = cData.pPickSprite;
 			}
 
-			Text text2 = pObj.transform.GetChild(2).gameObject.GetComponent<Text>();
-			text2.text = cData.iCardIndex.ToString();
+			Text text = pObj.transform.GetChild(2).gameObject.GetComponent<Text>();
+			text.text = cData.iCardIndex.ToString();
 		}		
 		
 	}

@@ -161,11 +161,11 @@ public class PlayerMgr : IGameMgr, INetCmd {
 	public void ChangeCardColor(){
 		// Rebuilds each seat's CardOutMgr so that discards pick up the new tile colour set in
 		// GlobalVariable.CardColorIsGreen.
-		for (int num = 0; num < NetCmd.kPerDeskMostPlayer; num++) {
-			pPlayer[num].m_pCardOutMgr = new CardOutMgr(Global.pDeskTopView.gameObject, 
-				num, "Player" + num);
-			ImageUtils.ChangeImageFromFile(pPlayer[num].pCard, "Cardsbg/Player"+(num)+"/" +GlobalVariable.CardColorIsGreen);
-			ImageUtils.ChangeImageFromFile(pPlayer[num].pCardIn, "Cardsbg/Player"+(num)+"/" + GlobalVariable.CardColorIsGreen);
+		for (int i = 0; i < NetCmd.kPerDeskMostPlayer; i++) {
+			pPlayer[i].m_pCardOutMgr = new CardOutMgr(Global.pDeskTopView.gameObject, 
+				i, "Player" + i);
+			ImageUtils.ChangeImageFromFile(pPlayer[i].pCard, "Cardsbg/Player"+(i)+"/" +GlobalVariable.CardColorIsGreen);
+			ImageUtils.ChangeImageFromFile(pPlayer[i].pCardIn, "Cardsbg/Player"+(i)+"/" + GlobalVariable.CardColorIsGreen);
 		}
 	}
 	// 清除提示牌
@@ -1120,14 +1120,14 @@ public class PlayerMgr : IGameMgr, INetCmd {
     }
 	public void TestPackage(UnSerialize ar)
 	{
-		int num = ar.getInt();
+		int iCount = ar.getInt();
 		// A debug check. Each server tile must be found both in the hand data and in the displayed
 		// text, which is child 2 of each tile.
-		if(num != pPlayer[0].m_pCardDataList.Count){
+		if(iCount != pPlayer[0].m_pCardDataList.Count){
 			Global.ShowErrorInfo("BUG 服务器与本地牌不匹配");
 		}else{
 			ArrayList serverCard = new ArrayList();
-			for(int i = 0;i<num;i++){
+			for(int i = 0;i<iCount;i++){
 				int pai = ar.getUChar();
 				serverCard.Add(pai);
 			}
@@ -1142,7 +1142,7 @@ public class PlayerMgr : IGameMgr, INetCmd {
 				localCard.Add(int.Parse(pTxtBg.text));
 			}
 			//比较本地牌与服务器数
-			for(int i = 0;i<num;i++){
+			for(int i = 0;i<iCount;i++){
 				int tempNum = (int)serverCard[i];
 				int sameNum = 0;
 				foreach(Player.CardImageData tempCard in pPlayer[0].m_pCardDataList){
