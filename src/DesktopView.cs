@@ -373,13 +373,13 @@ public class DesktopView
     /// </summary>
     public void ShowPick( bool bShow )
     {
-        if (GlobalVariable.s_iCreateRoomType == (int)(GameType)GameType.kHNCSHZGame
-            || GlobalVariable.s_iCreateRoomType == (int)(GameType)GameType.kAHCSHZGame
-            || GlobalVariable.s_iCreateRoomType == (int)(GameType)GameType.kGDGame
-            || GlobalVariable.s_iCreateRoomType == (int)(GameType)GameType.kGDPNGame
-            || GlobalVariable.s_iCreateRoomType == (int)(GameType)GameType.kGDMMGame
+        if (GlobalVariable.s_iCreateRoomType == (int)GameType.kHNCSHZGame
+            || GlobalVariable.s_iCreateRoomType == (int)GameType.kAHCSHZGame
+            || GlobalVariable.s_iCreateRoomType == (int)GameType.kGDGame
+            || GlobalVariable.s_iCreateRoomType == (int)GameType.kGDPNGame
+            || GlobalVariable.s_iCreateRoomType == (int)GameType.kGDMMGame
             ||
-            (GlobalVariable.s_iCreateRoomType == (int)(GameType)GameType.kGDCKGame && GlobalVariable.s_iCreateRoomPlayType == 0)
+            (GlobalVariable.s_iCreateRoomType == (int)GameType.kGDCKGame && GlobalVariable.s_iCreateRoomPlayType == 0)
             )
         {
             return;
@@ -387,7 +387,7 @@ public class DesktopView
 
         // Other GDCK rooms show only the gui tile, using pick card 2, and only when showing.
         // Hiding leaves them unchanged.
-        if (GlobalVariable.s_iCreateRoomType == (int)(GameType)GameType.kGDCKGame)
+        if (GlobalVariable.s_iCreateRoomType == (int)GameType.kGDCKGame)
         {
 
                 if (bShow == true)

@@ -571,10 +571,10 @@ public class PlayerMgr : IGameMgr, INetCmd {
 					pPlayer[0].cards.transform.GetChild(i).GetComponent<DragCard>().m_DraggingIcon = null;
 				}
 			}
-			GameObject DragIcon =((Transform) pPlayer[0].pCardIn.transform).GetComponent<DragCard>().m_DraggingIcon;
+			GameObject DragIcon =pPlayer[0].pCardIn.transform.GetComponent<DragCard>().m_DraggingIcon;
 			if(DragIcon != null){
 				UnityEngine.Object.Destroy(DragIcon);
-				((Transform) pPlayer[0].pCardIn.transform).GetComponent<DragCard>().m_DraggingIcon = null;
+				pPlayer[0].pCardIn.transform.GetComponent<DragCard>().m_DraggingIcon = null;
 			}
 			// Records the view seat whose discard pile holds the latest tile, so a claim can
 			// remove it.

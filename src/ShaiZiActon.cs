@@ -89,7 +89,7 @@ public class ShaiZiActon : MonoBehaviour {
 				case 7:
 				case 8:
 					{
-						GameObject pObj= (GameObject)Global.LoadView ("Anime/OnlyUp_pick");
+						GameObject pObj= Global.LoadView ("Anime/OnlyUp_pick");
 						pObj.SetActive(true);
 						// getUpPickDesk supplies the desk pick slots that OnlyUpPickAnimation
 						// fills once its fade ends.
