@@ -208,7 +208,7 @@ public class DownPickAnime : MonoBehaviour {
 			}
 			showNullTimeF = showNullTime;
 			// Status 2 is STATUS_UP_LAYER_SHOW.
-			status = 2;
+			status = STATUS_UP_LAYER_SHOW;
 			up_Panel.GetComponent<CanvasGroup> ().alpha = 1f;
 		}
 	}
@@ -217,7 +217,7 @@ public class DownPickAnime : MonoBehaviour {
 		showTimeF -= Time.deltaTime;
 		if(showTimeF <= 0){
 			showTimeF = showTime;
-			status = 3;
+			status = STATUS_UP_LAYER_HIDE;
 		}
 	}
 
@@ -232,7 +232,7 @@ public class DownPickAnime : MonoBehaviour {
 			
 			// Jumps straight to STATUS_DOWN_TURN_BACK; STATUS_DOWN_DOWN is never set here and only
 			// stalls in Update.
-			status = 5;
+			status = STATUS_DOWN_TURN_BACK;
 			transform.Find("down_show").GetComponent<CanvasGroup>().alpha = 1;
 			tranDownPick.Find("down_pick").GetComponent<CanvasGroup>().alpha = 0;
 		}
@@ -247,7 +247,7 @@ public class DownPickAnime : MonoBehaviour {
 				down_obj_left.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
 				down_obj_right.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
 			}
-			status = 6;
+			status = STATUS_DOWN_TURN_FRONT;
 		}
 	}
 
@@ -260,7 +260,7 @@ public class DownPickAnime : MonoBehaviour {
 			// The right tile starts exactly under the left one, so the split looks like a single
 			// tile parting in two.
 			down_obj_right.transform.position = down_obj_left.transform.position;
-			status = 7;
+			status = STATUS_SPLIT;
 		}
 	}
 
@@ -272,7 +272,7 @@ public class DownPickAnime : MonoBehaviour {
 		if((centerDownCard.x - Camera.main.WorldToScreenPoint(down_obj_left.transform.position).x)>Screen.width/19f){
 			Logger.Log("centerDownCard.x="+centerDownCard.x);
 			Logger.Log("oldCenDownCard.x="+oldCenDownCard.x);
-			status = 8;
+			status = STATUS_DOWN_UP;
 		}
 	}
 

@@ -84,7 +84,7 @@ public class GameEnd : MonoBehaviour
 		Global.SetSystemEvent(false);
 		this.setData();
 		this.Init();
-		this.status = 1;
+		this.status = NULLTIME_SHOW;
 	}
 
 	public void Init()
@@ -341,7 +341,7 @@ public class GameEnd : MonoBehaviour
 				liuju.gameObject.SetActive(false);
 			}
 			this.showNullTimeF = 1f;
-			this.status = 2;
+			this.status = STATUS_UP_LAYER_SHOW;
 			this.up_Panel.GetComponent<CanvasGroup>().alpha = 1f;
 		}
 	}
@@ -356,7 +356,7 @@ public class GameEnd : MonoBehaviour
 		if (this.showTimeF <= 0f)
 		{
 			this.showTimeF = 2f;
-			this.status = 3;
+			this.status = STATUS_UP_LAYER_HIDE;
 		}
 	}
 
@@ -372,7 +372,7 @@ public class GameEnd : MonoBehaviour
 			GameObject deskPai = base.gameObject.transform.Find("deskxiajing/SetxiajingPai").gameObject;
 			deskPai.GetComponent<CanvasGroup>().alpha = 0f;
 			// Jumps straight to the turn-back state, skipping value 4.
-			this.status = 5;
+			this.status = STATUS_DOWN_TURN_BACK;
 			base.gameObject.transform.Find("down_pick/down_show").gameObject.GetComponent<CanvasGroup>().alpha = 1f;
 			this.tranDownPick.Find("down_pick").gameObject.GetComponent<CanvasGroup>().alpha = 0f;
 		}
@@ -394,7 +394,7 @@ public class GameEnd : MonoBehaviour
 				this.down_obj_left.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
 				this.down_obj_right.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
 			}
-			this.status = 6;
+			this.status = STATUS_DOWN_TURN_FRONT;
 		}
 	}
 
@@ -410,7 +410,7 @@ public class GameEnd : MonoBehaviour
 			this.down_obj_right.GetComponent<CanvasGroup>().alpha = 1f;
 			this.down_obj_right.transform.localScale = new Vector3(this.scaleF, this.scaleF, 1f);
 			this.down_obj_right.transform.position = this.down_obj_left.transform.position;
-			this.status = 7;
+			this.status = STATUS_SPLIT;
 		}
 	}
 
@@ -424,7 +424,7 @@ public class GameEnd : MonoBehaviour
 		this.down_obj_right.transform.Translate(Vector3.right * Time.deltaTime, Camera.main.transform);
 		if (this.centerDownCard.x - Camera.main.WorldToScreenPoint(this.down_obj_left.transform.position).x > (float)Screen.width / 19f)
 		{
-			this.status = 8;
+			this.status = STATUS_DOWN_UP;
 		}
 	}
 
@@ -453,7 +453,7 @@ public class GameEnd : MonoBehaviour
 				deskLeft.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
 				deskRight.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
 			}
-			this.status = 9;
+			this.status = STATUS_DOWN_MOVE_DONE;
 		}
 	}
 
@@ -467,7 +467,7 @@ public class GameEnd : MonoBehaviour
 		if (this.showTimeF <= 0f)
 		{
 			this.showTimeF = 2f;
-			this.status = 11;
+			this.status = STATUS_DOWN_LAYER_HIDE;
 		}
 	}
 
@@ -477,7 +477,7 @@ public class GameEnd : MonoBehaviour
 		if (result == 0)
 		{
 			this.down_Panel.GetComponent<CanvasGroup>().alpha = 0f;
-			this.status = 12;
+			this.status = STATUS_DONE;
 		}
 	}
 
@@ -488,39 +488,39 @@ public class GameEnd : MonoBehaviour
 		// disabled.
 		switch (this.status)
 		{
-		case 1:
+		case NULLTIME_SHOW:
 			this.nullTimeShow();
 			break;
-		case 2:
+		case STATUS_UP_LAYER_SHOW:
 			this.statusUpLayerShow();
 			break;
-		case 3:
+		case STATUS_UP_LAYER_HIDE:
 			this.statusUpLayerHide();
 			break;
-		case 5:
+		case STATUS_DOWN_TURN_BACK:
 			this.statusDownTurnBack();
 			break;
-		case 6:
+		case STATUS_DOWN_TURN_FRONT:
 			this.statusDownTrunFront();
 			break;
-		case 7:
+		case STATUS_SPLIT:
 			this.statusSplit();
 			break;
-		case 8:
+		case STATUS_DOWN_UP:
 			this.statusDownUp();
 			break;
-		case 9:
+		case STATUS_DOWN_MOVE_DONE:
 			// Spends exactly one frame in state 9 before the lower panel is shown, so the desk
 			// tiles set in statusDownUp are in place first.
-			this.status = 10;
+			this.status = STATUS_DOWN_LAYER_SHOW;
 			break;
-		case 10:
+		case STATUS_DOWN_LAYER_SHOW:
 			this.statusDownLayerShow();
 			break;
-		case 11:
+		case STATUS_DOWN_LAYER_HIDE:
 			this.statusDownLayerHide();
 			break;
-		case 12:
+		case STATUS_DONE:
 			this.Done();
 			break;
 		}

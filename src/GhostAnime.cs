@@ -99,7 +99,7 @@ public class GhostAnime : MonoBehaviour {
 			// Clamps the scale to 0.01 so the front-facing step grows from edge-on and not from a
 			// negative width.
 			majiangUpL.transform.localScale = new Vector3 (0.01f, scaleF, 1); 
-			status = 2;
+			status = STATUS_ROTATE_FRONT;
 		}
 	}
 
@@ -109,7 +109,7 @@ public class GhostAnime : MonoBehaviour {
 			majiangUpL.transform.localScale = new Vector3(scaleF,scaleF,1);
 			majiangUpR.GetComponent<CanvasGroup>().alpha = 1;
 			show_text.GetComponent<CanvasGroup> ().alpha = 0;
-			status = 3;
+			status = STATUS_SPLIT;
 		}
 	}
 
