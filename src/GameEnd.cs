@@ -42,9 +42,9 @@ public class GameEnd : MonoBehaviour
 
 	private const float fadeF = 1f;
 
-	private float showTimeF = 2f;
+	private float showTimeF = showTime;
 
-	private float showNullTimeF = 1f;
+	private float showNullTimeF = showNullTime;
 
 	private float scaleF = 1f;
 
@@ -340,7 +340,7 @@ public class GameEnd : MonoBehaviour
 			{
 				liuju.gameObject.SetActive(false);
 			}
-			this.showNullTimeF = 1f;
+			this.showNullTimeF = showNullTime;
 			this.status = STATUS_UP_LAYER_SHOW;
 			this.up_Panel.GetComponent<CanvasGroup>().alpha = 1f;
 		}
@@ -355,7 +355,7 @@ public class GameEnd : MonoBehaviour
 		this.showTimeF -= 1f * Time.deltaTime;
 		if (this.showTimeF <= 0f)
 		{
-			this.showTimeF = 2f;
+			this.showTimeF = showTime;
 			this.status = STATUS_UP_LAYER_HIDE;
 		}
 	}
@@ -466,7 +466,7 @@ public class GameEnd : MonoBehaviour
 		this.showTimeF -= 1f * Time.deltaTime;
 		if (this.showTimeF <= 0f)
 		{
-			this.showTimeF = 2f;
+			this.showTimeF = showTime;
 			this.status = STATUS_DOWN_LAYER_HIDE;
 		}
 	}

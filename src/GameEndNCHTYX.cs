@@ -38,8 +38,8 @@ public class GameEndNCHTYX : MonoBehaviour
 
     private int status;
 
-    private float showTimeF = 2.0f;
-    private float showNullTimeF = 1f;
+    private float showTimeF = showTime;
+    private float showNullTimeF = showNullTime;
 
     private float speedRotate = 4;
 

@@ -53,8 +53,8 @@ public class GameEndNCTYSG : MonoBehaviour
     /// These counters are reset by the state that finishes them (showTimeF to showTime,
     /// showNullTimeF to 1), so a second run starts from the same durations as the first.
     /// </summary>
-    float showTimeF = 2f;
-    float showNullTimeF = 1f;
+    float showTimeF = showTime;
+    float showNullTimeF = showNullTime;
     float speedRotate = 4f;
     float scaleF = 1f;
     private Transform tranDown;
@@ -260,7 +260,7 @@ public class GameEndNCTYSG : MonoBehaviour
             {
                 ComeAndLeaveLiuJu.gameObject.SetActive(false);
             }
-            showNullTimeF = 1f;
+            showNullTimeF = showNullTime;
             status = STATUS_UP_LAYER_SHOW;
             up_Panel.GetComponent<CanvasGroup>().alpha = 1f;
         }
