@@ -33,8 +33,8 @@ public class DownPickAnime : MonoBehaviour {
 	private Vector3 centerDownCard;
 	private Vector3 oldCenDownCard;
 
-	private float showTimeF = 2f;
-	private float showNullTimeF = 1f;
+	private float showTimeF = showTime;
+	private float showNullTimeF = showNullTime;
 
 	private const float showTime = 2f;
 	private const float showNullTime = 1f;

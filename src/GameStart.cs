@@ -33,7 +33,7 @@ public class GameStart : MonoBehaviour
 
     float speedRotate = 4f;
     float scaleF = 1f;
-    float showTimeF = 1f;
+    float showTimeF = showTime;
     float posDiffX;
 
     Vector3 initUpLeftPos;

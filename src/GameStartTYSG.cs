@@ -42,7 +42,7 @@ public class GameStartTYSG : MonoBehaviour   //天元神鬼开始动画
 	private float posDiffX;
 	private const float fadeF=1.5f;
 	private const float showTime=1.0f;
-	private float showTimeF=1.0f;
+	private float showTimeF=showTime;
 
 	private Vector3 initUpLeftPos;
 	private Vector3 initUpRightPos;

@@ -20,7 +20,7 @@ public class GhostAnime : MonoBehaviour {
 	private const float speedMove = 100f;
 	private const float fadeF = 1.5f;
 	
-	private float showTimeF = 1f;
+	private float showTimeF = showTime;
 	
 	private const float showTime = 1f;
 	
