@@ -432,8 +432,8 @@ public class GameEnd : MonoBehaviour
 	{
 		// Only the right tile's result is used to end the step. Both start at alpha 1 and fade at
 		// the same rate, so they reach zero together.
-		this.setAlphaToZero(this.down_obj_left, 1f * Time.deltaTime);
-		int result = this.setAlphaToZero(this.down_obj_right, 1f * Time.deltaTime);
+		this.setAlphaToZero(this.down_obj_left, fadeF * Time.deltaTime);
+		int result = this.setAlphaToZero(this.down_obj_right, fadeF * Time.deltaTime);
 		if (result == 0)
 		{
 			base.gameObject.transform.Find("down_pick/down_show").gameObject.GetComponent<CanvasGroup>().alpha = 0f;

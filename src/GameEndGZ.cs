@@ -446,14 +446,14 @@ public class GameEndGZ : MonoBehaviour {
     /// </summary>
     private void statusDownUp()
     {
-        setAlphaToZero(down_obj_left, 1.0f * Time.deltaTime);
-        setAlphaToZero(down_obj_middle, 1.0f * Time.deltaTime);
-        setAlphaToZero(down_obj_fumiddle, 1.0f * Time.deltaTime);
-        setAlphaToZero(down_obj_fuleft, 1.0f * Time.deltaTime);
-        setAlphaToZero(down_obj_right, 1.0f * Time.deltaTime);
+        setAlphaToZero(down_obj_left, fadeF * Time.deltaTime);
+        setAlphaToZero(down_obj_middle, fadeF * Time.deltaTime);
+        setAlphaToZero(down_obj_fumiddle, fadeF * Time.deltaTime);
+        setAlphaToZero(down_obj_fuleft, fadeF * Time.deltaTime);
+        setAlphaToZero(down_obj_right, fadeF * Time.deltaTime);
         // Only the last fade's result decides when to move on. All six tiles start at alpha 1 in
         // the earlier phases and fade at the same rate, so they reach zero on the same frame.
-        var result=setAlphaToZero(down_obj_furight, 1.0f * Time.deltaTime);
+        var result=setAlphaToZero(down_obj_furight, fadeF * Time.deltaTime);
 
         if (result == 0)
         {

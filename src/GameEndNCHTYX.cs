@@ -337,8 +337,8 @@ public class GameEndNCHTYX : MonoBehaviour
     {
         // Only the right card's result is checked. Both cards start at alpha 1 and fade at the
         // same rate, so they reach 0 on the same frame.
-        setAlphaToZero(down_obj_left, 1 * Time.deltaTime);
-        int re = setAlphaToZero(down_obj_right, 1 * Time.deltaTime);
+        setAlphaToZero(down_obj_left, fadeF * Time.deltaTime);
+        int re = setAlphaToZero(down_obj_right, fadeF * Time.deltaTime);
 
         if (re == 0)
         {

@@ -342,8 +342,8 @@ public class GameEndNCTYSG : MonoBehaviour
     {
         // Only the right tile's result decides the end; both start at alpha 1 and fade at the same
         // rate, so they finish together.
-        setAlphaToZero(down_obj_left, 1f * Time.deltaTime);
-        int setFlag = setAlphaToZero(down_obj_right, 1f * Time.deltaTime);
+        setAlphaToZero(down_obj_left, fadeF * Time.deltaTime);
+        int setFlag = setAlphaToZero(down_obj_right, fadeF * Time.deltaTime);
 
         if (setFlag == 0)
         {
