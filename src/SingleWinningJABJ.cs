@@ -196,43 +196,43 @@ public class SingleWinningJABJ :SingleWinning
 		bool bRedChaowei=ar.getBool();
 		if(bRedChaowei==true)
 		{
-			GameObject obj1=(GameObject)(m_pWinningType[13]);
-			obj1.SetActive(true);
+			GameObject pType=(GameObject)(m_pWinningType[13]);
+			pType.SetActive(true);
 		}
 		
 		int iBanker=ar.getInt();
 		int iDianPao=ar.getInt();
 		if(iDianPao!=-1)
 		{
-			GameObject obj1=(GameObject)(m_pWinningType[8]);
-			obj1.SetActive(true);
+			GameObject pType=(GameObject)(m_pWinningType[8]);
+			pType.SetActive(true);
 		}
 		
 		bool TheFirst=ar.getBool();
 		if(TheFirst==true)
 		{
-			GameObject obj1=(GameObject)(m_pWinningType[11]);
-			obj1.SetActive(true);
+			GameObject pType=(GameObject)(m_pWinningType[11]);
+			pType.SetActive(true);
 		}
 		bool ThisRound=ar.getBool();
 		if(ThisRound==true)
 		{
-			GameObject obj1=(GameObject)(m_pWinningType[12]);
-			obj1.SetActive(true);
+			GameObject pType=(GameObject)(m_pWinningType[12]);
+			pType.SetActive(true);
 		}
 		
 		bool bQing1234 = ar.getBool ();
 		if(bQing1234==true)
 		{
-			GameObject obj1=(GameObject)(m_pWinningType[9]);
-			obj1.SetActive(true);
+			GameObject pType=(GameObject)(m_pWinningType[9]);
+			pType.SetActive(true);
 		}
 		
 		bool bZhu1234 = ar.getBool ();
 		if(bZhu1234==true)
 		{
-			GameObject obj1=(GameObject)(m_pWinningType[10]);
-			obj1.SetActive(true);
+			GameObject pType=(GameObject)(m_pWinningType[10]);
+			pType.SetActive(true);
 		}
 		
 		// The count is read here but the type codes are read only after the banker and winner
@@ -288,8 +288,8 @@ public class SingleWinningJABJ :SingleWinning
 			case CardWinningEnum.kDeguoEx:
 				
 			{
-				GameObject obj1=(GameObject)(m_pWinningType[iType]);
-				obj1.SetActive(true);
+				GameObject pType=(GameObject)(m_pWinningType[iType]);
+				pType.SetActive(true);
 			}
 				break;
 				
