@@ -37,7 +37,7 @@ public class MjManager
     public void initMahjong(bool 	bIsGreen) {
 	    // Running tile index shared by all three loops; it rises 0..135 so ucIndex equals the
 	    // tile's position in the list.
-	    char a = '\0';
+	    char cNextIndex = '\0';
 	    // Three suits of 1-9, four copies each: 3*9*4 = 108 tiles at indices 0..107.
 	    for (int k = 0; k < 3; k++)
 	    {
@@ -49,7 +49,7 @@ public class MjManager
 				    MahjongData pData = new MahjongData();
 				    pData.cOwn = '\0';
 				    pData.sType = (short)k;
-				    pData.ucIndex = (byte)a++;
+				    pData.ucIndex = (byte)cNextIndex++;
 				    pData.ucName = (byte)index;
 				    pData.cIndex = (char)i;
 				    g_mahjongDatas.Add(pData);
@@ -64,7 +64,7 @@ public class MjManager
 			    MahjongData pData = new MahjongData();
 			    pData.cOwn = '\0';
 			    pData.sType = 3;
-			    pData.ucIndex = (byte)a++;
+			    pData.ucIndex = (byte)cNextIndex++;
 			    pData.ucName = (byte)k;
 			    pData.cIndex = (char)v;
 			    g_mahjongDatas.Add(pData);
@@ -78,7 +78,7 @@ public class MjManager
 			    MahjongData pData = new MahjongData();
 			    pData.cOwn = '\0';
 			    pData.sType = 4;
-			    pData.ucIndex = (byte)a++;
+			    pData.ucIndex = (byte)cNextIndex++;
 			    pData.ucName = (byte)k;
 			    pData.cIndex = (char)v;
 			    g_mahjongDatas.Add(pData);

@@ -147,21 +147,21 @@ public class RemoveRoom
         // resets it to zero, which stops the countdown for good until Show is called again.
         if (iLastTimer != 0)
         {
-            long c = System.DateTime.Now.Ticks;
+            long lNow = System.DateTime.Now.Ticks;
 
             // Ticks are 100-nanosecond units, so dividing by 1000*1000*10 gives whole elapsed
             // seconds; e.g. 35 seconds after Show this yields 120 - 35 = 85 seconds left.
-            long d = 120 - (c- lTimeReal)/1000/1000/10;
+            long lLeft = 120 - (lNow- lTimeReal)/1000/1000/10;
 
-            if (d > 0)
+            if (lLeft > 0)
             {
-                string str = "倒计时"+d.ToString() + "秒";
+                string str = "倒计时"+lLeft.ToString() + "秒";
                 m_pText.text = str;
             }
             else
             {
                 iLastTimer = 0;
-                d = 0;
+                lLeft = 0;
                 m_pObj.SetActive(false);
                 GUI.depth = 1000;
             }
