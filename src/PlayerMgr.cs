@@ -614,7 +614,7 @@ public class PlayerMgr : IGameMgr, INetCmd {
 	// 玩家操作
 	public void playerOpt(int iPlayer, int iOpt, ArrayList vec) {
 		// Keeps the server seat, because AddBar2 below needs the unconverted value.
-		int temp = iPlayer;// 暂存
+		int iServerPlayer = iPlayer;// 暂存
 		// 删除提示
 		m_pCardOptTip.Clear();
         switch ((OptTypeEnum)iOpt)
@@ -685,7 +685,7 @@ public class PlayerMgr : IGameMgr, INetCmd {
                         pPlayer[singleIndex].PlayOptSound(2);
                         break;
                     case OptTypeEnum.kOPT_Bar2:
-                         pPlayer[singleIndex].m_pCardOutMgr.AddBar2((int)vec[0],temp);
+                         pPlayer[singleIndex].m_pCardOutMgr.AddBar2((int)vec[0],iServerPlayer);
                          pPlayer[singleIndex].PlayerEffect(2);
                          pPlayer[singleIndex].PlayOptSound(2);
                          break;
