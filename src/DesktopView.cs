@@ -128,7 +128,7 @@ public class DesktopView
     /// deskxiajingTYSG hidden), then adjusts them per game type. The default case repeats this
     /// reset.
     /// </summary>
-    private void UpdateUI(int iGameType, bool flag)
+    private void UpdateUI(int iGameType, bool bReLink)
     {
         updateDekstopBg();
         if(m_pObj != null)
@@ -174,14 +174,14 @@ public class DesktopView
             {
                 // Play types 7 and 8 show the special tiles on the separate OnlyDeskUp_pick
                 // object. The on-table pick panels are hidden, and the copy is filled only when
-                // flag is set and UpdatePick has created that object.
+                // bReLink is set and UpdatePick has created that object.
                 if (GlobalVariable.s_iGamePlayType == 8 || GlobalVariable.s_iGamePlayType == 7)
                 {
                     m_pObj.transform.Find("pick").gameObject.SetActive(false);
 
                     m_pObj.transform.Find("deskxiajing").gameObject.SetActive(false);
 
-                    if (flag && m_pUpPickDesk != null)
+                    if (bReLink && m_pUpPickDesk != null)
                     {
                         GameObject pick1 = m_pUpPickDesk.transform.Find("pick/pick1").gameObject;
 
@@ -275,7 +275,7 @@ public class DesktopView
             if (m_pUpPickDesk != null)
             {
 
-                // The new copy starts with both tiles hidden. UpdateUI with flag set is what shows
+                // The new copy starts with both tiles hidden. UpdateUI with bReLink set is what shows
                 // them.
                 GameObject pick1 = m_pUpPickDesk.transform.Find("pick/pick1").gameObject;
 
@@ -351,7 +351,7 @@ public class DesktopView
         }
     }
 
-    public void Init(bool flag)
+    public void Init(bool bReLink)
     {
         GameObject pArrow = m_pObj.transform.Find("bg/0").gameObject;
 
@@ -364,7 +364,7 @@ public class DesktopView
         m_pRoomInfoText.text = GlobalVariable.s_sCreateRoomInfoText.Replace(",","\n");
         m_pJuShu.GetComponent<Text>().text = GlobalVariable.iMaxCount + "局" +"\t\t" + "底分" + GlobalVariable.iBaseScore + "分";
 
-        UpdateUI( GlobalVariable.s_iCreateRoomType, flag ); 
+        UpdateUI( GlobalVariable.s_iCreateRoomType, bReLink ); 
     }
 
     /// <summary>

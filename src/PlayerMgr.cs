@@ -246,20 +246,20 @@ public class PlayerMgr : IGameMgr, INetCmd {
 		TurnJing.parsePick(ar);
 	}
 	// 重新初始化牌数据
-	protected void ReInitCards(ArrayList vec,GameObject pCurCardsObj,bool flag)
+	protected void ReInitCards(ArrayList vec,GameObject pCurCardsObj,bool bReLink)
     {
 		for (int i = 0; i < NetCmd.kPerDeskMostPlayer; i++) {
 			pPlayer[i].ReStart();
 		}
-		InitCards(vec,pCurCardsObj,flag);
+		InitCards(vec,pCurCardsObj,bReLink);
 	}
 
-	virtual protected void InitCards(ArrayList vec,GameObject pCurCardsObj,bool flag)
+	virtual protected void InitCards(ArrayList vec,GameObject pCurCardsObj,bool bReLink)
     {
 		Global.pDeskTopView.transform.Find("YataSoundLayerV").gameObject.SetActive(YayaFunc.IsYaya);
 			
         pCurCardsObj.SetActive(true);
-        m_pDesktopView.Init(flag);
+        m_pDesktopView.Init(bReLink);
 		// 排序
 		vec.Sort();
 		int count = vec.Count;
