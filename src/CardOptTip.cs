@@ -445,8 +445,8 @@ public class CardOptTip
             m_pObj.SetActive(true);
         }
     }
-    public void setVisible(bool flag)
+    public void setVisible(bool bVisible)
     {
-        m_pObj.SetActive(flag);
+        m_pObj.SetActive(bVisible);
     }
 }
