@@ -44,8 +44,8 @@ public class BindView : MonoBehaviour
 		}
 
 
-		Button pTask3 = pObjPanel.GetComponent<Button>();
-		pTask3.onClick.AddListener(() =>
+		Button pCloseBtn = pObjPanel.GetComponent<Button>();
+		pCloseBtn.onClick.AddListener(() =>
 		{
 			Global.pSoundManager.PlaySound("Sound/btn-click");
 			Destroy(gameObject);
@@ -54,8 +54,8 @@ public class BindView : MonoBehaviour
 		// Built from GlobalVariable.m_iWeixinNumber and shown in the old-player panel.
 		pObjoldplayerinfo1.GetComponent<Text>().text = "【 " + GlobalVariable.m_iWeixinNumber + "】";
 
-		Button pTask1 = pObjshardfriend.GetComponent<Button>();
-		pTask1.onClick.AddListener(() =>
+		Button pFriendBtn = pObjshardfriend.GetComponent<Button>();
+		pFriendBtn.onClick.AddListener(() =>
 		{
 			Global.pSoundManager.PlaySound("Sound/btn-click");
 			AssetBundles.IsShowfuliDelegate del = delegate(GameObject obj)
@@ -72,8 +72,8 @@ public class BindView : MonoBehaviour
 
 			Camera.main.GetComponent<Global>().LoadViewInCoroutine("activeshare_ab", "ActivityInvite", del);
 		});
-		Button pTask4 = pObjshardfriends.GetComponent<Button>();
-		pTask4.onClick.AddListener(() =>
+		Button pFriendsBtn = pObjshardfriends.GetComponent<Button>();
+		pFriendsBtn.onClick.AddListener(() =>
 		{
 			Global.pSoundManager.PlaySound("Sound/btn-click");
 			AssetBundles.IsShowfuliDelegate del = delegate(GameObject obj)
@@ -88,8 +88,8 @@ public class BindView : MonoBehaviour
 
 			Camera.main.GetComponent<Global>().LoadViewInCoroutine("activeshare_ab", "ActivityInvite", del);
 		});
-		Button pTask = pObjok.GetComponent<Button>();
-		pTask.onClick.AddListener(() =>
+		Button pOkBtn = pObjok.GetComponent<Button>();
+		pOkBtn.onClick.AddListener(() =>
 		{
 			Global.pSoundManager.PlaySound("Sound/btn-click");
 			// int.Parse throws on empty or non-numeric input, which would skip the Destroy below

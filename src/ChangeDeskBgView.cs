@@ -79,10 +79,10 @@ public class ChangeDeskBgView : MonoBehaviour
         }
         for (int i = 0; i < pListView.Count; i++)
         {
-            ChangeItem pPlayerRecord = pListView[i];
-            pPlayerRecord.pCheckedMark.SetActive(iIndex == pPlayerRecord.iIndex);
-            pPlayerRecord.pOnuseBtn.SetActive(iIndex == pPlayerRecord.iIndex);
-            pPlayerRecord.pClickUseBtn.SetActive(!(iIndex == pPlayerRecord.iIndex));
+            ChangeItem pChangeItem = pListView[i];
+            pChangeItem.pCheckedMark.SetActive(iIndex == pChangeItem.iIndex);
+            pChangeItem.pOnuseBtn.SetActive(iIndex == pChangeItem.iIndex);
+            pChangeItem.pClickUseBtn.SetActive(!(iIndex == pChangeItem.iIndex));
         }
 
         // The picture file is named from the index, so index 2 loads "setMenu/bg2".

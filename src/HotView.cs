@@ -7,11 +7,11 @@ public class HotView : MonoBehaviour
     {
         // The background is replaced from Resources at runtime; if missing, the prefab's own
         // sprite stays and an error is logged.
-        Sprite aaa = Resources.Load<Sprite>("mainroomImage/bg2");
-        if (aaa)
+        Sprite pBgSprite = Resources.Load<Sprite>("mainroomImage/bg2");
+        if (pBgSprite)
         {
             Image image = gameObject.GetComponent<Image>();
-            image.sprite = aaa;
+            image.sprite = pBgSprite;
         }
         else
         {
@@ -44,8 +44,8 @@ public class HotView : MonoBehaviour
 		    {
 				// The link is read from the hidden "url" text at click time, so changing that text
 				// changes the target without code changes.
-				string s1 = gameObject.transform.Find("url").GetComponent<Text>().text;
-				Application.OpenURL(s1);
+				string sUrl = gameObject.transform.Find("url").GetComponent<Text>().text;
+				Application.OpenURL(sUrl);
 			});
         }  
  

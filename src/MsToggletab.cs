@@ -53,9 +53,9 @@ public class MsToggletab
 	/// </summary>
 	private void updateButton(int iIndex)
 	{
-		ToggleTabItem tempSelect = m_pListToggleTabItem[iIndex];
-		tempSelect.pNoSelect.SetActive(true);
-		tempSelect.pSelect.SetActive(false);
+		ToggleTabItem pToggleTabItem = m_pListToggleTabItem[iIndex];
+		pToggleTabItem.pNoSelect.SetActive(true);
+		pToggleTabItem.pSelect.SetActive(false);
 	}
 
 	private List<ToggleTabItem> m_pListToggleTabItem = new List<ToggleTabItem>();
