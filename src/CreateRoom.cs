@@ -168,10 +168,10 @@ public class CreateRoom : BaseObj
 
     private void AddList()
     {
-        int iIndex = listGameTypeData.Count;
+        int iCount = listGameTypeData.Count;
         List<IItemData> pItemDataList = new List<IItemData>();
 
-        for (int i = 0; i < iIndex; i++)
+        for (int i = 0; i < iCount; i++)
         {
             GameTypeData pGameTypeData = listGameTypeData[i];
 
@@ -187,7 +187,7 @@ public class CreateRoom : BaseObj
         // A missing "diqu" key gives 0; the range check keeps an index from a longer old list from
         // selecting a view that does not exist.
         int iMode = PlayerPrefs.GetInt("diqu");
-        if (iMode >= 0 && iMode < iIndex)
+        if (iMode >= 0 && iMode < iCount)
         {
             // The child is iMode + 1, so item i is assumed to sit one position after a first child
             // under "Content".

@@ -102,10 +102,10 @@ public class CreateRoomView : MonoBehaviour
                     m_listPlay[iIndex] = (int)listData[2];
                 break;
             case 2:
-                    int iIndex1 = (int)listData[2];
+                    int iOptionIndex = (int)listData[2];
                     // Optional rules are multi-select, so each one records its own on/off state as
                     // 1 or 0 by item index.
-                    m_listOption[iIndex1] = bIsOn ? 1 : 0;
+                    m_listOption[iOptionIndex] = bIsOn ? 1 : 0;
                 break;
         }
 
@@ -313,36 +313,36 @@ public class CreateRoomView : MonoBehaviour
 
         // Section titles sit 60 units in from the left edge. The column x positions reserve this
         // margin.
-        float ff = 60 - m_fSizeW / 2;
+        float fTitleX = 60 - m_fSizeW / 2;
 
         MsText pMsText = new MsText("TextRound", m_pLayout.transform);
         pMsText.CreateText(new Vector3(90f, 30f, 30f), "局数", m_pFont, 30);
-        pMsText.SetPos(ff, roundPos.y);
+        pMsText.SetPos(fTitleX, roundPos.y);
         pMsText.SetIsBestFit(false, 30);
 
         MsText pMsText2 = new MsText("TextPlay", m_pLayout.transform);
         pMsText2.CreateText(new Vector3(90f, 30f, 30f), "玩法", m_pFont, 30);
-        pMsText2.SetPos(ff, playPos.y);
+        pMsText2.SetPos(fTitleX, playPos.y);
         pMsText2.SetIsBestFit(false, 30);
     }
 
     void initTextOption(int number)
     {
-        float ff = 60f - m_fSizeW / 2;
+        float fTitleX = 60f - m_fSizeW / 2;
         Vector2 option = countPos(0, number, iOptionColumnNumber, m_fOptionW);
         MsText pMsText1 = new MsText("TextOption", m_pLayout.transform);
         pMsText1.CreateText(new Vector3(90f, 30f, 30f), "可选", m_pFont, 30);
-        pMsText1.SetPos(ff, option.y);
+        pMsText1.SetPos(fTitleX, option.y);
         pMsText1.SetIsBestFit(false, 30);
     }
 
     void initTextHaveTo(int number)
     {
-        float ff = 60 - m_fSizeW / 2;
+        float fTitleX = 60 - m_fSizeW / 2;
         Vector2 haveTo = countPos(0, number, iHaveToColumnNumber, m_fHaveToW);
         MsText pMsText2 = new MsText("TextHaveTo", m_pLayout.transform);
         pMsText2.CreateText(new Vector3(90f, 30f, 30f), "必选", m_pFont, 30);
-        pMsText2.SetPos(ff, haveTo.y);
+        pMsText2.SetPos(fTitleX, haveTo.y);
         pMsText2.SetIsBestFit(false, 30);
     }
 
@@ -413,20 +413,20 @@ public class CreateRoomView : MonoBehaviour
 
     void countWH()
     {
-        int t = 1;
+        int iUseMargin = 1;
         if (countColumn(0) == 2)
         {
-            t = 0;
+            iUseMargin = 0;
         }
         // Every row in every section has the same height: the panel height divided by the total
         // number of rows. At least one row is needed, or this divides by zero.
         m_fH = m_fSizeH / iAllNumber;
         // In 3-column layouts, 60 units are taken off for the title margin. In 2-column layouts
         // the full width is used.
-        m_fRoundW = (m_fSizeW-60* t) / iRoundColumnNumber;
-        m_fPlayW = (m_fSizeW-60*t) / iPlayColumnNumber;
-        m_fOptionW = (m_fSizeW - 60*t) / iOptionColumnNumber;
-        m_fHaveToW = (m_fSizeW - 60 * t) / iHaveToColumnNumber;
+        m_fRoundW = (m_fSizeW-60* iUseMargin) / iRoundColumnNumber;
+        m_fPlayW = (m_fSizeW-60*iUseMargin) / iPlayColumnNumber;
+        m_fOptionW = (m_fSizeW - 60*iUseMargin) / iOptionColumnNumber;
+        m_fHaveToW = (m_fSizeW - 60 * iUseMargin) / iHaveToColumnNumber;
     }
 
     Vector2 countPos(int iIndexX, int iIndexY, int iColumnNumber, float fColumnW)
@@ -437,21 +437,21 @@ public class CreateRoomView : MonoBehaviour
         int iY = iAllNumber - 1 - iIndexY;
         float fX = iX * ((m_fSizeW-60) / iColumnNumber);
         float fY = iY * m_fH;
-        int color = 0;
+        int iLayoutShift = 0;
         if (countColumn(0) == 2)
         {
-            color = -60;
+            iLayoutShift = -60;
         }
-        int cc = 0;
+        int iColumnShift = 0;
         // In 2-column layouts everything shifts 60 units left, and the second column shifts a
         // further 40, to pull the columns closer together.
         if (iX == 1 && countColumn(0) == 2)
         {
-            cc = -40;
+            iColumnShift = -40;
         }
         // The result is the centre of the cell, measured from the panel centre. The y value adds
         // half a row because the toggle's pivot is at mid-height.
-        return new Vector2(fX - m_fSizeW / 2 + 60 + color + cc, fY - m_fSizeH / 2 + m_fH / 2);
+        return new Vector2(fX - m_fSizeW / 2 + 60 + iLayoutShift + iColumnShift, fY - m_fSizeH / 2 + m_fH / 2);
     }
 
     void reSetLayoutWithFourItem()
