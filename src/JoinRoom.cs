@@ -13,22 +13,22 @@ public class JoinRoom : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-        List<string> sl = new List<string>();
-        sl.Add("1");
-        sl.Add("2");
-        sl.Add("3");
-        sl.Add("4");
-        sl.Add("5");
-        sl.Add("6");
-        sl.Add("7");
-        sl.Add("8");
-        sl.Add("9");
-        sl.Add("0");
-        sl.Add("S");
-        sl.Add("C");
-        sl.Add("Close");
+        List<string> nameList = new List<string>();
+        nameList.Add("1");
+        nameList.Add("2");
+        nameList.Add("3");
+        nameList.Add("4");
+        nameList.Add("5");
+        nameList.Add("6");
+        nameList.Add("7");
+        nameList.Add("8");
+        nameList.Add("9");
+        nameList.Add("0");
+        nameList.Add("S");
+        nameList.Add("C");
+        nameList.Add("Close");
 
-        foreach (string s in sl)
+        foreach (string s in nameList)
         {
             GameObject pObj = transform.Find(s).gameObject;
             Button pBtn		= pObj.GetComponent<Button>();
@@ -58,10 +58,10 @@ public class JoinRoom : MonoBehaviour {
 		}
 
         string sName = "NumText" + iIndex;
-        Transform Obj = transform.Find(sName);
-        if (Obj != null)
+        Transform pNumTrans = transform.Find(sName);
+        if (pNumTrans != null)
         {
-            GameObject pObj = Obj.gameObject;
+            GameObject pObj = pNumTrans.gameObject;
             Text pText = pObj.GetComponent<Text>();
             pText.text = sNumber;
             ++iIndex;
@@ -72,17 +72,17 @@ public class JoinRoom : MonoBehaviour {
         // rather than this keypad.
         if (iIndex > 5)
         {
-            string sNumber1 = string.Empty;
+            string sRoomNumber = string.Empty;
             for (int i = 0; i < 6; ++i)
             {
                 GameObject pText = GameObject.Find("NumText"+i.ToString()).gameObject;
                 Text pNumText = pText.GetComponent<Text>();
-                sNumber1 += pNumText.text;
+                sRoomNumber += pNumText.text;
             }
 			Global.pLoadingView.SetActive (true);
 			Global.pLoadingView.GetComponent<LoadingTrun> ().setText ("正在加入房间");
 			// int.Parse drops leading zeros, so a code such as 012345 is sent as 12345.
-			Global.pGlobal.getNetOpt().JoinRoomAddr(int.Parse(sNumber1));
+			Global.pGlobal.getNetOpt().JoinRoomAddr(int.Parse(sRoomNumber));
         }
     }
 

@@ -111,17 +111,17 @@ public class MainRoom : MonoBehaviour
 			});
 			Camera.main.GetComponent<Global>().LoadViewInCoroutine("hotview_ab", "buttons", (GameObject obj) => {
 				if(obj != null){
-					GameObject fuliBtn = Instantiate(obj);
-					fuliBtn.transform.SetParent(transform);
-					fuliBtn.transform.localPosition = new Vector3(-550.0f, -100f);
-					fuliBtn.transform.localScale = new Vector3(1f, 1f);
-					fuliBtn.SetActive(true);
-					for (int i = 0; i < fuliBtn.transform.childCount; i++){
+					GameObject buttonsPanel = Instantiate(obj);
+					buttonsPanel.transform.SetParent(transform);
+					buttonsPanel.transform.localPosition = new Vector3(-550.0f, -100f);
+					buttonsPanel.transform.localScale = new Vector3(1f, 1f);
+					buttonsPanel.SetActive(true);
+					for (int i = 0; i < buttonsPanel.transform.childCount; i++){
 						// url is declared inside the loop, so each button captures its own link;
 						// children with an empty url get no listener.
-						string url = fuliBtn.transform.GetChild(i).Find("url").GetComponent<Text>().text;
+						string url = buttonsPanel.transform.GetChild(i).Find("url").GetComponent<Text>().text;
                         if(!string.IsNullOrEmpty(url)){
-							fuliBtn.transform.GetChild(i).GetComponent<Button>().onClick.AddListener(() => {
+							buttonsPanel.transform.GetChild(i).GetComponent<Button>().onClick.AddListener(() => {
 								Application.OpenURL(url);
 							});
 						}
@@ -335,13 +335,13 @@ public class MainRoom : MonoBehaviour
         // The create buttons show with bIsCreate, the return buttons without it.
         GameObject createRoom = gameObject.transform.Find("mainRoomCreateRoom").gameObject;
         createRoom.SetActive(bIsCreate);
-        GameObject left_backobj = gameObject.transform.Find("mainRoomleft").gameObject;
-        left_backobj.SetActive(bIsCreate);
+        GameObject leftobj = gameObject.transform.Find("mainRoomleft").gameObject;
+        leftobj.SetActive(bIsCreate);
 
         GameObject returnButtonobj = gameObject.transform.Find("returnButton").gameObject;
         returnButtonobj.SetActive(!bIsCreate);
-        GameObject left_backobj1 = gameObject.transform.Find("mainRoomleft_back").gameObject;
-        left_backobj1.SetActive(!bIsCreate);
+        GameObject left_backobj = gameObject.transform.Find("mainRoomleft_back").gameObject;
+        left_backobj.SetActive(!bIsCreate);
     }
 
     public void Init(IWeixinData pIWeixinData)
@@ -351,8 +351,8 @@ public class MainRoom : MonoBehaviour
 
     public void OpenPrize(bool bOpen)
     {
-        GameObject left_backobj = gameObject.transform.Find("lottery").gameObject;
-        left_backobj.SetActive(bOpen);
+        GameObject lotteryobj = gameObject.transform.Find("lottery").gameObject;
+        lotteryobj.SetActive(bOpen);
     }
 
 	private void updateDia()
