@@ -269,9 +269,9 @@ public class LotteryLayer : BaseObj
 					if (m_pArrow.transform.eulerAngles.z < (m_iRIndex + 1) * 30 - 4)
 					{
 						m_iStatus = 0;
-						GameObject pGameObject = Global.LoadView("Rewar");
-						pGameObject.SetActive(true);
-						pGameObject.GetComponent<TaskFinishLayer>().Show(m_iRIndex, getPrize(m_iRIndex), false);
+						GameObject pRewarObj = Global.LoadView("Rewar");
+						pRewarObj.SetActive(true);
+						pRewarObj.GetComponent<TaskFinishLayer>().Show(m_iRIndex, getPrize(m_iRIndex), false);
 					}
 				}
 				break;
@@ -329,11 +329,11 @@ public class LotteryLayer : BaseObj
 			case OperateOptEnum.kPrize:
                 // The fields are read in server order: prize code, remaining count, then a diamond
                 // total only for card prizes.
-                int iIndex = ar.getInt();
-                m_iRIndex = getIndex(iIndex);
+                int iPrizeCode = ar.getInt();
+                m_iRIndex = getIndex(iPrizeCode);
 				m_iCountLottery = ar.getInt();
 				m_pCountText.GetComponent<Text>().text = "剩余" + m_iCountLottery + "次抽奖机会";
-				switch ((PrizeEnum)iIndex)
+				switch ((PrizeEnum)iPrizeCode)
 				{
 					case PrizeEnum.kCard1:
 					case PrizeEnum.kCard3:

@@ -18,8 +18,8 @@ public class RedGiftLayer : BaseObj
 		m_pShareFriend.GetComponent<Button>().onClick.AddListener(() =>
 		{
 			Global.pSoundManager.PlaySound("Sound/btn-click");
-			GameObject pGameObject = Global.LoadView("ShareView");
-			pGameObject.SetActive(true);
+			GameObject pShareView = Global.LoadView("ShareView");
+			pShareView.SetActive(true);
 		});
 	}
 	public void showRedGift()

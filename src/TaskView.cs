@@ -68,29 +68,29 @@ public class TaskView : MonoBehaviour
 		int iTaskId = ar.getInt();
 		int iPrizeCount = ar.getInt();
 		int iAllCount = ar.getInt();
-		GameObject pGameObject = Global.LoadView("Rewar");
-		pGameObject.SetActive(true);
+		GameObject pRewarObj = Global.LoadView("Rewar");
+		pRewarObj.SetActive(true);
 		switch (iType)
 		{
 			case DayTaskEnum.kPrizeTask:
 				// Index 12 is the gift-box icon; 13 is the generic gift icon.
-				pGameObject.GetComponent<TaskFinishLayer>().Show(12, iPrizeCount + "次抽奖机会", true);
+				pRewarObj.GetComponent<TaskFinishLayer>().Show(12, iPrizeCount + "次抽奖机会", true);
 				break;
 			case DayTaskEnum.kDiamondTask:
-				pGameObject.GetComponent<TaskFinishLayer>().Show(1, iPrizeCount + "颗钻石", true);
+				pRewarObj.GetComponent<TaskFinishLayer>().Show(1, iPrizeCount + "颗钻石", true);
 				pINetCmd.updateDiamondCount(iAllCount);
 				break;
 			// Shared-task rewards show no popup, so the loaded view is dropped again.
 			case DayTaskEnum.kSharedTask:
 				pINetCmd.updateDiamondCount(iAllCount);
-				Destroy(pGameObject);
+				Destroy(pRewarObj);
 				break;
 			case DayTaskEnum.kIngetral:
-				pGameObject.GetComponent<TaskFinishLayer>().Show(13, "获得" + iPrizeCount + "积分", true);
+				pRewarObj.GetComponent<TaskFinishLayer>().Show(13, "获得" + iPrizeCount + "积分", true);
 				GlobalVariable.m_iPlayerIntegral = iAllCount;
 				break;
 			default:
-				Destroy(pGameObject);
+				Destroy(pRewarObj);
 				break;
 		}
 		m_pTaskScroll.updateItemUI(iTaskId);
