@@ -16,16 +16,16 @@ public class ExInfoview : BaseObj {
         gameObject.transform.Find("1").gameObject.GetComponent<Text>().text = "所需积分:" + sNeedScore;
         
 
-        GameObject pg = gameObject.transform.Find("item").gameObject;
-        pg.transform.Find("name").gameObject.GetComponent<Text>().text = sName;
-        pg.transform.Find("count").gameObject.GetComponent<Text>().text = sNeedScore;
+        GameObject pItem = gameObject.transform.Find("item").gameObject;
+        pItem.transform.Find("name").gameObject.GetComponent<Text>().text = sName;
+        pItem.transform.Find("count").gameObject.GetComponent<Text>().text = sNeedScore;
 
-        GameObject iconImg = pg.transform.Find("icon").gameObject;
+        GameObject iconImg = pItem.transform.Find("icon").gameObject;
         ImageUtils.ChangeImageFromFile(iconImg, sGiftIdName);
         iconImg.GetComponent<Image>().SetNativeSize();
 
         // The description passed as sText is not shown; the info line is cleared.
-        pg.transform.Find("info").gameObject.GetComponent<Text>().text = string.Empty;
+        pItem.transform.Find("info").gameObject.GetComponent<Text>().text = string.Empty;
 
 		gameObject.transform.Find("bg/0").gameObject.GetComponent<Text>().text = "如兑换遇到问题，请联系微信客服：" + GlobalVariable.sWeixinNumber2;
 

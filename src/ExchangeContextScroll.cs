@@ -67,8 +67,8 @@ public class ExchangeContextScroll : ScrollObjL {
             pTask.transform.Find("logo").gameObject.SetActive(false);
         }
 
-        GameObject g = pTask.transform.Find("button").gameObject;
-        Button btn = g.GetComponent<Button>();
+        GameObject btnObj = pTask.transform.Find("button").gameObject;
+        Button btn = btnObj.GetComponent<Button>();
 
         // The points check uses the cached total at click time; the server still decides the
         // redemption.
@@ -79,9 +79,9 @@ public class ExchangeContextScroll : ScrollObjL {
                 Global.ShowErrorInfo("积分不足,玩游戏可获得更多积分,加油哦～");
                 return;
             }
-            GameObject gt = Global.LoadView("ScoreMall/ExInfoview");
-            gt.SetActive(true);
-            gt.GetComponent<ExInfoview>().InitStart(pData.ucIndex, sName, sTip, sScore, sIcon, pData.sDesc);
+            GameObject infoView = Global.LoadView("ScoreMall/ExInfoview");
+            infoView.SetActive(true);
+            infoView.GetComponent<ExInfoview>().InitStart(pData.ucIndex, sName, sTip, sScore, sIcon, pData.sDesc);
         });
     }
 

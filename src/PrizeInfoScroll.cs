@@ -38,12 +38,12 @@ public class PrizeInfoScroll : ScrollObjL
 			// Row height is taken from the item text's font size.
 			m_fItemHeight = m_pItem.GetComponent<Text>().fontSize;
 		}
-		List<IItemData> vec_new = new List<IItemData>();
+		List<IItemData> listItems = new List<IItemData>();
 		for (int i = 0; i < vec.Count; i++)
 		{
-			PrizeInfoData p = new PrizeInfoData();
-			p.strTime = vec[i].ToString();
-			vec_new.Add(p);
+			PrizeInfoData pData = new PrizeInfoData();
+			pData.strTime = vec[i].ToString();
+			listItems.Add(pData);
 		}
 		// An empty list shows the "0" placeholder text.
 		if (vec.Count <= 0)
@@ -54,6 +54,6 @@ public class PrizeInfoScroll : ScrollObjL
 		{
 			m_pGameText.SetActive(false);
 		}
-		updateUI(vec_new);
+		updateUI(listItems);
 	}
 }

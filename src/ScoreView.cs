@@ -42,10 +42,10 @@ public class ScoreView : BaseObj {
 
     public void ExChangeCallBack()
     {
-        GameObject gt = Global.LoadView("ScoreMall/ScoreMallView");
+        GameObject pMallView = Global.LoadView("ScoreMall/ScoreMallView");
 
-        gt.SetActive(true);
-        gt.GetComponent<ScoreMallView>().InitStart();
+        pMallView.SetActive(true);
+        pMallView.GetComponent<ScoreMallView>().InitStart();
     }
 
     public void changeToRecord()
