@@ -218,14 +218,14 @@ public class PageShareMgr {
         var request = AssetBundles.AssetBundleManager.LoadAssetAsync("pageshare_ab", BgImagename, typeof(Sprite));
         if (request == null)
             yield break;
-        var request1 = AssetBundles.AssetBundleManager.LoadAssetAsync("pageshare_ab", SloganImagename, typeof(Sprite));
-        if (request1 == null)
+        var sloganRequest = AssetBundles.AssetBundleManager.LoadAssetAsync("pageshare_ab", SloganImagename, typeof(Sprite));
+        if (sloganRequest == null)
             yield break;
         // Both requests are awaited before either asset is used.
         yield return global.StartCoroutine(request);
-        yield return global.StartCoroutine(request1);
+        yield return global.StartCoroutine(sloganRequest);
         data.BgImage = request.GetAsset<Sprite>();
-        data.SloganImage = request1.GetAsset<Sprite>();
+        data.SloganImage = sloganRequest.GetAsset<Sprite>();
 
         global.StartCoroutine(DownLoadQRcode(data));
 

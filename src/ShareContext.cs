@@ -376,7 +376,7 @@ public class ShareContext {
     private void shareFromWebServer(int iShareIndex, string sPlayerName, int iRoomNum, int iBaseScore, int iGameTimes, string playDesc, string iPlayerNum) {
         // Values are concatenated without URL escaping, so Chinese text and any '&' or '=' in
         // playDesc or sValue go into the query as they are.
-        string text = string.Concat(new object[]{
+        string sUrl = string.Concat(new object[]{
                 "http://www.mahjong-game.example/sc/share/index.jsp?shareIndex=",
                 iShareIndex,
                 "&playerNum=",
@@ -402,7 +402,7 @@ public class ShareContext {
         this.IsShareStatus = 1;
         HttpManager httpManager = new HttpManager();
         httpManager.Set(new HttpManager.HttpHandler(this.HttpResult));
-        httpManager.CreateGetHttpResponse(text);
+        httpManager.CreateGetHttpResponse(sUrl);
     }
 
     /// <summary>

@@ -36,8 +36,8 @@ public class ShareLayer : BaseObj
                         {
                             if(IsShowfuli != null)
                             {
-                                GameObject thesinbgObj = Instantiate(IsShowfuli);
-                                Activityshare ActivityshareObj = thesinbgObj.AddComponent<Activityshare>();
+                                GameObject pView = Instantiate(IsShowfuli);
+                                Activityshare ActivityshareObj = pView.AddComponent<Activityshare>();
                                 ActivityshareObj.init(false, false);
                             }
                         });
@@ -64,8 +64,8 @@ public class ShareLayer : BaseObj
                         {
                             if (IsShowfuli != null)
                             {
-                                GameObject thesinbgObj = Instantiate(IsShowfuli);
-                                Activityshare ActivityshareObj = thesinbgObj.AddComponent<Activityshare>();
+                                GameObject pView = Instantiate(IsShowfuli);
+                                Activityshare ActivityshareObj = pView.AddComponent<Activityshare>();
                                 // Moments button passes true for the friend flag.
                                 ActivityshareObj.init(true, false);
                             }

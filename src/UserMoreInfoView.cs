@@ -107,10 +107,10 @@ public class UserMoreInfoView : BaseObj
 
 	void verfiy( )
 	{
-		GameObject pCBuyInfo= Global.LoadView( "PopView/ExPlayView" );
-		pCBuyInfo.SetActive( true );
+		GameObject pExPlayView= Global.LoadView( "PopView/ExPlayView" );
+		pExPlayView.SetActive( true );
 
-		ExPlayerReadInfo exPlayerReadInfo = pCBuyInfo.GetComponent<ExPlayerReadInfo>();
+		ExPlayerReadInfo exPlayerReadInfo = pExPlayView.GetComponent<ExPlayerReadInfo>();
 		exPlayerReadInfo.InitStart();
 	}
 
