@@ -83,7 +83,7 @@ public class ShareContext {
     /// </summary>
     public void shareAtWaitView(bool bResult) {
         if (bResult) {
-            this.sTools.shareWebLink(1, 0, this.m_sUrlApp, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
+            this.sTools.shareWebLink(ShareIndex_WaitViewFriend, WXSceneSession, this.m_sUrlApp, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
             return;
         }
         // Unknown room types keep the first label as default.
@@ -141,7 +141,7 @@ public class ShareContext {
                 sPlayType = "遂川点炮";
                 break;
         }
-        this.sTools.shareWebLink(1, 0, "http://www.mahjong-game.example/sc/shareApp.html", "http://www.mahjong-game.example/sc/icon.png", "[" + sPlayType + "]邀请好友玩麻将，游戏钻石免费领", "房号【" + GlobalVariable.m_iRoomNumber + "】底分" + GlobalVariable.iBaseScore + "分，" + GlobalVariable.s_sCreateRoomInfoText + "，大战" + GlobalVariable.iMaxCount + "局，速来！");
+        this.sTools.shareWebLink(ShareIndex_WaitViewFriend, WXSceneSession, "http://www.mahjong-game.example/sc/shareApp.html", "http://www.mahjong-game.example/sc/icon.png", "[" + sPlayType + "]邀请好友玩麻将，游戏钻石免费领", "房号【" + GlobalVariable.m_iRoomNumber + "】底分" + GlobalVariable.iBaseScore + "分，" + GlobalVariable.s_sCreateRoomInfoText + "，大战" + GlobalVariable.iMaxCount + "局，速来！");
     }
 
     private void shareAtSingResult() {
@@ -151,90 +151,90 @@ public class ShareContext {
     /// Index 0 is the screenshot share, so no server text is used and bResult is ignored.
     /// </summary>
     public void shareAtAllResult() {
-        this.sTools.setShareIndex(0);
+        this.sTools.setShareIndex(ShareIndex_ResultViewFriend);
         this.sTools.CaptureShare();
     }
 
     private void shareLottery(bool bResult) {
         if (bResult) {
-            this.sTools.shareWebLink(2, 1, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
+            this.sTools.shareWebLink(ShareIndex_LotteryFriends, WXSceneTimeline, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
             return;
         }
         // Fallback links point at urlIndex and send the player's uid as the ID in the title.
-        this.sTools.shareWebLink(2, 1, "http://www.mahjong-game.example/sc/", "http://www.mahjong-game.example/sc/icon.png", "正宗遂川本地麻将游戏，下载输入ID【" + this.sTools.getWx().GetData(0).uid + "】，我是雀神，不服来战！", string.Empty);
+        this.sTools.shareWebLink(ShareIndex_LotteryFriends, WXSceneTimeline, "http://www.mahjong-game.example/sc/", "http://www.mahjong-game.example/sc/icon.png", "正宗遂川本地麻将游戏，下载输入ID【" + this.sTools.getWx().GetData(0).uid + "】，我是雀神，不服来战！", string.Empty);
     }
 
     private void shareAtMainRoom(bool bResult) {
         if (bResult) {
-            this.sTools.shareWebLink(3, 0, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
+            this.sTools.shareWebLink(ShareIndex_MainRoomFriend, WXSceneSession, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
             return;
         }
         // The fallback for scene 0 is plain text with the site address inline, not a web link.
-        this.sTools.shareText(3, 0, string.Empty, "推荐给你一款正宗的遂川本地麻将游戏，下载输入我的ID【" + this.sTools.getWx().GetData(0).uid + "】，帮我赢取游戏钻石！麻将三缺一，速来凑脚！ www.mahjong-game.example/sc/");
+        this.sTools.shareText(ShareIndex_MainRoomFriend, WXSceneSession, string.Empty, "推荐给你一款正宗的遂川本地麻将游戏，下载输入我的ID【" + this.sTools.getWx().GetData(0).uid + "】，帮我赢取游戏钻石！麻将三缺一，速来凑脚！ www.mahjong-game.example/sc/");
     }
 
     private void shareAtMainRoomFriends(bool bResult) {
         if (bResult) {
-            this.sTools.shareWebLink(4, 1, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
+            this.sTools.shareWebLink(ShareIndex_MainRoomFriends, WXSceneTimeline, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
             return;
         }
-        this.sTools.shareWebLink(4, 1, "http://www.mahjong-game.example/sc/", "http://www.mahjong-game.example/sc/icon.png", "有人@你，速来玩遂川本地正宗麻将游戏！轻松有趣，礼品多多，走起！", "有人@你，速来玩遂川本地正宗麻将游戏！轻松有趣，礼品多多，走起！");
+        this.sTools.shareWebLink(ShareIndex_MainRoomFriends, WXSceneTimeline, "http://www.mahjong-game.example/sc/", "http://www.mahjong-game.example/sc/icon.png", "有人@你，速来玩遂川本地正宗麻将游戏！轻松有趣，礼品多多，走起！", "有人@你，速来玩遂川本地正宗麻将游戏！轻松有趣，礼品多多，走起！");
     }
 
     private void shareOfRequest(bool bResult) {
         if (bResult) {
-            this.sTools.shareWebLink(5, 1, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
+            this.sTools.shareWebLink(ShareIndex_RequestFriends, WXSceneTimeline, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
             return;
         }
-        this.sTools.shareWebLink(5, 1, "http://www.mahjong-game.example/sc/", "http://www.mahjong-game.example/sc/icon.png", "有人@你，速来玩遂川本地正宗麻将游戏！轻松有趣，礼品多多，走起！", "有人@你，速来玩遂川本地正宗麻将游戏！轻松有趣，礼品多多，走起！");
+        this.sTools.shareWebLink(ShareIndex_RequestFriends, WXSceneTimeline, "http://www.mahjong-game.example/sc/", "http://www.mahjong-game.example/sc/icon.png", "有人@你，速来玩遂川本地正宗麻将游戏！轻松有趣，礼品多多，走起！", "有人@你，速来玩遂川本地正宗麻将游戏！轻松有趣，礼品多多，走起！");
     }
 
     private void shareOfRequestFriend(bool bResult) {
         if (bResult) {
-            this.sTools.shareWebLink(6, 0, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
+            this.sTools.shareWebLink(ShareIndex_ARequestFriend, WXSceneSession, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
             return;
         }
-        this.sTools.shareText(6, 0, string.Empty, "推荐给你一款正宗的遂川本地麻将游戏，下载输入我的ID【" + this.sTools.getWx().GetData(0).uid + "】，帮我赢取游戏钻石！麻将三缺一，速来凑脚！ www.mahjong-game.example/sc/");
+        this.sTools.shareText(ShareIndex_ARequestFriend, WXSceneSession, string.Empty, "推荐给你一款正宗的遂川本地麻将游戏，下载输入我的ID【" + this.sTools.getWx().GetData(0).uid + "】，帮我赢取游戏钻石！麻将三缺一，速来凑脚！ www.mahjong-game.example/sc/");
     }
 
     private void shareOfRequestFriends(bool bResult) {
         if (bResult) {
-            this.sTools.shareWebLink(7, 1, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
+            this.sTools.shareWebLink(ShareIndex_ARequestFriends, WXSceneTimeline, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
             return;
         }
-        this.sTools.shareWebLink(7, 1, "http://www.mahjong-game.example/sc/", "http://www.mahjong-game.example/sc/icon.png", "正宗遂川本地麻将游戏，下载输入ID【" + this.sTools.getWx().GetData(0).uid + "】，我是雀神，不服来战！", string.Empty);
+        this.sTools.shareWebLink(ShareIndex_ARequestFriends, WXSceneTimeline, "http://www.mahjong-game.example/sc/", "http://www.mahjong-game.example/sc/icon.png", "正宗遂川本地麻将游戏，下载输入ID【" + this.sTools.getWx().GetData(0).uid + "】，我是雀神，不服来战！", string.Empty);
     }
 
     private void shareOfTaskFriends(bool bResult) {
         if (bResult) {
-            this.sTools.shareWebLink(8, 1, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
+            this.sTools.shareWebLink(ShareIndex_TaskFriends, WXSceneTimeline, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
             return;
         }
-        this.sTools.shareWebLink(8, 1, "http://www.mahjong-game.example/sc/", "http://www.mahjong-game.example/sc/icon.png", "正宗遂川本地麻将游戏，下载输入ID【" + this.sTools.getWx().GetData(0).uid + "】，我是雀神，不服来战！", string.Empty);
+        this.sTools.shareWebLink(ShareIndex_TaskFriends, WXSceneTimeline, "http://www.mahjong-game.example/sc/", "http://www.mahjong-game.example/sc/icon.png", "正宗遂川本地麻将游戏，下载输入ID【" + this.sTools.getWx().GetData(0).uid + "】，我是雀神，不服来战！", string.Empty);
     }
 
     private void shareOfLoginADFriends(bool bResult) {
         if (bResult) {
-            this.sTools.shareWebLink(9, 1, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
+            this.sTools.shareWebLink(ShareIndex_LoginAdFriends, WXSceneTimeline, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
             return;
         }
-        this.sTools.shareWebLink(9, 1, "http://www.mahjong-game.example/sc/", "http://www.mahjong-game.example/sc/icon.png", "你建群 我给钱 送1888元现金红包", string.Empty);
+        this.sTools.shareWebLink(ShareIndex_LoginAdFriends, WXSceneTimeline, "http://www.mahjong-game.example/sc/", "http://www.mahjong-game.example/sc/icon.png", "你建群 我给钱 送1888元现金红包", string.Empty);
     }
 
     private void shareIndexOfInviteFriend(bool bResult) {
         if (bResult) {
-            this.sTools.shareWebLink(10, 0, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
+            this.sTools.shareWebLink(ShareIndex_InviteFriend, WXSceneSession, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
             return;
         }
-        this.sTools.shareWebLink(10, 0, "http://www.mahjong-game.example/sc/", "http://www.mahjong-game.example/sc/icon.png", "一半遂川美女都在玩的正宗麻将游戏！且都是高手！\\n快来下载后绑定我的ID号【" + this.sTools.getWx().GetData(0).uid + "】助我领免费钻石哦！", string.Empty);
+        this.sTools.shareWebLink(ShareIndex_InviteFriend, WXSceneSession, "http://www.mahjong-game.example/sc/", "http://www.mahjong-game.example/sc/icon.png", "一半遂川美女都在玩的正宗麻将游戏！且都是高手！\\n快来下载后绑定我的ID号【" + this.sTools.getWx().GetData(0).uid + "】助我领免费钻石哦！", string.Empty);
     }
 
     private void shareIndexOfInviteFriends(bool bResult) {
         if (bResult) {
-            this.sTools.shareWebLink(11, 1, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
+            this.sTools.shareWebLink(ShareIndex_InviteFriends, WXSceneTimeline, this.m_sIndex, this.m_sUrlIcon, this.m_sTitle, this.m_sContext);
             return;
         }
-        this.sTools.shareWebLink(11, 1, "http://www.mahjong-game.example/sc/", "http://www.mahjong-game.example/sc/icon.png", "一半遂川美女都在玩的正宗麻将游戏！且都是高手！\\n快来下载后绑定我的ID号【" + this.sTools.getWx().GetData(0).uid + "】助我领免费钻石哦！", string.Empty);
+        this.sTools.shareWebLink(ShareIndex_InviteFriends, WXSceneTimeline, "http://www.mahjong-game.example/sc/", "http://www.mahjong-game.example/sc/icon.png", "一半遂川美女都在玩的正宗麻将游戏！且都是高手！\\n快来下载后绑定我的ID号【" + this.sTools.getWx().GetData(0).uid + "】助我领免费钻石哦！", string.Empty);
     }
 
     /// <summary>
@@ -243,51 +243,51 @@ public class ShareContext {
     /// </summary>
     private void shareContext(int iConttextIndex, bool bResult) {
         switch (iConttextIndex) {
-            case 3:
+            case ShareIndex_MainRoomFriend:
                 this.shareAtMainRoom(bResult);
                 break;
 
-            case 4:
+            case ShareIndex_MainRoomFriends:
                 this.shareAtMainRoomFriends(bResult);
                 break;
 
-            case 1:
+            case ShareIndex_WaitViewFriend:
                 this.shareAtWaitView(bResult);
                 break;
 
-            case 2:
+            case ShareIndex_LotteryFriends:
                 this.shareLottery(bResult);
                 break;
 
-            case 5:
+            case ShareIndex_RequestFriends:
                 this.shareOfRequest(bResult);
                 break;
 
-            case 0:
+            case ShareIndex_ResultViewFriend:
                 this.shareAtAllResult();
                 break;
 
-            case 6:
+            case ShareIndex_ARequestFriend:
                 this.shareOfRequestFriend(bResult);
                 break;
 
-            case 7:
+            case ShareIndex_ARequestFriends:
                 this.shareOfRequestFriends(bResult);
                 break;
 
-            case 8:
+            case ShareIndex_TaskFriends:
                 this.shareOfTaskFriends(bResult);
                 break;
 
-            case 9:
+            case ShareIndex_LoginAdFriends:
                 this.shareOfLoginADFriends(bResult);
                 break;
 
-            case 10:
+            case ShareIndex_InviteFriend:
                 this.shareIndexOfInviteFriend(bResult);
                 break;
 
-            case 11:
+            case ShareIndex_InviteFriends:
                 this.shareIndexOfInviteFriends(bResult);
                 break;
         }
