@@ -118,11 +118,11 @@ public class Activityshare : MonoBehaviour
         }
         // Screenshot camera loads asynchronously; the QR fetch only starts once it exists, because
         // Screenshot renders through it.
-        Camera.main.GetComponent<Global>().LoadViewInCoroutine("activeshare_ab", "Screenshotcamera", IsShowfuli =>
+        Camera.main.GetComponent<Global>().LoadViewInCoroutine("activeshare_ab", "Screenshotcamera", obj =>
         {
-            if (IsShowfuli != null)
+            if (obj != null)
             {
-                m_Screenshotcamera=Instantiate(IsShowfuli).GetComponent<Camera>();
+                m_Screenshotcamera=Instantiate(obj).GetComponent<Camera>();
                 m_Canvas.worldCamera = m_Screenshotcamera;
                 // The card shows only once the camera is ready.
                 m_InfoBg.GetComponent<CanvasGroup>().alpha = 1.0f;

@@ -3,9 +3,9 @@ using UnityEngine.UI;
 
 public class CreateUtils
 {
-	public static GameObject Copy( GameObject sCopyObj, Transform pParent )
+	public static GameObject Copy( GameObject pCopyObj, Transform pParent )
 	{
-		GameObject pObj = GameObject.Instantiate( sCopyObj ) as GameObject;
+		GameObject pObj = GameObject.Instantiate( pCopyObj ) as GameObject;
 		pObj.transform.SetParent( pParent );
 		// SetParent keeps the world transform, so the local scale is reset to 1 to undo the
 		// parent's scale.

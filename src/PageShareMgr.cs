@@ -252,11 +252,11 @@ public class PageShareMgr {
         }
         else
         {
-            Camera.main.GetComponent<Global>().LoadViewInCoroutine("pageshare_ab", PagePrefabName, new AssetBundles.IsShowfuliDelegate(delegate(GameObject obj1)
+            Camera.main.GetComponent<Global>().LoadViewInCoroutine("pageshare_ab", PagePrefabName, new AssetBundles.IsShowfuliDelegate(delegate(GameObject obj)
             {
-                if (obj1 != null)
+                if (obj != null)
                 {
-                    go = (GameObject)GameObject.Instantiate(obj1);
+                    go = (GameObject)GameObject.Instantiate(obj);
                     go.GetComponent<PageShareWindow>().RefreshUI(data);
                 }
                 else

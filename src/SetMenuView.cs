@@ -123,13 +123,13 @@ public class SetMenuView : MonoBehaviour {
     /// <summary>
     /// For guests the exit button is left as it is, whatever the flag.
     /// </summary>
-    private void SetExit(bool flag)
+    private void SetExit(bool bShow)
     {
         if (GlobalVariable.m_bGuestStatus)
         {
             return;
         }
-        exit.SetActive(flag);
+        exit.SetActive(bShow);
     }
 
 	/// <summary>

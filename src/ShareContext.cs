@@ -373,16 +373,16 @@ public class ShareContext {
         return result;
     }
 
-    private void shareFromWebServer(int iShareIndex, string sPlayerName, int iRoomNum, int iBaseScore, int iGameTimes, string playDesc, string iPlayerNum) {
+    private void shareFromWebServer(int iShareIndex, string sPlayType, int iRoomNum, int iBaseScore, int iGameTimes, string playDesc, string sPlayerNum) {
         // Values are concatenated without URL escaping, so Chinese text and any '&' or '=' in
         // playDesc or sValue go into the query as they are.
         string sUrl = string.Concat(new object[]{
                 "http://www.mahjong-game.example/sc/share/index.jsp?shareIndex=",
                 iShareIndex,
                 "&playerNum=",
-                iPlayerNum,
+                sPlayerNum,
                 "&playType=",
-                sPlayerName,
+                sPlayType,
                 "&roomNum=",
                 iRoomNum,
                 "&baseScore=",

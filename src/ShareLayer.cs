@@ -32,11 +32,11 @@ public class ShareLayer : BaseObj
                     break;
                 case 1:
                     {
-                        Camera.main.GetComponent<Global>().LoadViewInCoroutine("activeshare_ab", "ActivityInvite", IsShowfuli =>
+                        Camera.main.GetComponent<Global>().LoadViewInCoroutine("activeshare_ab", "ActivityInvite", obj =>
                         {
-                            if(IsShowfuli != null)
+                            if(obj != null)
                             {
-                                GameObject pView = Instantiate(IsShowfuli);
+                                GameObject pView = Instantiate(obj);
                                 Activityshare ActivityshareObj = pView.AddComponent<Activityshare>();
                                 ActivityshareObj.init(false, false);
                             }
@@ -60,11 +60,11 @@ public class ShareLayer : BaseObj
                     break;
                 case 1:
                     {
-                        Camera.main.GetComponent<Global>().LoadViewInCoroutine("activeshare_ab", "ActivityInvite", IsShowfuli =>
+                        Camera.main.GetComponent<Global>().LoadViewInCoroutine("activeshare_ab", "ActivityInvite", obj =>
                         {
-                            if (IsShowfuli != null)
+                            if (obj != null)
                             {
-                                GameObject pView = Instantiate(IsShowfuli);
+                                GameObject pView = Instantiate(obj);
                                 Activityshare ActivityshareObj = pView.AddComponent<Activityshare>();
                                 // Moments button passes true for the friend flag.
                                 ActivityshareObj.init(true, false);
