@@ -241,7 +241,7 @@ public class PageShareMgr {
             {
                 if (obj != null)
                 {
-                    go = (GameObject)GameObject.Instantiate(obj);
+                    go = GameObject.Instantiate(obj);
                     go.GetComponent<AllResultWindow>().RefreshUI(data);
                 }
                 else
@@ -256,7 +256,7 @@ public class PageShareMgr {
             {
                 if (obj != null)
                 {
-                    go = (GameObject)GameObject.Instantiate(obj);
+                    go = GameObject.Instantiate(obj);
                     go.GetComponent<PageShareWindow>().RefreshUI(data);
                 }
                 else
