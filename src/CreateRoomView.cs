@@ -269,9 +269,8 @@ public class CreateRoomView : MonoBehaviour
 
             // Option groups do not start new rows: items continue from the running index, so the
             // next group fills any gap left at the end of the last row.
-            int modcount = (iStartIndex + i) % iOptionColumnNumber;
+            int iIndexX = (iStartIndex + i) % iOptionColumnNumber;
 
-            int iIndexX = modcount;
             int iIndexY = m_iRoundNumber + m_iPlayNumber +  Mathf.FloorToInt(( iStartIndex + i) / (float)iOptionColumnNumber);
 
           

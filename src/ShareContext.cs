@@ -369,8 +369,7 @@ public class ShareContext {
     private static string DefaultToUtf8(string str) {
         byte[] defaultBytes = Encoding.Default.GetBytes(str);
         byte[] utf8Bytes = Encoding.Convert(Encoding.Default, Encoding.UTF8, defaultBytes);
-        string result = Encoding.UTF8.GetString(utf8Bytes);
-        return result;
+        return Encoding.UTF8.GetString(utf8Bytes);
     }
 
     private void shareFromWebServer(int iShareIndex, string sPlayType, int iRoomNum, int iBaseScore, int iGameTimes, string playDesc, string sPlayerNum) {
