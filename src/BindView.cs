@@ -12,7 +12,7 @@ public class BindView : MonoBehaviour
 	private GameObject pObjoldplayerinfo1;
 	private GameObject pObjnewplayerdata;
 	private GameObject pObjoldplayerdata;
-	private GameObject pObjPanel;
+	private GameObject pObjClose;
 
 	void Start()
 	{
@@ -20,7 +20,7 @@ public class BindView : MonoBehaviour
 
 		pObjnewplayerdata = gameObject.transform.Find("newplayerdata").gameObject;
 
-		pObjPanel = gameObject.transform.Find("close").gameObject;
+		pObjClose = gameObject.transform.Find("close").gameObject;
 
 		pObjok = pObjnewplayerdata.transform.Find("ok").gameObject;
 
@@ -44,7 +44,7 @@ public class BindView : MonoBehaviour
 		}
 
 
-		Button pCloseBtn = pObjPanel.GetComponent<Button>();
+		Button pCloseBtn = pObjClose.GetComponent<Button>();
 		pCloseBtn.onClick.AddListener(() =>
 		{
 			Global.pSoundManager.PlaySound("Sound/btn-click");

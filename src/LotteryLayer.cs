@@ -45,7 +45,7 @@ public class LotteryLayer : BaseObj
 	public int m_iCountCount;
 
 	float m_fAnglesStart;
-	float m_fAnglesTemp;
+	float m_fAnglesSpeedUp;
 
 	/// <summary>
 	/// One message per wheel slot, indexed by the 0–11 slot from getIndex; slots are 30 degrees
@@ -210,7 +210,7 @@ public class LotteryLayer : BaseObj
 				{
 					// Angle gained during speed-up; the slowdown adds roughly the same, so the
 					// stop check is moved back by this much to land in the result slot.
-					m_fAnglesTemp = m_pArrow.transform.eulerAngles.z - m_fAnglesStart;
+					m_fAnglesSpeedUp = m_pArrow.transform.eulerAngles.z - m_fAnglesStart;
 					m_iStatus = I_STATUS_TRUN_ING_OR_SPEED;
 				}
 				break;
@@ -224,9 +224,9 @@ public class LotteryLayer : BaseObj
 						// A 4-degree margin on each side of the 30-degree slot keeps the arrow off
 						// the edges; for slot 2 with no offset this is 64 to 86 degrees. The arrow is
 						// measured from the band's lower edge, so a band moved across 0 still matches.
-						if ((m_pArrow.transform.eulerAngles.z - (m_iRIndex * 30 + 4 - m_fAnglesTemp) + 720) % 360 > 0)
+						if ((m_pArrow.transform.eulerAngles.z - (m_iRIndex * 30 + 4 - m_fAnglesSpeedUp) + 720) % 360 > 0)
 						{
-							if ((m_pArrow.transform.eulerAngles.z - (m_iRIndex * 30 + 4 - m_fAnglesTemp) + 720) % 360 < 30 - 8)
+							if ((m_pArrow.transform.eulerAngles.z - (m_iRIndex * 30 + 4 - m_fAnglesSpeedUp) + 720) % 360 < 30 - 8)
 							{
 								if (m_iRIndex != -1)
 								{

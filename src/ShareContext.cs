@@ -58,9 +58,9 @@ public class ShareContext {
 
     private string m_sIndex = string.Empty;
 
-    private int IsShareStatus;
+    private int m_iShareStatus;
 
-    private int IsShareResult;
+    private int m_iShareResult;
 
     private long m_iStartShareTime;
 
@@ -294,11 +294,11 @@ public class ShareContext {
     }
 
     /// <summary>
-    /// Ignored while a request is pending (IsShareStatus 1), so a second tap cannot start an
+    /// Ignored while a request is pending (m_iShareStatus 1), so a second tap cannot start an
     /// overlapping request or replace m_iShareIndex.
     /// </summary>
     public void shareFromWebServerById(int iId, string sValue = "") {
-        if (this.IsShareStatus == 1) {
+        if (this.m_iShareStatus == 1) {
             return;
         }
         // Stored for the taskReward query parameter; an empty value sends the parameter empty.
@@ -398,7 +398,7 @@ public class ShareContext {
         // never runs.
         this.ReInit();
         this.m_iStartShareTime = DateTime.Now.Ticks;
-        this.IsShareStatus = 1;
+        this.m_iShareStatus = 1;
         HttpManager httpManager = new HttpManager();
         httpManager.Set(new HttpManager.HttpHandler(this.HttpResult));
         httpManager.CreateGetHttpResponse(sUrl);
@@ -416,7 +416,7 @@ public class ShareContext {
         if (this.m_pJsonObjects != null) {
             // A parsed object counts as success even if keys are missing; missing keys leave those
             // fields empty, and the success paths then share empty values.
-            this.IsShareResult = 1;
+            this.m_iShareResult = 1;
             if (this.m_pJsonObjects.ContainsKey("urlApp")) {
                 this.m_sUrlApp = this.m_pJsonObjects["urlApp"].ToString();
             }
@@ -434,7 +434,7 @@ public class ShareContext {
             }
             return;
         }
-        this.IsShareResult = 2;
+        this.m_iShareResult = 2;
     }
 
     /// <summary>
@@ -442,8 +442,8 @@ public class ShareContext {
     /// and m_sValue are overwritten on the next request.
     /// </summary>
     private void ReInit() {
-        this.IsShareStatus = 0;
-        this.IsShareResult = 0;
+        this.m_iShareStatus = 0;
+        this.m_iShareResult = 0;
         this.m_iStartShareTime = 0L;
         this.m_sUrlApp = string.Empty;
         this.m_sUrlIcon = string.Empty;
@@ -454,14 +454,14 @@ public class ShareContext {
 
     /// <summary>
     /// Delivers exactly one share per request: success, failure or timeout, each followed by
-    /// ReInit, which drops IsShareStatus to 0.
+    /// ReInit, which drops m_iShareStatus to 0.
     /// </summary>
     public void Update() {
-        if (this.IsShareStatus == 1) {
-            if (this.IsShareResult == 1) {
+        if (this.m_iShareStatus == 1) {
+            if (this.m_iShareResult == 1) {
                 this.shareContext(this.m_iShareIndex, true);
                 this.ReInit();
-            } else if (this.IsShareResult == 2) {
+            } else if (this.m_iShareResult == 2) {
                 this.shareContext(this.m_iShareIndex, false);
                 this.ReInit();
             }
