@@ -284,28 +284,28 @@ public class LotteryLayer : BaseObj
 		Logger.Log("iPrizeEnum==" + iPrizeEnum);
 		// Assumes server codes start at 12288; a code outside 12288 to 12296 will overrun
 		// iPrizeId.
-		int iReval = iPrizeId[iPrizeEnum - 12288];
-		if (iReval == 0)
+		int iSlot = iPrizeId[iPrizeEnum - 12288];
+		if (iSlot == 0)
 		{
 			Logger.Log("抽奖错误");
-			iReval = 11;
+			iSlot = 11;
 		}
-		else if (iReval == 11)
+		else if (iSlot == 11)
 		{
 			// Chooses slot 3 or 11 at random, because both show the same prize.
-			iReval = 3 + 8 * Random.Range(0, 2);
+			iSlot = 3 + 8 * Random.Range(0, 2);
 		}
-		else if (iReval == 2)
+		else if (iSlot == 2)
 		{
 			// Chooses slot 2 or 8 at random, because both show the same prize.
-			iReval = 2 + 6 * Random.Range(0, 2);
+			iSlot = 2 + 6 * Random.Range(0, 2);
 		}
 		// Any out-of-range slot falls back to 11.
-		if (iReval <= 0 || iReval > 11)
+		if (iSlot <= 0 || iSlot > 11)
 		{
-			iReval = 11;
+			iSlot = 11;
 		}
-		return iReval;
+		return iSlot;
 	}
 	string getPrize(int iIndexPrize)
 	{

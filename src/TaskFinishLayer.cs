@@ -63,19 +63,19 @@ public class TaskFinishLayer : BaseObj
 
 		m_pShare = gameObject.transform.Find("Share").gameObject;
 
-		Button btn1 = m_pShare.GetComponent<Button>();
-		btn1.onClick.AddListener(() =>
+		Button shareBtn = m_pShare.GetComponent<Button>();
+		shareBtn.onClick.AddListener(() =>
 		{
 			// Shares the shown prize text, or a generic word when content is missing.
-			string str = "奖品";
-			Transform t = gameObject.transform.Find("content");
-			if (t != null)
+			string sPrize = "奖品";
+			Transform pContent = gameObject.transform.Find("content");
+			if (pContent != null)
 			{
-				str = t.GetComponent<Text>().text;
+				sPrize = pContent.GetComponent<Text>().text;
 			}
 
 			Global.pSoundManager.PlaySound("Sound/btn-click");
-			Global.pShareContext.shareFromWebServerById(ShareTools.ShareIndex_TaskFriends, str);
+			Global.pShareContext.shareFromWebServerById(ShareTools.ShareIndex_TaskFriends, sPrize);
 		});
 		chageIcon(iType, strText, bUseText);
 	}
