@@ -149,16 +149,16 @@ public class SetMenuView : MonoBehaviour {
 		this.exit = exit;
 
 		removeRoom = gameObject.transform.Find ("removeRoom").gameObject;
-        Button btn1 = removeRoom.GetComponent<Button>();
-        btn1.onClick.AddListener(()=>{
-			this.OnClick(btn1.gameObject);
+        Button removeBtn = removeRoom.GetComponent<Button>();
+        removeBtn.onClick.AddListener(()=>{
+			this.OnClick(removeBtn.gameObject);
 		});
 
 
 		// 关闭按钮
 		GameObject close = gameObject.transform.Find ("setBtnClose").gameObject;
-        Button btn2 = close.GetComponent<Button>();
-        btn2.onClick.AddListener(()=>{
+        Button closeBtn = close.GetComponent<Button>();
+        closeBtn.onClick.AddListener(()=>{
             Global.pSoundManager.PlaySound("Sound/btn-click");
             // ChangeCardColor runs only when the choice differs from the global value, not on
             // every close.
@@ -226,9 +226,9 @@ public class SetMenuView : MonoBehaviour {
 
 	private void initSoundSlider()
 	{
-		GameObject pObj1 = gameObject.transform.Find("SliderYY").gameObject;
+		GameObject pMusicSliderObj = gameObject.transform.Find("SliderYY").gameObject;
 		// Static so other code can reach the music slider; it is replaced each time a panel opens.
-		pSlider = pObj1.GetComponent<UnityEngine.UI.Slider>();
+		pSlider = pMusicSliderObj.GetComponent<UnityEngine.UI.Slider>();
 		pSlider.onValueChanged.AddListener(a=>{
 			Global.pSoundManager.GlobalBgVolume = pSlider.value;
             // The handle image changes only when the value crosses 0.1 against the previous value,
@@ -248,7 +248,7 @@ public class SetMenuView : MonoBehaviour {
             else
             {
                 int iState = pSlider.value < 0.1f ? 0 : 1;
-                GameObject pObj = pObj1.transform.Find("HandleSlideArea/Handle").gameObject;
+                GameObject pObj = pMusicSliderObj.transform.Find("HandleSlideArea/Handle").gameObject;
                 ImageUtils.ChangeImageFromFile(pObj, sliderHanderFileName[iState]);
             }
 
@@ -256,8 +256,8 @@ public class SetMenuView : MonoBehaviour {
 
         });
 
-        GameObject pObj2 = gameObject.transform.Find("SliderYX").gameObject;
-        UnityEngine.UI.Slider pSlider2 = pObj2.GetComponent<UnityEngine.UI.Slider>();
+        GameObject pSoundSliderObj = gameObject.transform.Find("SliderYX").gameObject;
+        UnityEngine.UI.Slider pSlider2 = pSoundSliderObj.GetComponent<UnityEngine.UI.Slider>();
         pSlider2.onValueChanged.AddListener(a =>
         {
             Global.pSoundManager.GlobalVolume = pSlider2.value;
@@ -274,7 +274,7 @@ public class SetMenuView : MonoBehaviour {
             else
             {
                 int iState = pSlider2.value < 0.1f ? 0 : 1;
-                GameObject pObj = pObj2.transform.Find("HandleSlideArea/Handle").gameObject;
+                GameObject pObj = pSoundSliderObj.transform.Find("HandleSlideArea/Handle").gameObject;
                 ImageUtils.ChangeImageFromFile(pObj, sliderHanderFileName[iState]);
             }
             iOldSound = pSlider2.value;
@@ -308,7 +308,7 @@ public class SetMenuView : MonoBehaviour {
         else
         {
             int iState = pSlider.value < 0.1f ? 0 : 1;
-            GameObject pObj = pObj1.transform.Find("HandleSlideArea/Handle").gameObject;
+            GameObject pObj = pMusicSliderObj.transform.Find("HandleSlideArea/Handle").gameObject;
             ImageUtils.ChangeImageFromFile(pObj, sliderHanderFileName[iState]);
         }
         iOldMusic = pSlider.value;
@@ -325,7 +325,7 @@ public class SetMenuView : MonoBehaviour {
         else
         {
             int iState = pSlider2.value < 0.1f ? 0 : 1;
-            GameObject pObj = pObj2.transform.Find("HandleSlideArea/Handle").gameObject;
+            GameObject pObj = pSoundSliderObj.transform.Find("HandleSlideArea/Handle").gameObject;
             ImageUtils.ChangeImageFromFile(pObj, sliderHanderFileName[iState]);
         }
         iOldSound = pSlider2.value;
