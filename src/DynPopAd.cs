@@ -38,7 +38,7 @@ public class DynPopAd : DynPopLayer
         m_bIsStartCoroutine = true;
     }
 
-    IEnumerator UploadPNG(string filepath)
+    IEnumerator ShowBgImage(string filepath)
     {
         // Waits to the end of the frame before swapping the button images and loading the
         // background picture into the pop-up.
@@ -165,7 +165,7 @@ public class DynPopAd : DynPopLayer
         if (m_iDownloadShare == 2 && m_bIsStartCoroutine == true)
         {
             Global.pLoadingView.SetActive(false);
-            StartCoroutine(UploadPNG(m_sFilePath));
+            StartCoroutine(ShowBgImage(m_sFilePath));
             m_bIsStartCoroutine = false;
 
         }
