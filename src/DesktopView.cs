@@ -191,13 +191,13 @@ public class DesktopView
 
                         pick2.SetActive( true );
 
-                        // Only m_iPickCard1 is null-checked, yet m_iPickCard2 is read as well.
+                        // Only m_PickCard1 is null-checked, yet m_PickCard2 is read as well.
                         // Both are expected to be set together.
-                        if (MjManager.m_iPickCard1 != null)
+                        if (MjManager.m_PickCard1 != null)
                         {
-                            pick1.GetComponent<Image>().sprite = MjManager.m_iPickCard1.pImage;
+                            pick1.GetComponent<Image>().sprite = MjManager.m_PickCard1.pImage;
 
-                            pick2.GetComponent<Image>().sprite = MjManager.m_iPickCard2.pImage;
+                            pick2.GetComponent<Image>().sprite = MjManager.m_PickCard2.pImage;
                         }
                     }
                 }
@@ -398,7 +398,7 @@ public class DesktopView
                     m_pObj.transform.Find("gui").gameObject.SetActive(true);
 
                     m_pObj.transform.Find("gui/pick").GetComponent<CanvasGroup>().alpha = 1;
-                    m_pObj.transform.Find("gui/pick").GetComponent<Image>().sprite = MjManager.m_iPickCard2.pImage;
+                    m_pObj.transform.Find("gui/pick").GetComponent<Image>().sprite = MjManager.m_PickCard2.pImage;
                 }
 
                 return;

@@ -44,10 +44,10 @@ public class DownPickAnimation : MonoBehaviour
 			int iArrayId = PlayerDirection.ConverPlayer(i);
 			// The panels are filled only when picked cards exist; the second card is read with no
 			// check of its own.
-			if (MjManager.m_iPickCard1 != null)
+			if (MjManager.m_PickCard1 != null)
 			{
-				gameObject.transform.Find("down_pick/up_Panel/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickCard1.pImage;
-				gameObject.transform.Find("down_pick/up_Panel/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickCard2.pImage;
+				gameObject.transform.Find("down_pick/up_Panel/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_PickCard1.pImage;
+				gameObject.transform.Find("down_pick/up_Panel/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_PickCard2.pImage;
 				gameObject.transform.Find("down_pick/up_Panel/" + i + "/up_up_left_text").gameObject.GetComponent<Text>().text = "X " + TurnJing.turnJing[iArrayId].up;
 				gameObject.transform.Find("down_pick/up_Panel/" + i + "/up_up_right_text").gameObject.GetComponent<Text>().text = "X " + TurnJing.turnJing[iArrayId].upVice;
 				if (!TurnJing.turnJing[iArrayId].upOverload)

@@ -105,13 +105,13 @@ public class DownPickAnime : MonoBehaviour {
 		// seat 2.
 		for (int i=0;i<4;i++){
 			int player = PlayerDirection.ConverPlayer (i);
-			// Only m_iPickCard1 is checked, so when it is set the other three pick cards are
+			// Only m_PickCard1 is checked, so when it is set the other three pick cards are
 			// expected to be set as well.
-			if (MjManager.m_iPickCard1 != null) {
-				transform.Find ("up_Panel/" + i + "/up_up_left").gameObject.GetComponent<Image> ().sprite = MjManager.m_iPickCard1.pImage;
-				transform.Find ("up_Panel/" + i + "/up_up_right").gameObject.GetComponent<Image> ().sprite = MjManager.m_iPickCard2.pImage;
-				transform.Find ("down_Panel/" + i + "/up_up_left").gameObject.GetComponent<Image> ().sprite = MjManager.m_iPickDownCard1.pImage;
-				transform.Find ("down_Panel/" + i + "/up_up_right").gameObject.GetComponent<Image> ().sprite = MjManager.m_iPickDownCard2.pImage;
+			if (MjManager.m_PickCard1 != null) {
+				transform.Find ("up_Panel/" + i + "/up_up_left").gameObject.GetComponent<Image> ().sprite = MjManager.m_PickCard1.pImage;
+				transform.Find ("up_Panel/" + i + "/up_up_right").gameObject.GetComponent<Image> ().sprite = MjManager.m_PickCard2.pImage;
+				transform.Find ("down_Panel/" + i + "/up_up_left").gameObject.GetComponent<Image> ().sprite = MjManager.m_PickDownCard1.pImage;
+				transform.Find ("down_Panel/" + i + "/up_up_right").gameObject.GetComponent<Image> ().sprite = MjManager.m_PickDownCard2.pImage;
 				transform.Find ("up_Panel/" + i + "/up_up_left_text").gameObject.GetComponent<Text> ().text = "X "+TurnJing.turnJing [player].up;
 				transform.Find ("up_Panel/" + i + "/up_up_right_text").gameObject.GetComponent<Text> ().text = "X "+TurnJing.turnJing [player].upVice;
 				transform.Find ("down_Panel/" + i + "/up_up_left_text").gameObject.GetComponent<Text> ().text = "X "+TurnJing.turnJing [player].down;
@@ -243,9 +243,9 @@ public class DownPickAnime : MonoBehaviour {
 		// and the face is swapped while the tile is edge-on.
 		down_obj_left.transform.localScale -= new Vector3(speedRotate*Time.deltaTime,0,0);
 		if(down_obj_left.transform.localScale.x <= 0.01f){
-			if (MjManager.m_iPickDownCard1 != null) {
-				down_obj_left.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
-				down_obj_right.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
+			if (MjManager.m_PickDownCard1 != null) {
+				down_obj_left.GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
+				down_obj_right.GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
 			}
 			status = STATUS_DOWN_TURN_FRONT;
 		}
@@ -292,12 +292,12 @@ public class DownPickAnime : MonoBehaviour {
 			down_right.GetComponent<CanvasGroup>().alpha = 1;
 			tranDownPick.Find ("pick1").GetComponent<CanvasGroup> ().alpha = 1;
 			tranDownPick.Find ("pick2").GetComponent<CanvasGroup> ().alpha = 1;
-			if (MjManager.m_iPickDownCard1 != null) {
-				tranDownPick.Find ("pick1").GetComponent<Image> ().sprite = MjManager.m_iPickDownCard1.pImage;
-				tranDownPick.Find ("pick2").GetComponent<Image> ().sprite = MjManager.m_iPickDownCard2.pImage;
+			if (MjManager.m_PickDownCard1 != null) {
+				tranDownPick.Find ("pick1").GetComponent<Image> ().sprite = MjManager.m_PickDownCard1.pImage;
+				tranDownPick.Find ("pick2").GetComponent<Image> ().sprite = MjManager.m_PickDownCard2.pImage;
 
-				down_left.GetComponent<Image> ().sprite = MjManager.m_iPickDownCard1.pImage;
-				down_right.GetComponent<Image> ().sprite = MjManager.m_iPickDownCard2.pImage;
+				down_left.GetComponent<Image> ().sprite = MjManager.m_PickDownCard1.pImage;
+				down_right.GetComponent<Image> ().sprite = MjManager.m_PickDownCard2.pImage;
 			}
 			// STATUS_DOWN_MOVE_DONE holds for one frame and then goes on to show the lower panel.
 			status = STATUS_DOWN_MOVE_DONE;

@@ -108,34 +108,34 @@ public class GameEnd : MonoBehaviour
 		for (int i = 0; i < 4; i++)
 		{
 			int viewPos = PlayerDirection.ConverPlayer(i);
-			// Only m_iPickCard1 is checked; the other three pick cards are read as if set whenever
+			// Only m_PickCard1 is checked; the other three pick cards are read as if set whenever
 			// this one is.
-			if (MjManager.m_iPickCard1 != null)
+			if (MjManager.m_PickCard1 != null)
 			{
 				base.gameObject.transform.Find(string.Concat(new object[]
 				{
 					"down_pick/up_Panel/",
 					i,
 					"/up_up_left"
-				})).gameObject.GetComponent<Image>().sprite = MjManager.m_iPickCard1.pImage;
+				})).gameObject.GetComponent<Image>().sprite = MjManager.m_PickCard1.pImage;
 				base.gameObject.transform.Find(string.Concat(new object[]
 				{
 					"down_pick/up_Panel/",
 					i,
 					"/up_up_right"
-				})).gameObject.GetComponent<Image>().sprite = MjManager.m_iPickCard2.pImage;
+				})).gameObject.GetComponent<Image>().sprite = MjManager.m_PickCard2.pImage;
 				base.gameObject.transform.Find(string.Concat(new object[]
 				{
 					"down_pick/down_Panel/",
 					i,
 					"/up_up_left"
-				})).gameObject.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
+				})).gameObject.GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
 				base.gameObject.transform.Find(string.Concat(new object[]
 				{
 					"down_pick/down_Panel/",
 					i,
 					"/up_up_right"
-				})).gameObject.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
+				})).gameObject.GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
 				base.gameObject.transform.Find(string.Concat(new object[]
 				{
 					"down_pick/up_Panel/",
@@ -389,10 +389,10 @@ public class GameEnd : MonoBehaviour
 		// back from there.
 		if (this.down_obj_left.transform.localScale.x <= 0.01f)
 		{
-			if (MjManager.m_iPickDownCard1 != null)
+			if (MjManager.m_PickDownCard1 != null)
 			{
-				this.down_obj_left.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
-				this.down_obj_right.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
+				this.down_obj_left.GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
+				this.down_obj_right.GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
 			}
 			this.status = STATUS_DOWN_TURN_FRONT;
 		}
@@ -446,12 +446,12 @@ public class GameEnd : MonoBehaviour
 			deskRight.GetComponent<CanvasGroup>().alpha = 1f;
 			this.tranDownPick.Find("pick1").GetComponent<CanvasGroup>().alpha = 1f;
 			this.tranDownPick.Find("pick2").GetComponent<CanvasGroup>().alpha = 1f;
-			if (MjManager.m_iPickDownCard1 != null)
+			if (MjManager.m_PickDownCard1 != null)
 			{
-				this.tranDownPick.Find("pick1").GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
-				this.tranDownPick.Find("pick2").GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
-				deskLeft.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
-				deskRight.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
+				this.tranDownPick.Find("pick1").GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
+				this.tranDownPick.Find("pick2").GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
+				deskLeft.GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
+				deskRight.GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
 			}
 			this.status = STATUS_DOWN_MOVE_DONE;
 		}

@@ -132,18 +132,18 @@ public class GameEndGZ : MonoBehaviour {
         for (int i2 = 0; i2 < 4; i2++)
         {
             int pos = PlayerDirection.ConverPlayer(i2);
-			// Only m_iPickCard1 is checked for null. When it is null, every panel keeps its
+			// Only m_PickCard1 is checked for null. When it is null, every panel keeps its
 			// previous sprites and texts.
-			if(MjManager.m_iPickCard1!=null)
+			if(MjManager.m_PickCard1!=null)
 			{
-	            transform.Find("down_pickGZ/up_Panel/" + i2 + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickCard1.pImage;
-	            transform.Find("down_pickGZ/up_Panel/" + i2 + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickCard2.pImage;
-	            transform.Find("down_pickGZ/down_Panel/" + i2 + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
-	            transform.Find("down_pickGZ/down_Panel/" + i2 + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
-	            transform.Find("down_pickGZ/left_Panel/" + i2 + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickLeftCard1.pImage;
-	            transform.Find("down_pickGZ/left_Panel/" + i2 + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickLeftCard2.pImage;
-	            transform.Find("down_pickGZ/right_Panel/" + i2 + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickRightCard1.pImage;
-	            transform.Find("down_pickGZ/right_Panel/" + i2 + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickRightCard2.pImage;
+	            transform.Find("down_pickGZ/up_Panel/" + i2 + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_PickCard1.pImage;
+	            transform.Find("down_pickGZ/up_Panel/" + i2 + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_PickCard2.pImage;
+	            transform.Find("down_pickGZ/down_Panel/" + i2 + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
+	            transform.Find("down_pickGZ/down_Panel/" + i2 + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
+	            transform.Find("down_pickGZ/left_Panel/" + i2 + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_PickLeftCard1.pImage;
+	            transform.Find("down_pickGZ/left_Panel/" + i2 + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_PickLeftCard2.pImage;
+	            transform.Find("down_pickGZ/right_Panel/" + i2 + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_PickRightCard1.pImage;
+	            transform.Find("down_pickGZ/right_Panel/" + i2 + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_PickRightCard2.pImage;
 	
 	            transform.Find("down_pickGZ/up_Panel/" + i2 + "/up_up_left_text").gameObject.GetComponent<Text>().text = "X " + TurnJing.turnJing[pos].up;
 	            transform.Find("down_pickGZ/up_Panel/" + i2 + "/up_up_right_text").gameObject.GetComponent<Text>().text = "X " + TurnJing.turnJing[pos].upVice;
@@ -386,16 +386,16 @@ public class GameEndGZ : MonoBehaviour {
                 {
                     // The sprites are swapped while the tiles have no visible width, so the change
                     // of face is hidden by the flip.
-                    if(MjManager.m_iPickDownCard1!=null)
+                    if(MjManager.m_PickDownCard1!=null)
 					{
-	                    down_obj_left.GetComponent<Image>().sprite = MjManager.m_iPickLeftCard1.pImage;
-	                    down_obj_fuleft.GetComponent<Image>().sprite = MjManager.m_iPickLeftCard2.pImage;
+	                    down_obj_left.GetComponent<Image>().sprite = MjManager.m_PickLeftCard1.pImage;
+	                    down_obj_fuleft.GetComponent<Image>().sprite = MjManager.m_PickLeftCard2.pImage;
 	
-	                    down_obj_middle.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
-	                    down_obj_fumiddle.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
+	                    down_obj_middle.GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
+	                    down_obj_fumiddle.GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
 	
-	                    down_obj_right.GetComponent<Image>().sprite = MjManager.m_iPickRightCard1.pImage;
-	                    down_obj_furight.GetComponent<Image>().sprite = MjManager.m_iPickRightCard2.pImage;
+	                    down_obj_right.GetComponent<Image>().sprite = MjManager.m_PickRightCard1.pImage;
+	                    down_obj_furight.GetComponent<Image>().sprite = MjManager.m_PickRightCard2.pImage;
 					}
                     status = STATUS_DOWN_TURN_FRONT;
                 }
@@ -480,14 +480,14 @@ public class GameEndGZ : MonoBehaviour {
             tranDownPick.Find("pick2").GetComponent<CanvasGroup>().alpha = 1.0f;
             tranDownPick.Find("pick3").GetComponent<CanvasGroup>().alpha = 1.0f;
             // As in Init, the pick sprites are set only when the lower card data exists.
-            if(MjManager.m_iPickDownCard1!=null)
+            if(MjManager.m_PickDownCard1!=null)
 			{
-	            tranDownPick.Find("pick1").GetComponent<Image>().sprite = MjManager.m_iPickLeftCard1.pImage;
-	            tranDownPick.Find("pick2").GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
-	            tranDownPick.Find("pick3").GetComponent<Image>().sprite = MjManager.m_iPickRightCard1.pImage;
+	            tranDownPick.Find("pick1").GetComponent<Image>().sprite = MjManager.m_PickLeftCard1.pImage;
+	            tranDownPick.Find("pick2").GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
+	            tranDownPick.Find("pick3").GetComponent<Image>().sprite = MjManager.m_PickRightCard1.pImage;
 	
-	            left_obj.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
-	            right_obj.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
+	            left_obj.GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
+	            right_obj.GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
 			}
 
             status = STATUS_DOWN_MOVE_DONE;

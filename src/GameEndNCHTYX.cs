@@ -115,14 +115,14 @@ public class GameEndNCHTYX : MonoBehaviour
         {
             int player = PlayerDirection.ConverPlayer(i);
 
-            // Only m_iPickCard1 is tested, yet the other three pick cards are read in the same
+            // Only m_PickCard1 is tested, yet the other three pick cards are read in the same
             // block as well.
-            if (MjManager.m_iPickCard1 != null)
+            if (MjManager.m_PickCard1 != null)
             {
-                transform.Find("down_pick/up_Panel/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickCard1.pImage;
-                transform.Find("down_pick/up_Panel/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickCard2.pImage;
-                transform.Find("down_pick/down_Panel/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
-                transform.Find("down_pick/down_Panel/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
+                transform.Find("down_pick/up_Panel/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_PickCard1.pImage;
+                transform.Find("down_pick/up_Panel/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_PickCard2.pImage;
+                transform.Find("down_pick/down_Panel/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
+                transform.Find("down_pick/down_Panel/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
 
                 transform.Find("down_pick/up_Panel/" + i + "/up_up_left_text").gameObject.GetComponent<Text>().text = "X " + TurnJing.turnJing[player].up;
                 transform.Find("down_pick/up_Panel/" + i + "/up_up_right_text").gameObject.GetComponent<Text>().text = "X " + TurnJing.turnJing[player].upVice;
@@ -296,10 +296,10 @@ public class GameEndNCHTYX : MonoBehaviour
         down_obj_left.transform.localScale -= new Vector3(speedRotate * Time.deltaTime, 0, 0);
         if (down_obj_left.transform.localScale.x <= 0.01f)
         {
-            if (MjManager.m_iPickDownCard1!= null)
+            if (MjManager.m_PickDownCard1!= null)
             {
-                down_obj_left.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage; // 图片转变
-                down_obj_right.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
+                down_obj_left.GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage; // 图片转变
+                down_obj_right.GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
             }
             status = STATUS_DOWN_TURN_FRONT;
         }
@@ -360,14 +360,14 @@ public class GameEndNCHTYX : MonoBehaviour
             tranDownPick.Find("pick1").GetComponent<CanvasGroup>().alpha = 1;
             tranDownPick.Find("pick2").GetComponent<CanvasGroup>().alpha = 1;
 
-            if (MjManager.m_iPickDownCard1!= null)
+            if (MjManager.m_PickDownCard1!= null)
             {
-                tranDownPick.Find("pick1").GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
-                tranDownPick.Find("pick2").GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
+                tranDownPick.Find("pick1").GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
+                tranDownPick.Find("pick2").GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
 
 
-                down_left.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
-                down_right.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
+                down_left.GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
+                down_right.GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
             }
 
             status = STATUS_DOWN_MOVE_DONE;

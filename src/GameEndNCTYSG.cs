@@ -113,26 +113,26 @@ public class GameEndNCTYSG : MonoBehaviour
 
             // All text and sprite setup for every seat is skipped when no upper pick exists; the
             // scoring panels then keep whatever they showed last.
-            if (MjManager.m_iPickCard1 != null)
+            if (MjManager.m_PickCard1 != null)
             {
-                gameObject.transform.Find("down_pickTYSG/up_Panel/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickCard1.pImage;
-                gameObject.transform.Find("down_pickTYSG/up_Panel/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickCard2.pImage;
+                gameObject.transform.Find("down_pickTYSG/up_Panel/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_PickCard1.pImage;
+                gameObject.transform.Find("down_pickTYSG/up_Panel/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_PickCard2.pImage;
 
-                gameObject.transform.Find("down_pickTYSG/down_Panel/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
-                gameObject.transform.Find("down_pickTYSG/down_Panel/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
+                gameObject.transform.Find("down_pickTYSG/down_Panel/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
+                gameObject.transform.Find("down_pickTYSG/down_Panel/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
 
-                gameObject.transform.Find("down_pickTYSG/down_Panel1/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickDownCard3.pImage;
-                gameObject.transform.Find("down_pickTYSG/down_Panel1/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickDownCard4.pImage;
+                gameObject.transform.Find("down_pickTYSG/down_Panel1/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_PickDownCard3.pImage;
+                gameObject.transform.Find("down_pickTYSG/down_Panel1/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_PickDownCard4.pImage;
 
-                gameObject.transform.Find("down_pickTYSG/down_Panel2/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickDownCard5.pImage;
-                gameObject.transform.Find("down_pickTYSG/down_Panel2/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickDownCard6.pImage;
+                gameObject.transform.Find("down_pickTYSG/down_Panel2/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_PickDownCard5.pImage;
+                gameObject.transform.Find("down_pickTYSG/down_Panel2/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_PickDownCard6.pImage;
 
                 // Panel 4 only gets sprites when a seventh bottom card exists, matching
                 // statusDownLayerHide3, which skips panel 4 in that case.
-                if (MjManager.m_iPickDownCard7 != null)
+                if (MjManager.m_PickDownCard7 != null)
                 {
-                    gameObject.transform.Find("down_pickTYSG/down_Panel4/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickDownCard7.pImage;
-                    gameObject.transform.Find("down_pickTYSG/down_Panel4/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_iPickDownCard8.pImage;
+                    gameObject.transform.Find("down_pickTYSG/down_Panel4/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_PickDownCard7.pImage;
+                    gameObject.transform.Find("down_pickTYSG/down_Panel4/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_PickDownCard8.pImage;
                 }               
 
                 string[] sPath = { "down_pickTYSG/up_Panel/", "down_pickTYSG/down_Panel/", "down_pickTYSG/down_Panel1/", "down_pickTYSG/down_Panel2/", "down_pickTYSG/down_Panel4/" };
@@ -302,10 +302,10 @@ public class GameEndNCTYSG : MonoBehaviour
         down_obj_left.transform.localScale -= new Vector3(speedRotate * Time.deltaTime, 0f, 0f);
         if (down_obj_left.transform.localScale.x <= 0.01f)
         {
-            if (MjManager.m_iPickDownCard1 != null)
+            if (MjManager.m_PickDownCard1 != null)
             {
-                down_obj_left.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
-                down_obj_right.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
+                down_obj_left.GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
+                down_obj_right.GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
             }
             status = STATUS_DOWN_TURN_FRONT;
         }
@@ -362,12 +362,12 @@ public class GameEndNCTYSG : MonoBehaviour
             // stay on the table after the animated tiles are gone.
             tranDownPick.Find("pick1").GetComponent<CanvasGroup>().alpha = 1f;
             tranDownPick.Find("pick2").GetComponent<CanvasGroup>().alpha = 1f;
-            if (MjManager.m_iPickDownCard1 != null)
+            if (MjManager.m_PickDownCard1 != null)
             {
-                tranDownPick.Find("pick1").GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
-                tranDownPick.Find("pick2").GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
-                down_left.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
-                down_right.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
+                tranDownPick.Find("pick1").GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
+                tranDownPick.Find("pick2").GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
+                down_left.GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
+                down_right.GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
             }
             status = STATUS_DOWN_MOVE_DONE;
         }
@@ -437,7 +437,7 @@ public class GameEndNCTYSG : MonoBehaviour
             down_Panel2.GetComponent<CanvasGroup>().alpha = 0f;
             // Either of the two extra cards missing ends the sequence after panel 3, since panel 4
             // shows both as a pair.
-            if (MjManager.m_iPickDownCard7 == null || MjManager.m_iPickDownCard8 == null)
+            if (MjManager.m_PickDownCard7 == null || MjManager.m_PickDownCard8 == null)
             {
                 status = STATUS_DONE;
             }

@@ -131,10 +131,10 @@ public class GameStartJIAN : MonoBehaviour
         // from view.
         if (majiangUpL.transform.localScale.x <= 0.01f)
         {
-            if (MjManager.m_iPickCard1 != null)
+            if (MjManager.m_PickCard1 != null)
             {
-                majiangUpL.GetComponent<Image>().sprite = MjManager.m_iPickCard1.pImage;
-                majiangUpR.GetComponent<Image>().sprite = MjManager.m_iPickCard2.pImage;
+                majiangUpL.GetComponent<Image>().sprite = MjManager.m_PickCard1.pImage;
+                majiangUpR.GetComponent<Image>().sprite = MjManager.m_PickCard2.pImage;
             }
 
             show_text.GetComponent<CanvasGroup>().alpha = 1;

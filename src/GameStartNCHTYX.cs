@@ -119,12 +119,12 @@ public class GameStartNCHTYX : MonoBehaviour
         {
             int playerID = PlayerDirection.ConverPlayer(i);
 
-            // Only m_iBackPick1 is null-checked, but m_iBackPick2 and the turnJingBack entries are
+            // Only m_BackPick1 is null-checked, but m_BackPick2 and the turnJingBack entries are
             // read as well.
-            if (MjManager.m_iBackPick1 != null)
+            if (MjManager.m_BackPick1 != null)
             {
-                gameObject.transform.Find("up_pick/up_PanelHTYX/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_iBackPick1.pImage;
-                gameObject.transform.Find("up_pick/up_PanelHTYX/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_iBackPick2.pImage;
+                gameObject.transform.Find("up_pick/up_PanelHTYX/" + i + "/up_up_left").gameObject.GetComponent<Image>().sprite = MjManager.m_BackPick1.pImage;
+                gameObject.transform.Find("up_pick/up_PanelHTYX/" + i + "/up_up_right").gameObject.GetComponent<Image>().sprite = MjManager.m_BackPick2.pImage;
 
                 gameObject.transform.Find("up_pick/up_PanelHTYX/" + i + "/up_up_left_text").gameObject.GetComponent<Text>().text = "X " + TurnJing.turnJingBack[playerID].up;
                 gameObject.transform.Find("up_pick/up_PanelHTYX/" + i + "/up_up_right_text").gameObject.GetComponent<Text>().text = "X " + TurnJing.turnJingBack[playerID].upVice;
@@ -185,10 +185,10 @@ public class GameStartNCHTYX : MonoBehaviour
         majiangUpL.transform.localScale -= new Vector3(speedRotate * Time.deltaTime, 0, 0);
         if (majiangUpL.transform.localScale.x <= 0.01f)
         {
-            if (MjManager.m_iPickCard1 != null)
+            if (MjManager.m_PickCard1 != null)
             {
-                majiangUpL.GetComponent<Image>().sprite = MjManager.m_iPickCard1.pImage;
-                majiangUpR.GetComponent<Image>().sprite = MjManager.m_iPickCard2.pImage;
+                majiangUpL.GetComponent<Image>().sprite = MjManager.m_PickCard1.pImage;
+                majiangUpR.GetComponent<Image>().sprite = MjManager.m_PickCard2.pImage;
             }
 
 

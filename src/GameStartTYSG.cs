@@ -133,11 +133,11 @@ public class GameStartTYSG : MonoBehaviour   //天元神鬼开始动画
 		// quarter second.
 		majiangUpL.transform.localScale -= new Vector3(speedRotate * Time.deltaTime, 0);
 		if (majiangUpL.transform.localScale.x <= 0.01f) {
-			// Only m_iPickCard1 is null-checked, yet m_iPickCard2 is read here as well.
-			if(MjManager.m_iPickCard1 != null)
+			// Only m_PickCard1 is null-checked, yet m_PickCard2 is read here as well.
+			if(MjManager.m_PickCard1 != null)
 			{
-				majiangUpL.GetComponent<Image>().sprite=MjManager.m_iPickCard1.pImage;
-				majiangUpR.GetComponent<Image>().sprite=MjManager.m_iPickCard2.pImage;
+				majiangUpL.GetComponent<Image>().sprite=MjManager.m_PickCard1.pImage;
+				majiangUpR.GetComponent<Image>().sprite=MjManager.m_PickCard2.pImage;
 			}
 			show_text.GetComponent<CanvasGroup>().alpha=1;
 			// Clamp to 0.01 rather than 0 so the image keeps a nonzero width when it grows back.

@@ -88,11 +88,11 @@ public class GhostAnime : MonoBehaviour {
 	void statusRotateBack(){
 		majiangUpL.transform.localScale -= new Vector3(speedRotate*Time.deltaTime,0,0);
 		if(majiangUpL.transform.localScale.x <= 0.01f){
-			if (MjManager.m_iPickCard1 != null) {
-				majiangUpL.GetComponent<Image> ().sprite = MjManager.m_iPickCard1.pImage;
-				majiangUpR.GetComponent<Image> ().sprite = MjManager.m_iPickCard2.pImage;
+			if (MjManager.m_PickCard1 != null) {
+				majiangUpL.GetComponent<Image> ().sprite = MjManager.m_PickCard1.pImage;
+				majiangUpR.GetComponent<Image> ().sprite = MjManager.m_PickCard2.pImage;
 				// The desk pick tile shows the second picked card, not the first.
-				m_pPick.GetComponent<Image> ().sprite = MjManager.m_iPickCard2.pImage;
+				m_pPick.GetComponent<Image> ().sprite = MjManager.m_PickCard2.pImage;
 
 			}
 			show_text.GetComponent<CanvasGroup> ().alpha = 1;

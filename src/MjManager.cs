@@ -9,26 +9,26 @@ public class MjManager
 {
     public static ArrayList g_mahjongDatas = new ArrayList();
 
-    public static MahjongData m_iPickCard1 = null;
-    public static MahjongData m_iPickCard2 = null;
+    public static MahjongData m_PickCard1 = null;
+    public static MahjongData m_PickCard2 = null;
 
-    public static MahjongData m_iPickDownCard1 = null;
-    public static MahjongData m_iPickDownCard2 = null;
+    public static MahjongData m_PickDownCard1 = null;
+    public static MahjongData m_PickDownCard2 = null;
 
-    public static MahjongData m_iPickLeftCard1 = null;
-    public static MahjongData m_iPickLeftCard2 = null;
-    public static MahjongData m_iPickRightCard1 = null;
-    public static MahjongData m_iPickRightCard2 = null;
+    public static MahjongData m_PickLeftCard1 = null;
+    public static MahjongData m_PickLeftCard2 = null;
+    public static MahjongData m_PickRightCard1 = null;
+    public static MahjongData m_PickRightCard2 = null;
 
-    public static MahjongData m_iPickDownCard3 = null;
-    public static MahjongData m_iPickDownCard4 = null;
-    public static MahjongData m_iPickDownCard5 = null;
-    public static MahjongData m_iPickDownCard6 = null;
-    public static MahjongData m_iPickDownCard7 = null;
-    public static MahjongData m_iPickDownCard8 = null;
+    public static MahjongData m_PickDownCard3 = null;
+    public static MahjongData m_PickDownCard4 = null;
+    public static MahjongData m_PickDownCard5 = null;
+    public static MahjongData m_PickDownCard6 = null;
+    public static MahjongData m_PickDownCard7 = null;
+    public static MahjongData m_PickDownCard8 = null;
 
-    public static MahjongData m_iBackPick1 = null;
-    public static MahjongData m_iBackPick2 = null;
+    public static MahjongData m_BackPick1 = null;
+    public static MahjongData m_BackPick2 = null;
 
     /// <summary>
     /// Call once: each call appends to g_mahjongDatas, so a second call leaves 272 entries and
@@ -149,30 +149,30 @@ public class MjManager
     /// </summary>
     public static void InitPickDownCards(int iGamePlayType, UnSerialize ar, int  iPickCard1, int iPickCard2, int iPickCard3, int iPickCard4)
     {
-	    m_iPickCard1 = (MahjongData)g_mahjongDatas[iPickCard1];
-	    m_iPickCard2 = (MahjongData)g_mahjongDatas[iPickCard2];
+	    m_PickCard1 = (MahjongData)g_mahjongDatas[iPickCard1];
+	    m_PickCard2 = (MahjongData)g_mahjongDatas[iPickCard2];
         // A value above 135 means there are no down picks; play type and extra data are then left
         // unread and unchanged.
         if (iPickCard3 > 135)
         {
             return;
         }
-        m_iPickDownCard1 = (MahjongData)g_mahjongDatas[iPickCard3];
-        m_iPickDownCard2 = (MahjongData)g_mahjongDatas[iPickCard4];
+        m_PickDownCard1 = (MahjongData)g_mahjongDatas[iPickCard3];
+        m_PickDownCard2 = (MahjongData)g_mahjongDatas[iPickCard4];
 
 	    GlobalVariable.s_iGamePlayType = iGamePlayType;
 	    switch (iGamePlayType)
 	    { 
 	    case 1:
 			int iHaveBack = ar.getInt();
-			m_iBackPick1 = null;
-			m_iBackPick2 = null;
+			m_BackPick1 = null;
+			m_BackPick2 = null;
 			if (iHaveBack != 0)
 			{
 				int iPickBack1 = ar.getUChar();
 				int iPickBack2 = ar.getUChar(); 
-				m_iBackPick1 = (MahjongData)g_mahjongDatas[iPickBack1];
-				m_iBackPick2 = (MahjongData)g_mahjongDatas[iPickBack2];
+				m_BackPick1 = (MahjongData)g_mahjongDatas[iPickBack1];
+				m_BackPick2 = (MahjongData)g_mahjongDatas[iPickBack2];
 			}
 		    break;
 	    case 2:
@@ -180,21 +180,21 @@ public class MjManager
 				int iAllCount = ar.getInt();
 				int pick3count1 = ar.getUChar();
 				int pick3count2 = ar.getUChar();
- 				m_iPickDownCard3 = (MahjongData)g_mahjongDatas[pick3count1];
-				m_iPickDownCard4 = (MahjongData)g_mahjongDatas[pick3count2];
+ 				m_PickDownCard3 = (MahjongData)g_mahjongDatas[pick3count1];
+				m_PickDownCard4 = (MahjongData)g_mahjongDatas[pick3count2];
 				int pick5count1 = ar.getUChar();
 				int pick5count2 = ar.getUChar();
-				m_iPickDownCard5 = (MahjongData)g_mahjongDatas[pick5count1];
-				m_iPickDownCard6 = (MahjongData)g_mahjongDatas[pick5count2];
-				m_iPickDownCard7 = null;
-				m_iPickDownCard8 = null;
+				m_PickDownCard5 = (MahjongData)g_mahjongDatas[pick5count1];
+				m_PickDownCard6 = (MahjongData)g_mahjongDatas[pick5count2];
+				m_PickDownCard7 = null;
+				m_PickDownCard8 = null;
 				// Only when the count is 6 does a third pair follow in the stream.
 				if (6 == iAllCount)
 				{
 					int pick7count1 = ar.getUChar();
 					int pick7count2 = ar.getUChar();
-					m_iPickDownCard7 = (MahjongData)g_mahjongDatas[pick7count1];
-					m_iPickDownCard8 = (MahjongData)g_mahjongDatas[pick7count2];
+					m_PickDownCard7 = (MahjongData)g_mahjongDatas[pick7count1];
+					m_PickDownCard8 = (MahjongData)g_mahjongDatas[pick7count2];
 				}
 		    }
 		    break;
@@ -202,12 +202,12 @@ public class MjManager
 		    {
 			    int iLeftPick1 = (int)ar.getUChar();
 			    int iLeftPick2 = (int)ar.getUChar();
-			    m_iPickLeftCard1 = (MahjongData)g_mahjongDatas[iLeftPick1];
-			    m_iPickLeftCard2 = (MahjongData)g_mahjongDatas[iLeftPick2];
+			    m_PickLeftCard1 = (MahjongData)g_mahjongDatas[iLeftPick1];
+			    m_PickLeftCard2 = (MahjongData)g_mahjongDatas[iLeftPick2];
 			    int iRightPick1 = (int)ar.getUChar();
 			    int iRightPick2 = (int)ar.getUChar();
-			    m_iPickRightCard1 = (MahjongData)g_mahjongDatas[iRightPick1];
-			    m_iPickRightCard2 = (MahjongData)g_mahjongDatas[iRightPick2];
+			    m_PickRightCard1 = (MahjongData)g_mahjongDatas[iRightPick1];
+			    m_PickRightCard2 = (MahjongData)g_mahjongDatas[iRightPick2];
 		    }
 		    break;
 	    default:
@@ -220,21 +220,21 @@ public class MjManager
 	    GlobalVariable.s_iCreateRoomType = iGameType;
 	    GlobalVariable.s_iCreateRoomPlayType = iPlayType;
 	    // A negative index clears the pick instead of looking it up.
-	    m_iPickCard1 = iUpPick1 < 0 ? null : (MahjongData)g_mahjongDatas[iUpPick1];
-	    m_iPickCard2 = iUpPick2 < 0 ? null : (MahjongData)g_mahjongDatas[iUpPick2];
-	    m_iPickDownCard1 = iDownPick1 < 0 ? null : (MahjongData)g_mahjongDatas[iDownPick1];
-	    m_iPickDownCard2 = iDownPick2 < 0 ? null : (MahjongData)g_mahjongDatas[iDownPick2];
+	    m_PickCard1 = iUpPick1 < 0 ? null : (MahjongData)g_mahjongDatas[iUpPick1];
+	    m_PickCard2 = iUpPick2 < 0 ? null : (MahjongData)g_mahjongDatas[iUpPick2];
+	    m_PickDownCard1 = iDownPick1 < 0 ? null : (MahjongData)g_mahjongDatas[iDownPick1];
+	    m_PickDownCard2 = iDownPick2 < 0 ? null : (MahjongData)g_mahjongDatas[iDownPick2];
     }
 
     public static void UpdatePickCard(int iPick1, int iPick2) {
-		m_iPickCard1 = (MahjongData)g_mahjongDatas[iPick1];
-		m_iPickCard2 = (MahjongData)g_mahjongDatas[iPick2];
+		m_PickCard1 = (MahjongData)g_mahjongDatas[iPick1];
+		m_PickCard2 = (MahjongData)g_mahjongDatas[iPick2];
 	}
 
     public static void UpdateBackPickCard(int iPickCard1, int iPickCard2, UnSerialize ar)
     {
-	    m_iBackPick1 = (MahjongData)g_mahjongDatas[iPickCard1];
-	    m_iBackPick2 = (MahjongData)g_mahjongDatas[iPickCard2];
+	    m_BackPick1 = (MahjongData)g_mahjongDatas[iPickCard1];
+	    m_BackPick2 = (MahjongData)g_mahjongDatas[iPickCard2];
 
 	    TurnJing.parseBackPick(ar);
     }
@@ -245,13 +245,13 @@ public class MjManager
     /// </summary>
     public static bool IsPickCard(int iCardIndex)
     { 
-	    if(null == m_iPickCard1 || null == m_iPickCard2)
+	    if(null == m_PickCard1 || null == m_PickCard2)
 	    {
 		    return false;
 	    }
 	    MahjongData data = (MahjongData)g_mahjongDatas[iCardIndex];
-	    if ((data.ucName == m_iPickCard1.ucName && data.sType == m_iPickCard1.sType)
-		    || (data.ucName == m_iPickCard2.ucName && data.sType == m_iPickCard2.sType))
+	    if ((data.ucName == m_PickCard1.ucName && data.sType == m_PickCard1.sType)
+		    || (data.ucName == m_PickCard2.ucName && data.sType == m_PickCard2.sType))
         {
 		    switch (GlobalVariable.s_iCreateRoomType)
 		    {
@@ -269,7 +269,7 @@ public class MjManager
                 if (GlobalVariable.s_iCreateRoomPlayType == 1 || GlobalVariable.s_iCreateRoomPlayType == 2)
                 {
 				    // Only the second pick counts in these play types.
-				    if (data.ucName == m_iPickCard2.ucName && data.sType == m_iPickCard2.sType)
+				    if (data.ucName == m_PickCard2.ucName && data.sType == m_PickCard2.sType)
 				    {
 					    return true;
 				    }

@@ -77,8 +77,8 @@ public class OnlyUpPickAnimation : MonoBehaviour
 			});
 			break;
 		case 2:
-			if (MjManager.m_iPickCard1 != null) {
-				m_pCenterImageLeft.GetComponent<Image>().sprite=MjManager.m_iPickCard1.pImage;
+			if (MjManager.m_PickCard1 != null) {
+				m_pCenterImageLeft.GetComponent<Image>().sprite=MjManager.m_PickCard1.pImage;
 			}//显示中间的麻将牌
 			m_pCenterImageLeft.transform.DOScaleX(1f,0.5f).OnComplete (() => {
 				m_pCenterTextTop.SetActive(false);
@@ -87,8 +87,8 @@ public class OnlyUpPickAnimation : MonoBehaviour
 			break;
 		case 3:
 			m_pCenterImageRight.SetActive(true);
-			if (MjManager.m_iPickCard1 != null) {
-				m_pCenterImageRight.GetComponent<Image>().sprite=MjManager.m_iPickCard2.pImage;
+			if (MjManager.m_PickCard1 != null) {
+				m_pCenterImageRight.GetComponent<Image>().sprite=MjManager.m_PickCard2.pImage;
 			}//显示中间的麻将牌
 			m_pCenterImageLeft.transform.DOLocalMoveX(-60,1f);
 			m_pCenterImageRight.transform.DOLocalMoveX(60,1f).OnComplete (() => {
@@ -117,9 +117,9 @@ public class OnlyUpPickAnimation : MonoBehaviour
 				{
 					m_pPickImage2.SetActive(true);
 				}
-				if (MjManager.m_iPickCard1 != null) {
-					m_pPickImage1.GetComponent<Image>().sprite=MjManager.m_iPickCard1.pImage;
-					m_pPickImage2.GetComponent<Image>().sprite=MjManager.m_iPickCard2.pImage;
+				if (MjManager.m_PickCard1 != null) {
+					m_pPickImage1.GetComponent<Image>().sprite=MjManager.m_PickCard1.pImage;
+					m_pPickImage2.GetComponent<Image>().sprite=MjManager.m_PickCard2.pImage;
 				}
 				GameObject tempCardGUI1=m_pPickImage1.transform.Find("Image").gameObject;
 				tempCardGUI1.SetActive(true);

@@ -86,8 +86,8 @@ public class Playback : PlayerMgr {
         m_iInitPlayeData = 0;
         m_pPlaybackData = new ArrayList();
         pParse = new ParseData(this);
-        MjManager.m_iPickCard1 = null;
-        MjManager.m_iPickCard2 = null;
+        MjManager.m_PickCard1 = null;
+        MjManager.m_PickCard2 = null;
         UnSerialize pRecv = new UnSerialize();
         if (!pRecv.unpackage(sData))
             return;

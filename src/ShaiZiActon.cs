@@ -120,7 +120,7 @@ public class ShaiZiActon : MonoBehaviour {
                 pPick.transform.GetComponent<CanvasGroup>().alpha = 1;
                 // In the GD play type 1 only the second picked card is shown, and it must not be
                 // null here.
-                pPick.GetComponent<Image>().sprite = MjManager.m_iPickCard2.pImage;
+                pPick.GetComponent<Image>().sprite = MjManager.m_PickCard2.pImage;
             }
 		}
 		break;

@@ -559,17 +559,17 @@ public class SingleWinning
         {
             Transform trans = m_pObj.transform.Find("pick");
             GameObject up_up_left = trans.Find("up_up_left").gameObject;
-            up_up_left.GetComponent<Image>().sprite = MjManager.m_iPickCard1.pImage;
+            up_up_left.GetComponent<Image>().sprite = MjManager.m_PickCard1.pImage;
 
             GameObject up_up_right = trans.Find("up_up_right").gameObject;
-            up_up_right.GetComponent<Image>().sprite = MjManager.m_iPickCard2.pImage;
+            up_up_right.GetComponent<Image>().sprite = MjManager.m_PickCard2.pImage;
 
             Transform downtrans = m_pObj.transform.Find("down_pick");
             GameObject up_up_left1 = downtrans.Find("up_up_left").gameObject;
-            up_up_left1.GetComponent<Image>().sprite = MjManager.m_iPickDownCard1.pImage;
+            up_up_left1.GetComponent<Image>().sprite = MjManager.m_PickDownCard1.pImage;
 
             GameObject up_up_right1 = downtrans.Find("up_up_right").gameObject;
-            up_up_right1.GetComponent<Image>().sprite = MjManager.m_iPickDownCard2.pImage;
+            up_up_right1.GetComponent<Image>().sprite = MjManager.m_PickDownCard2.pImage;
         }
 
         // A winner of -1 means a draw with no winner: the winner name and icon are hidden, and

@@ -114,14 +114,14 @@ public class SingleWinningGZ : SingleWinning
 
         // The four seats read from different MjManager fields, so index 0 takes the plain pick
         // cards and indexes 1 to 3 take the down, left and right cards.
-        m_pPickData[0].pPick1.sprite = MjManager.m_iPickCard1.pImage;
-        m_pPickData[0].pPick2.sprite = MjManager.m_iPickCard2.pImage;
-        m_pPickData[1].pPick1.sprite = MjManager.m_iPickDownCard1.pImage;
-        m_pPickData[1].pPick2.sprite = MjManager.m_iPickDownCard2.pImage;
-        m_pPickData[2].pPick1.sprite = MjManager.m_iPickLeftCard1.pImage;
-        m_pPickData[2].pPick2.sprite = MjManager.m_iPickLeftCard2.pImage;
-        m_pPickData[3].pPick1.sprite = MjManager.m_iPickRightCard1.pImage;
-        m_pPickData[3].pPick2.sprite = MjManager.m_iPickRightCard2.pImage;
+        m_pPickData[0].pPick1.sprite = MjManager.m_PickCard1.pImage;
+        m_pPickData[0].pPick2.sprite = MjManager.m_PickCard2.pImage;
+        m_pPickData[1].pPick1.sprite = MjManager.m_PickDownCard1.pImage;
+        m_pPickData[1].pPick2.sprite = MjManager.m_PickDownCard2.pImage;
+        m_pPickData[2].pPick1.sprite = MjManager.m_PickLeftCard1.pImage;
+        m_pPickData[2].pPick2.sprite = MjManager.m_PickLeftCard2.pImage;
+        m_pPickData[3].pPick1.sprite = MjManager.m_PickRightCard1.pImage;
+        m_pPickData[3].pPick2.sprite = MjManager.m_PickRightCard2.pImage;
 
 
 

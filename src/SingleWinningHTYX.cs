@@ -80,24 +80,24 @@ public class SingleWinningHTYX : SingleWinning
 
 		Transform pickObj = m_pObj.transform.Find("pick");
 		GameObject pick1 = pickObj.Find ("up_up_left").gameObject;
-		pick1.GetComponent<Image> ().sprite = MjManager.m_iPickCard1.pImage;
+		pick1.GetComponent<Image> ().sprite = MjManager.m_PickCard1.pImage;
 		GameObject pick2 = pickObj.Find ("up_up_right").gameObject;
-		pick2.GetComponent<Image> ().sprite = MjManager.m_iPickCard2.pImage;
+		pick2.GetComponent<Image> ().sprite = MjManager.m_PickCard2.pImage;
 
 		Transform downpickObj = m_pObj.transform.Find("down_pick");
 		GameObject downpick1 = downpickObj.Find ("up_up_left").gameObject;
-		downpick1.GetComponent<Image> ().sprite = MjManager.m_iPickDownCard1.pImage;
+		downpick1.GetComponent<Image> ().sprite = MjManager.m_PickDownCard1.pImage;
 		GameObject downpick2 = downpickObj.Find ("up_up_right").gameObject;
-		downpick2.GetComponent<Image> ().sprite = MjManager.m_iPickDownCard2.pImage;
+		downpick2.GetComponent<Image> ().sprite = MjManager.m_PickDownCard2.pImage;
 
 		// The second back pick is read only when the first one is set. With no first back pick,
 		// the whole re-top group is hidden instead.
-		if (MjManager.m_iBackPick1 != null) {
+		if (MjManager.m_BackPick1 != null) {
 			Transform retoppickObj = m_pObj.transform.Find ("retop_pick");
 			GameObject retoppick1 = retoppickObj.Find ("up_up_left").gameObject;
-			retoppick1.GetComponent<Image> ().sprite = MjManager.m_iBackPick1.pImage;
+			retoppick1.GetComponent<Image> ().sprite = MjManager.m_BackPick1.pImage;
 			GameObject retoppick2 = retoppickObj.Find ("up_up_right").gameObject;
-			retoppick2.GetComponent<Image> ().sprite = MjManager.m_iBackPick2.pImage;
+			retoppick2.GetComponent<Image> ().sprite = MjManager.m_BackPick2.pImage;
 		} else {
 			Transform retoppickObj = m_pObj.transform.Find ("retop_pick");
 			retoppickObj.gameObject.SetActive(false);

@@ -162,19 +162,19 @@ public class SingleWinningJABJ :SingleWinning
 		Transform pickObj=m_pObj.transform.Find("pick");
 		
 		GameObject pick1=pickObj.Find("up_up_left").gameObject;
-		pick1.GetComponent<UnityEngine.UI.Image>().sprite=MjManager.m_iPickCard1.pImage;
+		pick1.GetComponent<UnityEngine.UI.Image>().sprite=MjManager.m_PickCard1.pImage;
 		GameObject pick2=pickObj.Find("up_up_right").gameObject;
-		pick2.GetComponent<UnityEngine.UI.Image>().sprite=MjManager.m_iPickCard2.pImage;
-		// The second pick row is filled only when its cards exist; m_iPickDownCard2 is assumed set
-		// whenever m_iPickDownCard1 is.
-		if (MjManager.m_iPickDownCard1 != null) 
+		pick2.GetComponent<UnityEngine.UI.Image>().sprite=MjManager.m_PickCard2.pImage;
+		// The second pick row is filled only when its cards exist; m_PickDownCard2 is assumed set
+		// whenever m_PickDownCard1 is.
+		if (MjManager.m_PickDownCard1 != null) 
 		{
 			Transform down_pickObj = m_pObj.transform.Find ("down_pick");
 			
 			GameObject pick3 = down_pickObj.Find ("up_up_left").gameObject;
-			pick3.GetComponent<UnityEngine.UI.Image> ().sprite = MjManager.m_iPickDownCard1.pImage;
+			pick3.GetComponent<UnityEngine.UI.Image> ().sprite = MjManager.m_PickDownCard1.pImage;
 			GameObject pick4 = down_pickObj.Find ("up_up_right").gameObject;
-			pick4.GetComponent<UnityEngine.UI.Image> ().sprite = MjManager.m_iPickDownCard2.pImage;
+			pick4.GetComponent<UnityEngine.UI.Image> ().sprite = MjManager.m_PickDownCard2.pImage;
 		}
 		
 		iPlayer=ar.getInt();

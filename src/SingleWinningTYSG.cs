@@ -74,18 +74,18 @@ public class SingleWinningTYSG :SingleWinning
 		Transform pickObj=m_pObj.transform.Find("pick");
 		
 		GameObject pick1=pickObj.Find("up_up_left").gameObject;
-		pick1.GetComponent<UnityEngine.UI.Image>().sprite=MjManager.m_iPickCard1.pImage;
+		pick1.GetComponent<UnityEngine.UI.Image>().sprite=MjManager.m_PickCard1.pImage;
 		GameObject pick2=pickObj.Find("up_up_right").gameObject;
-		pick2.GetComponent<UnityEngine.UI.Image>().sprite=MjManager.m_iPickCard2.pImage;
+		pick2.GetComponent<UnityEngine.UI.Image>().sprite=MjManager.m_PickCard2.pImage;
 		
 		// Unlike JABJ, the lower pick row is always filled, so both down pick cards must be set
 		// before this runs.
 		Transform down_pickObj=m_pObj.transform.Find("down_pick");
 		
 		GameObject pick3=down_pickObj.Find("up_up_left").gameObject;
-		pick3.GetComponent<UnityEngine.UI.Image>().sprite=MjManager.m_iPickDownCard1.pImage;
+		pick3.GetComponent<UnityEngine.UI.Image>().sprite=MjManager.m_PickDownCard1.pImage;
 		GameObject pick4=down_pickObj.Find("up_up_right").gameObject;
-		pick4.GetComponent<UnityEngine.UI.Image>().sprite=MjManager.m_iPickDownCard2.pImage;
+		pick4.GetComponent<UnityEngine.UI.Image>().sprite=MjManager.m_PickDownCard2.pImage;
 		
 		iPlayer=ar.getInt();
 		

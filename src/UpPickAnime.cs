@@ -166,10 +166,10 @@ public class UpPickAnime : MonoBehaviour {
         if (majiangUpL.transform.localScale.x <= 0.01f) {
             // The second pick card is read with no null check of its own, so both pick cards are
             // expected to be set together.
-            if (MjManager.m_iPickCard1 != null)
+            if (MjManager.m_PickCard1 != null)
             {
-                majiangUpL.GetComponent<Image>().sprite = MjManager.m_iPickCard1.pImage;
-                majiangUpR.GetComponent<Image>().sprite = MjManager.m_iPickCard2.pImage;
+                majiangUpL.GetComponent<Image>().sprite = MjManager.m_PickCard1.pImage;
+                majiangUpR.GetComponent<Image>().sprite = MjManager.m_PickCard2.pImage;
             }
             show_text.GetComponent<CanvasGroup>().alpha = 1.0f;
 
