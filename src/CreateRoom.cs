@@ -100,7 +100,7 @@ public class CreateRoom : BaseObj
                     pRadioBox.bSel = iRoundIndex == i ? true : false;
                 }
                 pRadioBox.sName = p.getString();
-                pGameTypeData.pRadioBox1.Add(pRadioBox);
+                pGameTypeData.pRadioBoxRound.Add(pRadioBox);
             }
 
             int playGroupCount = p.getUChar();
@@ -127,7 +127,7 @@ public class CreateRoom : BaseObj
                     }
                     playItemData.sName = p.getString();
 
-                    playGroupData.pRadioBox2.Add(playItemData);
+                    playGroupData.pRadioBoxItem.Add(playItemData);
                 }
 
                 pGameTypeData.pRadioBoxGropPlayer.Add(playGroupData);

@@ -533,12 +533,12 @@ public class CreateRoomView : MonoBehaviour
         Init();
         m_pTextNotice.text = pGameTypeData.sNote;
 
-        m_pGameModeData.iRoundAllNumber = pGameTypeData.pRadioBox1.Count;
+        m_pGameModeData.iRoundAllNumber = pGameTypeData.pRadioBoxRound.Count;
         for (int i = 0; i < m_pGameModeData.iRoundAllNumber; i++)
         {
             GameModeRound pGameModeRound = new GameModeRound();
-            pGameModeRound.sName = pGameTypeData.pRadioBox1[i].sName;
-            pGameModeRound.bSel = pGameTypeData.pRadioBox1[i].bSel;
+            pGameModeRound.sName = pGameTypeData.pRadioBoxRound[i].sName;
+            pGameModeRound.bSel = pGameTypeData.pRadioBoxRound[i].bSel;
             m_pGameModeData.listRound.Add(pGameModeRound);
 
             if (pGameModeRound.bSel)
@@ -553,7 +553,7 @@ public class CreateRoomView : MonoBehaviour
         for (int i = 0; i < m_pGameModeData.iPlayGroupAllNumber; i++)
         {
             GameModePlayGroup gameModePlayGroup = new GameModePlayGroup();
-            gameModePlayGroup.iGoupNumber = pGameTypeData.pRadioBoxGropPlayer[i].pRadioBox2.Count;
+            gameModePlayGroup.iGoupNumber = pGameTypeData.pRadioBoxGropPlayer[i].pRadioBoxItem.Count;
             gameModePlayGroup.bIsSingleSel = true;
 
             gameModePlayGroup.iLastGroupAllNumber = iLastGroupNumber;
@@ -565,11 +565,11 @@ public class CreateRoomView : MonoBehaviour
             for (int t = 0; t < gameModePlayGroup.iGoupNumber; t++)
             {
                 GameModePlay gameModePlay = new GameModePlay();
-                gameModePlay.sModePlayName = pGameTypeData.pRadioBoxGropPlayer[i].pRadioBox2[t].sName;
-                gameModePlay.bIsOn = pGameTypeData.pRadioBoxGropPlayer[i].pRadioBox2[t].bSel;
+                gameModePlay.sModePlayName = pGameTypeData.pRadioBoxGropPlayer[i].pRadioBoxItem[t].sName;
+                gameModePlay.bIsOn = pGameTypeData.pRadioBoxGropPlayer[i].pRadioBoxItem[t].bSel;
                 gameModePlayGroup.listOption.Add(gameModePlay);
 
-                if (pGameTypeData.pRadioBoxGropPlayer[i].pRadioBox2[t].bSel)
+                if (pGameTypeData.pRadioBoxGropPlayer[i].pRadioBoxItem[t].bSel)
                 {
                     // If several items are flagged as selected, the last one wins.
                     m_listPlay[i] = t;

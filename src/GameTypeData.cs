@@ -8,7 +8,7 @@ public class GameTypeData
 {
     public int iType;
     public string sName;
-    public List<RadioBox> pRadioBox1 = new List<RadioBox>();
+    public List<RadioBox> pRadioBoxRound = new List<RadioBox>();
     public List<RadioBoxGroup> pRadioBoxGropPlayer = new List<RadioBoxGroup>();
     public List<CheckBox> pCheckBox = new List<CheckBox>();
     public string sNote;

@@ -5,5 +5,5 @@ using System.Collections.Generic;
 /// </summary>
 public class RadioBoxGroup
 {
-    public List<RadioBox> pRadioBox2 = new List<RadioBox>();
+    public List<RadioBox> pRadioBoxItem = new List<RadioBox>();
 }
