@@ -215,7 +215,7 @@ public class CreateRoomView : MonoBehaviour
             // Each play group starts on a new row. ceil(n / columns) is written as (n - 1) /
             // columns + 1: 5 items in 2 columns take 3 rows. A group with 0 items would still take
             // 1 row here, while ReSetLayout counts 0 rows for it.
-            iAllIndex += (int)((pGameModePlayGroup.iGoupNumber - 1) / (float)iPlayColumnNumber) + 1;
+            iAllIndex += (int)((pGameModePlayGroup.iItemNumber - 1) / (float)iPlayColumnNumber) + 1;
         }
     }
 
@@ -225,7 +225,7 @@ public class CreateRoomView : MonoBehaviour
         // made.
         m_pPlayTouggleGroup = new MsToggleGroup("PlayTouggleGroup", m_pLayout.transform);
         m_pPlayTouggleGroup.SetAllowOff(false);
-        for (int i = 0; i < pGameModePlayGroup.iGoupNumber; i++)
+        for (int i = 0; i < pGameModePlayGroup.iItemNumber; i++)
         {
             ArrayList list = new ArrayList();
             list.Add(1);
@@ -252,7 +252,7 @@ public class CreateRoomView : MonoBehaviour
         {
             GameModeOptionGroup pGameModeOptionGroup = m_pGameModeData.listOptionGroup[i];
             InitOptionToggle(i, pGameModeOptionGroup, iAllIndex);
-            iAllIndex += pGameModeOptionGroup.iGoupNumber;
+            iAllIndex += pGameModeOptionGroup.iItemNumber;
         }
     }
 
@@ -260,7 +260,7 @@ public class CreateRoomView : MonoBehaviour
     {
         MsToggleGroup pMsToggleGroup = new MsToggleGroup("OptionTouggleGroup", m_pLayout.transform);
         pMsToggleGroup.SetAllowOff(true);
-        for (int i = 0; i < pGameModeOptionGroup.iGoupNumber; i++)
+        for (int i = 0; i < pGameModeOptionGroup.iItemNumber; i++)
         {
             ArrayList list = new ArrayList();
             list.Add(2);
@@ -461,7 +461,7 @@ public class CreateRoomView : MonoBehaviour
         m_iPlayNumber = 0;
         for (int i = 0; i < m_pGameModeData.iPlayGroupAllNumber; i++)
         {
-            m_iPlayNumber += Mathf.CeilToInt(m_pGameModeData.listPlayGroup[i].iGoupNumber / (float)iPlayColumnNumber);
+            m_iPlayNumber += Mathf.CeilToInt(m_pGameModeData.listPlayGroup[i].iItemNumber / (float)iPlayColumnNumber);
         }
         m_iOptionNumber = Mathf.CeilToInt(m_pGameModeData.iAllOptionAllNumber / (float)iOptionColumnNumber);
         m_iHaveToNumber = Mathf.CeilToInt(m_pGameModeData.iHaveToAllNumber / (float)iHaveToColumnNumber);
@@ -480,7 +480,7 @@ public class CreateRoomView : MonoBehaviour
         m_iPlayNumber = 0;
         for (int i = 0; i < m_pGameModeData.iPlayGroupAllNumber; i++)
         {
-            m_iPlayNumber += Mathf.CeilToInt(m_pGameModeData.listPlayGroup[i].iGoupNumber / (float)iPlayColumnNumber);
+            m_iPlayNumber += Mathf.CeilToInt(m_pGameModeData.listPlayGroup[i].iItemNumber / (float)iPlayColumnNumber);
         }
         m_iOptionNumber = Mathf.CeilToInt(m_pGameModeData.iAllOptionAllNumber / (float)iOptionColumnNumber);
 
@@ -497,7 +497,7 @@ public class CreateRoomView : MonoBehaviour
         m_iPlayNumber = 0;
         for (int i = 0; i < m_pGameModeData.iPlayGroupAllNumber; i++)
         {
-            m_iPlayNumber += Mathf.CeilToInt(m_pGameModeData.listPlayGroup[i].iGoupNumber / (float)iPlayColumnNumber);
+            m_iPlayNumber += Mathf.CeilToInt(m_pGameModeData.listPlayGroup[i].iItemNumber / (float)iPlayColumnNumber);
         }
 
         m_iHaveToNumber = Mathf.CeilToInt(m_pGameModeData.iHaveToAllNumber / (float)iHaveToColumnNumber);
@@ -517,7 +517,7 @@ public class CreateRoomView : MonoBehaviour
         m_iPlayNumber = 0;
         for (int i = 0; i < m_pGameModeData.iPlayGroupAllNumber; i++)
         {
-            m_iPlayNumber += Mathf.CeilToInt(m_pGameModeData.listPlayGroup[i].iGoupNumber / (float)iPlayColumnNumber);
+            m_iPlayNumber += Mathf.CeilToInt(m_pGameModeData.listPlayGroup[i].iItemNumber / (float)iPlayColumnNumber);
         }
 
         iAllNumber = m_iRoundNumber + m_iPlayNumber;
@@ -553,16 +553,16 @@ public class CreateRoomView : MonoBehaviour
         for (int i = 0; i < m_pGameModeData.iPlayGroupAllNumber; i++)
         {
             GameModePlayGroup gameModePlayGroup = new GameModePlayGroup();
-            gameModePlayGroup.iGoupNumber = pGameTypeData.pRadioBoxGropPlayer[i].pRadioBoxItem.Count;
+            gameModePlayGroup.iItemNumber = pGameTypeData.pRadioBoxGropPlayer[i].pRadioBoxItem.Count;
             gameModePlayGroup.bIsSingleSel = true;
 
             gameModePlayGroup.iLastGroupAllNumber = iLastGroupNumber;
-            iLastGroupNumber += gameModePlayGroup.iGoupNumber;
+            iLastGroupNumber += gameModePlayGroup.iItemNumber;
 
             // One entry per play group, item 0 until a selected item is found, so m_listPlay
             // keeps matching the group indexes used in OnClickCallBack.
             m_listPlay.Add(0);
-            for (int t = 0; t < gameModePlayGroup.iGoupNumber; t++)
+            for (int t = 0; t < gameModePlayGroup.iItemNumber; t++)
             {
                 GameModePlay gameModePlay = new GameModePlay();
                 gameModePlay.sModePlayName = pGameTypeData.pRadioBoxGropPlayer[i].pRadioBoxItem[t].sName;
@@ -577,7 +577,7 @@ public class CreateRoomView : MonoBehaviour
             }
 
             m_pGameModeData.listPlayGroup.Add(gameModePlayGroup);
-            m_pGameModeData.iAllPlayAllNumber += gameModePlayGroup.iGoupNumber;
+            m_pGameModeData.iAllPlayAllNumber += gameModePlayGroup.iItemNumber;
         }
 
         // All checkbox options come from pCheckBox and go into one multi-select group.
@@ -585,13 +585,13 @@ public class CreateRoomView : MonoBehaviour
         for (int i = 0; i < m_pGameModeData.iOptionGroupAllNumber; i++)
         {
             GameModeOptionGroup gameModeOptionGroup = new GameModeOptionGroup();
-            gameModeOptionGroup.iGoupNumber = pGameTypeData.pCheckBox.Count;
+            gameModeOptionGroup.iItemNumber = pGameTypeData.pCheckBox.Count;
             gameModeOptionGroup.bIsSingleSel = false;
 
             gameModeOptionGroup.iLastGroupAllNumber = iLastGroupNumber;
-            iLastGroupNumber += gameModeOptionGroup.iGoupNumber;
+            iLastGroupNumber += gameModeOptionGroup.iItemNumber;
 
-            for (int t = 0; t < gameModeOptionGroup.iGoupNumber; t++)
+            for (int t = 0; t < gameModeOptionGroup.iItemNumber; t++)
             {
                 m_listOption.Add(pGameTypeData.pCheckBox[t].bSel ? 1 : 0);
                 GameModeOption gameModeOption = new GameModeOption();
@@ -601,7 +601,7 @@ public class CreateRoomView : MonoBehaviour
             }
 
             m_pGameModeData.listOptionGroup.Add(gameModeOptionGroup);
-            m_pGameModeData.iAllOptionAllNumber += gameModeOptionGroup.iGoupNumber;
+            m_pGameModeData.iAllOptionAllNumber += gameModeOptionGroup.iItemNumber;
         }
 
         // This data source never gives required rules, so the required-rule section is always left

@@ -31,8 +31,8 @@ internal class GameModePlayGroup
 {
     /// <summary>最后一组的所有数量</summary>
     public int iLastGroupAllNumber;
-    /// <summary>第几组</summary>
-    public int iGoupNumber;
+    /// <summary>组内选项数</summary>
+    public int iItemNumber;
     /// <summary>是否单选</summary>
     public bool bIsSingleSel = true;
     /// <summary>
@@ -57,8 +57,8 @@ internal class GameModeOptionGroup
 {
     /// <summary>最后一组的所有数量</summary>
     public int iLastGroupAllNumber;
-    /// <summary>第几组</summary>
-    public int iGoupNumber;
+    /// <summary>组内选项数</summary>
+    public int iItemNumber;
     /// <summary>是否单选</summary>
     public bool bIsSingleSel;
     /// <summary>
