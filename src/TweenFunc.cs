@@ -105,30 +105,30 @@ public class TweenFunc
 
     private float SineEaseIn(float t, float b, float c, float d)
     {
-        return -c * (float)Math.Cos((double)(t / d * 1.5707963f)) + c + b;
+        return -c * (float)Math.Cos(t / d * 1.5707963f) + c + b;
     }
 
     private float SineEaseOut(float t, float b, float c, float d)
     {
-        return c * (float)Math.Sin((double)(t / d * 1.5707963f)) + b;
+        return c * (float)Math.Sin(t / d * 1.5707963f) + b;
     }
 
     private float SineEaseInOut(float t, float b, float c, float d)
     {
-        return -c / 2f * ((float)Math.Cos((double)(PI * t / d)) - 1f) + b;
+        return -c / 2f * ((float)Math.Cos(PI * t / d) - 1f) + b;
     }
 
     private float ExpoEaseIn(float t, float b, float c, float d)
     {
         // Pow(2, -10) is about 0.001, not 0, so t = 0 is special-cased to return exactly b.
-        return (t != 0f) ? (c * (float)Math.Pow(2.0, (double)(10f * (t / d - 1f))) + b) : b;
+        return (t != 0f) ? (c * (float)Math.Pow(2.0, 10f * (t / d - 1f)) + b) : b;
     }
 
     private float ExpoEaseOut(float t, float b, float c, float d)
     {
         // At t = d the formula would give b + c * (1 - 2^-10); the check returns exactly b + c
         // instead.
-        return (t != d) ? (c * (-(float)Math.Pow(2.0, (double)(-10f * t / d)) + 1f) + b) : (b + c);
+        return (t != d) ? (c * (-(float)Math.Pow(2.0, -10f * t / d) + 1f) + b) : (b + c);
     }
 
     private float ExpoEaseInOut(float t, float b, float c, float d)
@@ -145,32 +145,32 @@ public class TweenFunc
         }
         if ((t /= d / 2f) < 1f)
         {
-            return c / 2f * (float)Math.Pow(2.0, (double)(10f * (t - 1f))) + b;
+            return c / 2f * (float)Math.Pow(2.0, 10f * (t - 1f)) + b;
         }
-        return c / 2f * (-(float)Math.Pow(2.0, (double)(-10f * (t -= 1f))) + 2f) + b;
+        return c / 2f * (-(float)Math.Pow(2.0, -10f * (t -= 1f)) + 2f) + b;
     }
 
     private float CircEaseIn(float t, float b, float c, float d)
     {
         // Sqrt of 1 - t*t is only real for t/d within -1..1; past the duration it yields NaN.
         t /= d;
-        return -c * ((float)Math.Sqrt((double)(1f - t * t)) - 1f) + b;
+        return -c * ((float)Math.Sqrt(1f - t * t) - 1f) + b;
     }
 
     private float CircEaseOut(float t, float b, float c, float d)
     {
         t = t / d - 1f;
-        return c * (float)Math.Sqrt((double)(1f - t * t)) + b;
+        return c * (float)Math.Sqrt(1f - t * t) + b;
     }
 
     private float CircEaseInOut(float t, float b, float c, float d)
     {
         if ((t /= d / 2f) < 1f)
         {
-            return -c / 2f * ((float)Math.Sqrt((double)(1f - t * t)) - 1f) + b;
+            return -c / 2f * ((float)Math.Sqrt(1f - t * t) - 1f) + b;
         }
         t -= 2f;
-        return c / 2f * ((float)Math.Sqrt((double)(1f - t * t)) + 1f) + b;
+        return c / 2f * ((float)Math.Sqrt(1f - t * t) + 1f) + b;
     }
 
     private float ElasticEaseIn(float t, float b, float c, float d)
@@ -202,11 +202,11 @@ public class TweenFunc
         }
         else
         {
-            fPhase = fPeriod / 6.283185f * (float)Math.Asin((double)(c / fAmplitude));
+            fPhase = fPeriod / 6.283185f * (float)Math.Asin(c / fAmplitude);
         }
         // t is shifted by -1 inside the power before the sine reads it, so the sine uses the
         // shifted time.
-        return -(fAmplitude * (float)Math.Pow(2.0, (double)(10f * (t -= 1f))) * (float)Math.Sin((double)((t * d - fPhase) * 6.283185f / fPeriod))) + b;
+        return -(fAmplitude * (float)Math.Pow(2.0, 10f * (t -= 1f)) * (float)Math.Sin((t * d - fPhase) * 6.283185f / fPeriod)) + b;
     }
 
     private float ElasticEaseOut(float t, float b, float c, float d)
@@ -234,9 +234,9 @@ public class TweenFunc
         }
         else
         {
-            fPhase = fPeriod / 6.283185f * (float)Math.Sin((double)(c / fAmplitude));
+            fPhase = fPeriod / 6.283185f * (float)Math.Sin(c / fAmplitude);
         }
-        return fAmplitude * (float)Math.Pow(2.0, (double)(-10f * t)) * (float)Math.Sin((double)((t * d - fPhase) * 6.283185f / fPeriod)) + c + b;
+        return fAmplitude * (float)Math.Pow(2.0, -10f * t) * (float)Math.Sin((t * d - fPhase) * 6.283185f / fPeriod) + c + b;
     }
 
     private float ElasticEaseInOut(float t, float b, float c, float d)
@@ -266,13 +266,13 @@ public class TweenFunc
         }
         else
         {
-            fPhase = fPeriod / 6.283185f * (float)Math.Asin((double)(c / fAmplitude));
+            fPhase = fPeriod / 6.283185f * (float)Math.Asin(c / fAmplitude);
         }
         if (t < 1f)
         {
-            return -0.5f * (fAmplitude * (float)Math.Pow(2.0, (double)(10f * (t -= 1f))) * (float)Math.Sin((double)((t * d - fPhase) * 6.283185f / fPeriod))) + b;
+            return -0.5f * (fAmplitude * (float)Math.Pow(2.0, 10f * (t -= 1f)) * (float)Math.Sin((t * d - fPhase) * 6.283185f / fPeriod)) + b;
         }
-        return fAmplitude * (float)Math.Pow(2.0, (double)(-10f * (t -= 1f))) * (float)Math.Sin((double)((t * d - fPhase) * 6.283185f / fPeriod)) * 0.5f + c + b;
+        return fAmplitude * (float)Math.Pow(2.0, -10f * (t -= 1f)) * (float)Math.Sin((t * d - fPhase) * 6.283185f / fPeriod) * 0.5f + c + b;
     }
 
     private float BackEaseIn(float t, float b, float c, float d)
