@@ -422,7 +422,7 @@ public class GameEnd : MonoBehaviour
 	{
 		this.down_obj_left.transform.Translate(Vector3.left * Time.deltaTime, Camera.main.transform);
 		this.down_obj_right.transform.Translate(Vector3.right * Time.deltaTime, Camera.main.transform);
-		if (this.centerDownCard.x - Camera.main.WorldToScreenPoint(this.down_obj_left.transform.position).x > (float)Screen.width / 19f)
+		if (this.centerDownCard.x - Camera.main.WorldToScreenPoint(this.down_obj_left.transform.position).x > Screen.width / 19f)
 		{
 			this.status = STATUS_DOWN_UP;
 		}

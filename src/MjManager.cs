@@ -200,12 +200,12 @@ public class MjManager
 		    break;
 	    case 4:
 		    {
-			    int iLeftPick1 = (int)ar.getUChar();
-			    int iLeftPick2 = (int)ar.getUChar();
+			    int iLeftPick1 = ar.getUChar();
+			    int iLeftPick2 = ar.getUChar();
 			    m_PickLeftCard1 = (MahjongData)g_mahjongDatas[iLeftPick1];
 			    m_PickLeftCard2 = (MahjongData)g_mahjongDatas[iLeftPick2];
-			    int iRightPick1 = (int)ar.getUChar();
-			    int iRightPick2 = (int)ar.getUChar();
+			    int iRightPick1 = ar.getUChar();
+			    int iRightPick2 = ar.getUChar();
 			    m_PickRightCard1 = (MahjongData)g_mahjongDatas[iRightPick1];
 			    m_PickRightCard2 = (MahjongData)g_mahjongDatas[iRightPick2];
 		    }

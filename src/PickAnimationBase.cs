@@ -28,16 +28,16 @@ public class PickAnimationBase : MonoBehaviour {
 		m_pPickCard1 = transform.Find("down_mj_left").gameObject;
 		m_pPickCard2 = transform.Find("down_mj_right").gameObject;
 		m_pObj=transform.Find("down_Panel").gameObject;
-		m_pAlpha = (CanvasGroup)m_pObj.GetComponent<CanvasGroup>() ;
+		m_pAlpha = m_pObj.GetComponent<CanvasGroup>() ;
 		for(int i=0;i<4;i++)
 		{
 			string url="down_Panel/"+i.ToString();
-			pPickData[i].pPick1 = (Image)transform.Find(url+"/up_up_left").gameObject.GetComponent<Image>();
-			pPickData[i].pPick2 = (Image)transform.Find(url+"/up_up_rigth").gameObject.GetComponent<Image>();
-			pPickData[i].pText1 = (Text)transform.Find(url+"/bawang").gameObject.GetComponent<Text>();
-			pPickData[i].pText2 = (Text)transform.Find(url+"/chongguan").gameObject.GetComponent<Text>();
-			pPickData[i].pPick1Count = (Text)transform.Find(url+"/up_up_left_text").gameObject.GetComponent<Text>();
-			pPickData[i].pPick2Count = (Text)transform.Find(url+"/up_up_right_text").gameObject.GetComponent<Text>();
+			pPickData[i].pPick1 = transform.Find(url+"/up_up_left").gameObject.GetComponent<Image>();
+			pPickData[i].pPick2 = transform.Find(url+"/up_up_rigth").gameObject.GetComponent<Image>();
+			pPickData[i].pText1 = transform.Find(url+"/bawang").gameObject.GetComponent<Text>();
+			pPickData[i].pText2 = transform.Find(url+"/chongguan").gameObject.GetComponent<Text>();
+			pPickData[i].pPick1Count = transform.Find(url+"/up_up_left_text").gameObject.GetComponent<Text>();
+			pPickData[i].pPick2Count = transform.Find(url+"/up_up_right_text").gameObject.GetComponent<Text>();
 		}
 	}
 

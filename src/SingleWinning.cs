@@ -856,7 +856,7 @@ public class SingleWinning
             {
                 // The first byte is the winning tile, which is highlighted in each hand. The seat
                 // int of each hand is read and thrown away.
-                int iPlayerLen = (int) ar.getUChar();
+                int iPlayerLen = ar.getUChar();
                 ic = ar.getInt();//下一堆牌玩家个数
                 for(int j = 0; j < ic; j++)
                 {

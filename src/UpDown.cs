@@ -46,7 +46,7 @@ public class UpDown : MonoBehaviour
 			}
 			// The offset uses index directly, so each step moves the object by one unit in local
 			// space.
-			base.gameObject.transform.localPosition = new Vector3(this.x, this.y + (float)this.index, this.z);
+			base.gameObject.transform.localPosition = new Vector3(this.x, this.y + this.index, this.z);
 		}
 	}
 

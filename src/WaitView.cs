@@ -53,9 +53,9 @@ public class WaitView : MonoBehaviour
 
 		}
 
-		m_pJuShu       = (GameObject)m_pObj.transform.Find ("jushu").gameObject;
-		m_pRoomNumber  = (GameObject)m_pObj.transform.Find ("RoomNumerBg/roomNumber").gameObject;
-		m_pTimer       = (Text)m_pObj.transform.Find ("timer").gameObject.GetComponent<Text>();
+		m_pJuShu       = m_pObj.transform.Find ("jushu").gameObject;
+		m_pRoomNumber  = m_pObj.transform.Find ("RoomNumerBg/roomNumber").gameObject;
+		m_pTimer       = m_pObj.transform.Find ("timer").gameObject.GetComponent<Text>();
 		m_pRoomInfoText = m_pObj.transform.Find ("RulesInfo/Text").gameObject.GetComponent<Text>();
 		m_pRoomInfoText.text = GlobalVariable.s_sCreateRoomInfoText.Replace(",","\n");
 
@@ -66,7 +66,7 @@ public class WaitView : MonoBehaviour
 		// pTemp is declared inside the loop, so each listener captures its own object.
 		foreach (string value in list)
 		{
-			GameObject pTemp = (GameObject)m_pObj.transform.Find (value).gameObject;
+			GameObject pTemp = m_pObj.transform.Find (value).gameObject;
 			Button pButton = pTemp.GetComponent<Button>();
 			pButton.onClick.AddListener(()=>{
 				OnClick(pTemp,pTemp.name);
@@ -212,11 +212,11 @@ public class WaitView : MonoBehaviour
 
 
 	public void UpdateCardCount(int iCurCount,int iBaseScore){
-		GameObject share = (GameObject)m_pObj.transform.Find ("ButtonWechat").gameObject;
-		GameObject tip   = (GameObject)m_pObj.transform.Find ("tip").gameObject;
-		GameObject jiesan = (GameObject)m_pObj.transform.Find ("return").gameObject;
-		GameObject tuichu = (GameObject)m_pObj.transform.Find ("exitRoom").gameObject;
-		GameObject jieshu = (GameObject)m_pObj.transform.Find ("removeRoom").gameObject;
+		GameObject share = m_pObj.transform.Find ("ButtonWechat").gameObject;
+		GameObject tip   = m_pObj.transform.Find ("tip").gameObject;
+		GameObject jiesan = m_pObj.transform.Find ("return").gameObject;
+		GameObject tuichu = m_pObj.transform.Find ("exitRoom").gameObject;
+		GameObject jieshu = m_pObj.transform.Find ("removeRoom").gameObject;
 		// Once a round has been counted, all room-management buttons hide. Before that, exitRoom
 		// and removeRoom are left as SetWaitRoomOpt set them.
 		if (iCurCount > 0) {
@@ -239,9 +239,9 @@ public class WaitView : MonoBehaviour
 
 
 	public void SetWaitRoomOpt(bool bIsBanker){
-		GameObject jieshu = (GameObject)m_pObj.transform.Find ("removeRoom").gameObject;
+		GameObject jieshu = m_pObj.transform.Find ("removeRoom").gameObject;
 		jieshu.SetActive (false);
-		GameObject tuichu = (GameObject)m_pObj.transform.Find ("exitRoom").gameObject;
+		GameObject tuichu = m_pObj.transform.Find ("exitRoom").gameObject;
 		tuichu.SetActive (false);
 		if (bIsBanker) {
 			jieshu.SetActive (true);

@@ -35,7 +35,7 @@ public class YayaFunc : MonoBehaviour
     {
         // The listener is registered before init so the volume notifications that follow are not
         // missed.
-        YunvaIM.EventListenerManager.AddListener((YunvaIM.ProtocolEnum)YunvaIM.ProtocolEnum.IM_RECORD_VOLUME_NOTIFY, ImRecordVolume);
+        YunvaIM.EventListenerManager.AddListener(YunvaIM.ProtocolEnum.IM_RECORD_VOLUME_NOTIFY, ImRecordVolume);
 
         // A return of 0 means success; any other value disables voice through IsYaya.
         int ret = YunvaIM.MonoSingleton<YunvaIM.YunVaImSDK>.instance.YunVa_Init(0, yayaAppid, Application.persistentDataPath, false);
